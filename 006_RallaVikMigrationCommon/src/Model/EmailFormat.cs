@@ -1,0 +1,11 @@
+namespace RallaVik.Migration.Common.Model
+{
+	/// <summary>
+	/// Format of saved messages.
+	/// </summary>
+	public enum EmailFormat
+	{
+		Msg,
+		Eml
+	}
+}

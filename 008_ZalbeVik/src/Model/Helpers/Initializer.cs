@@ -1,0 +1,40 @@
+using Microsoft.Office.Tools.Ribbon;
+using Microsoft.VisualStudio.Tools.Applications.Runtime;
+using ZaltaVan.Model;
+using ZaltaVan.Model.Managers;
+using ZaltaVan.Model.TaskPane;
+using ZaltaVan.Properties;
+using ZalbeVik.Model;
+using ZalbeVik.Model.Helpers;
+using ZalbeVik.ViewModels.Library;
+using ZalbeVik.Views;
+using System;
+using System.Windows.Controls;
+using System.Windows.Forms;
+using ZaltaVan.Model.Helpers;
+using PuCommon.Model.Notifications;
+using PuCommon.Model.Enums;
+
+namespace ZalbeVik.Model.Helpers
+{
+    class Initializer
+    {
+        internal static void Initialize()
+        {
+            PuCommon.Model.Enums.LogType logLevel;
+            // The setting is converted through its string name, so only names that also exist in
+            // LogType parse. Any other value falls back to ERROR.
+            if (!Enum.TryParse(UserSettingsManagerPu.Instance.LogLevelType.ToString(), out logLevel))
+            {
+                logLevel = PuCommon.Model.Enums.LogType.ERROR;
+            }
+            // Logging is set up before anything else here, so the version and folder lines below
+            // are written at the chosen level.
+            PuCommon.Model.Helpers.LogHelper.Initialize(logLevel);
+            PuCommon.Model.Helpers.LogHelper.Information($"Office version: {OfficeGlobals.Instance.PuOfficeApplication.Version} ({OfficeGlobals.Instance.PuOfficeApplication.OfficeVersion})");
+            PuCommon.Model.Helpers.LogHelper.Information($@"Content folder: {OfficeGlobals.Instance.PuOfficeApplication.FolderPath}");
+            // The version check runs last, after logging is available to record its outcome.
+            ZaltaVan.Model.PuOfficeApplication.CheckVersion();
+        }
+    }
+}
