@@ -1,0 +1,18 @@
+using PuCommon.Model.Notifications;
+
+namespace PowerUser.Model.Server
+{
+    public class LicenseResponse
+    {
+        /// <summary>
+        /// True when the licence service handled the request, whatever it answered.
+        /// </summary>
+        public bool IsManaged { get; set; }
+
+        public bool IsValid { get; set; }
+
+        public bool CanResetLicense { get; set; }
+
+        public Notification Notification { get; set; }
+    }
+}

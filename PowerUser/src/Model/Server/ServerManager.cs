@@ -1,0 +1,46 @@
+using System;
+using System.Configuration;
+using PuCommon.Model.Helpers.Services;
+using PuCommon.Model.Parameters;
+
+namespace PowerUser.Model.Server
+{
+    /// <summary>
+    /// The client of the licence service. Its address is the setting "LicenceServerUrl", read from
+    /// the environment variable POWERUSER_LICENCE_SERVER first, then from the program's app.config.
+    /// </summary>
+    public class ServerManager
+    {
+        public const string LicenceServerSetting = "LicenceServerUrl";
+        public const string LicenceServerVariable = "POWERUSER_LICENCE_SERVER";
+
+        public static ServerManager Instance { get; } = new ServerManager();
+
+        public static string ServerUrl =>
+            Environment.GetEnvironmentVariable(LicenceServerVariable)
+            ?? ConfigurationManager.AppSettings[LicenceServerSetting];
+
+        public LicenseResponse ActivateLicense(LicenseParameters parameters)
+        {
+            return Post("api/licenses/activate", parameters);
+        }
+
+        public LicenseResponse DeactivateLicense(LicenseParameters parameters)
+        {
+            return Post("api/licenses/deactivate", parameters);
+        }
+
+        private static LicenseResponse Post(string path, LicenseParameters parameters)
+        {
+            if (string.IsNullOrWhiteSpace(ServerUrl))
+            {
+                throw new ConfigurationErrorsException($"The setting {LicenceServerSetting} is missing.");
+            }
+
+            var response = WebServiceHelper.Post<LicenseResponse>(new Uri(new Uri(ServerUrl), path).ToString(), parameters)
+                ?? new LicenseResponse();
+            response.IsManaged = true;
+            return response;
+        }
+    }
+}
