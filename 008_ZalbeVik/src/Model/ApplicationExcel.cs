@@ -24,7 +24,6 @@ using ZalbeVik.Model.Helpers;
 using PuCommon.Model;
 using PuCommon.Model.Helpers;
 using PuCommon.Model.Notifications;
-using PuCommon.Model.Notifications.Actions;
 using PuCommon.Properties;
 using Application = Microsoft.Office.Interop.Excel.Application;
 

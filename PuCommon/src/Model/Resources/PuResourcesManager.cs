@@ -1,0 +1,15 @@
+using System.Globalization;
+
+namespace PuCommon.Model.Resources
+{
+    public static class PuResourcesManager
+    {
+        /// <summary>
+        /// The suffix of localized resource files for the user interface language, e.g. "en-us".
+        /// </summary>
+        public static string GetLanguageSuffix()
+        {
+            return CultureInfo.CurrentUICulture.Name.ToLowerInvariant();
+        }
+    }
+}
