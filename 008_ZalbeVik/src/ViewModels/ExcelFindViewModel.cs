@@ -5,7 +5,6 @@ using PowerUser.ViewModels;
 using ZalbeVik.Model;
 using PuCommon.Model;
 using PuCommon.Model.Helpers;
-using PuCommon.Model.ProgressManagers;
 using PuCommon.Properties;
 using PuCommon.ViewModels.Common;
 

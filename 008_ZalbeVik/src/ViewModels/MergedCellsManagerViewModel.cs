@@ -8,7 +8,7 @@ using ZalbeVik.Model;
 using ZalbeVik.Model.Helpers;
 using PuCommon.Model;
 using PuCommon.Model.FeatureUsages;
-using PuCommon.Model.ProgressManagers;
+using PuCommon.Views.Helpers;
 using PuCommon.Properties;
 using PuCommon.ViewModels.Common;
 using LogHelper = PuCommon.Model.Helpers.LogHelper;

@@ -3,7 +3,6 @@ using ZaltaVan.Model.CustomUI.Artefacts;
 using ZaltaVan.Model.CustomUI.Interfaces.Support;
 using ZaltaVan.Model.Library.Filters;
 using ZalbeVik.ViewModels;
-using PuCommon.Model.EventsModels;
 using PuCommon.Model.Resources;
 using PuCommon.Properties;
 using PuCommon.Views.Common;

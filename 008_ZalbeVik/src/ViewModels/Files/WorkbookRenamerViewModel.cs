@@ -5,7 +5,6 @@ using ZaltaVan.Model.Feeds;
 using ZaltaVan.Model.TabExplorer;
 using ZalbeVik.Model.Helpers;
 using PuCommon.Model;
-using PuCommon.Model.Drawing;
 using PuCommon.Model.Helpers;
 using PuCommon.Model.Resources;
 using PuCommon.Properties;

@@ -4,7 +4,7 @@ using ZalbeVik.Model.Helpers;
 using ZalbeVik.Model.Formula;
 using ZalbeVik.Views.Move;
 using ZalbeVik.Model.Helpers.Extensions;
-using PuCommon.FeatureUsages;
+using PuCommon.Model.FeatureUsages;
 using PuCommon.Model.Helpers;
 using PuCommon.Model.Notifications;
 using PuCommon.Model.Resources;

@@ -9,7 +9,6 @@ using PuCommon.Model.Enums;
 using PuCommon.Model.Helpers;
 using PuCommon.Model.Notifications;
 using PuCommon.Properties;
-using PuCommon.RestClient;
 
 namespace ZalbeVik.ViewModels.Library.Templates
 {

@@ -1,4 +1,4 @@
-namespace PuCommon.Model
+namespace PuCommon.Model.Helpers
 {
     public class PuPoint
     {

@@ -1,4 +1,6 @@
-namespace PuCommon.ViewModels.Common
+using PuCommon.ViewModels.Common;
+
+namespace PuCommon.Model
 {
     /// <summary>
     /// Base of a library tile: an image shown at a given size.
