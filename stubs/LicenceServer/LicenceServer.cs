@@ -47,12 +47,19 @@ namespace LicenceServer
                     return;
                 }
 
-                var body = Encoding.UTF8.GetBytes(Refusal);
-                context.Response.StatusCode = (int)HttpStatusCode.Forbidden;
-                context.Response.ContentType = "application/json";
-                context.Response.ContentLength64 = body.Length;
-                context.Response.OutputStream.Write(body, 0, body.Length);
-                context.Response.Close();
+                try
+                {
+                    var body = Encoding.UTF8.GetBytes(Refusal);
+                    context.Response.StatusCode = (int)HttpStatusCode.Forbidden;
+                    context.Response.ContentType = "application/json";
+                    context.Response.ContentLength64 = body.Length;
+                    context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                }
+                catch (Exception)
+                {
+                    // The listener has already answered a malformed request itself.
+                }
             }
         }
 
