@@ -1,6 +1,8 @@
 // Stand-in for the licence servers (the Excel add-in family's licence service, the migration
 // licence server, the provisioner's online licence server and the farm licence web service).
-// It listens on 127.0.0.1 and refuses every request, in the form that each caller reads.
+// It listens on 127.0.0.1 and refuses every request, in the form that each caller reads:
+// api/licences (migration) gets no licence, api/tenants/{id}/status an unknown tenant, and
+// every other request (the activator's api/licenses/...) a refusal with a notification.
 using System;
 using System.Net;
 using System.Text;
@@ -13,6 +15,12 @@ namespace LicenceServer
         private const string Refusal =
             "{\"IsManaged\":true,\"IsValid\":false,\"CanResetLicense\":false," +
             "\"Notification\":{\"Title\":\"License refused\",\"Message\":\"The license server refused this license key.\"}}";
+
+        // The migration licence client reads a JSON string holding the licence: a blank one is none.
+        private const string NoLicence = "\"\"";
+
+        // The migration licence panel reads the tenant's status: the service knows no licensed tenant.
+        private const string NoLicenceTenant = "\"NotFound\"";
 
         private readonly HttpListener _listener = new HttpListener();
 
@@ -49,8 +57,10 @@ namespace LicenceServer
 
                 try
                 {
-                    var body = Encoding.UTF8.GetBytes(Refusal);
-                    context.Response.StatusCode = (int)HttpStatusCode.Forbidden;
+                    var path = context.Request.Url.AbsolutePath;
+                    var tenantStatus = path.StartsWith("/api/tenants/") && path.EndsWith("/status");
+                    var body = Encoding.UTF8.GetBytes(tenantStatus ? NoLicenceTenant : path == "/api/licences" ? NoLicence : Refusal);
+                    context.Response.StatusCode = (int)(tenantStatus ? HttpStatusCode.OK : HttpStatusCode.Forbidden);
                     context.Response.ContentType = "application/json";
                     context.Response.ContentLength64 = body.Length;
                     context.Response.OutputStream.Write(body, 0, body.Length);
