@@ -9,7 +9,7 @@ namespace PuCommon.Model
     /// A small progress window with a title, a message and an optional percentage. It runs on a thread
     /// of its own so that it keeps drawing while the caller's thread is busy with Office.
     /// </summary>
-    public static class ProgressManager
+    public static partial class ProgressManager
     {
         private static readonly object Lock = new object();
         private static ProgressView _view;

@@ -10,7 +10,7 @@ using System.Runtime.CompilerServices;
 
 namespace PuCommon.Properties
 {
-    public class Translations
+    public partial class Translations
     {
         private static ResourceManager _resourceManager;
 

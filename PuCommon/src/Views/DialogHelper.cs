@@ -8,7 +8,7 @@ namespace PuCommon.Views
     /// <summary>
     /// Opens the add-in's windows over the Office window of the process.
     /// </summary>
-    public class DialogHelper
+    public partial class DialogHelper
     {
         public static DialogHelper Instance { get; } = new DialogHelper();
 

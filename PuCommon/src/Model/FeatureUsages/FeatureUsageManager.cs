@@ -9,7 +9,7 @@ namespace PuCommon.Model.FeatureUsages
     /// Counts how often each feature is used, per key, in a settings file of the user. Nothing is sent
     /// anywhere.
     /// </summary>
-    public static class FeatureUsageManager
+    public static partial class FeatureUsageManager
     {
         private static readonly object Lock = new object();
 

@@ -16,7 +16,7 @@ namespace PuCommon.Model.Helpers
     /// Saves what the user has on the clipboard before an operation that goes through it, and puts it
     /// back afterwards.
     /// </summary>
-    public class ClipboardHelper
+    public partial class ClipboardHelper
     {
         public static ClipboardHelper Instance { get; } = new ClipboardHelper();
 

@@ -3,7 +3,7 @@ namespace PuCommon.Model.Helpers
     /// <summary>
     /// Switches for trying the add-in while developing. Both are off in a release.
     /// </summary>
-    public class ConstantsForDebug
+    public partial class ConstantsForDebug
     {
         public static ConstantsForDebug Instance { get; } = new ConstantsForDebug();
 

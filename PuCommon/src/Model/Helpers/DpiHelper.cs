@@ -11,7 +11,7 @@ namespace PuCommon.Model.Helpers
         PerMonitorAwareV2 = -4
     }
 
-    public static class DpiHelper
+    public static partial class DpiHelper
     {
         [DllImport("user32.dll")]
         private static extern IntPtr SetThreadDpiAwarenessContext(IntPtr dpiContext);

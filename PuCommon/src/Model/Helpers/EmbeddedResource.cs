@@ -3,7 +3,7 @@ using System.Reflection;
 
 namespace PuCommon.Model.Helpers
 {
-    public class EmbeddedResource
+    public partial class EmbeddedResource
     {
         public static EmbeddedResource Instance { get; } = new EmbeddedResource();
 

@@ -2,7 +2,7 @@ using System.Globalization;
 
 namespace PuCommon.Model.Helpers
 {
-    public static class FormatHelper
+    public static partial class FormatHelper
     {
         /// <summary>
         /// A number written with the current culture becomes a percentage text ("0.0678" gives

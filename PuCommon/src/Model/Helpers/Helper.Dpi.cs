@@ -11,12 +11,13 @@ namespace PuCommon.Model.Helpers
         private static extern uint GetDpiForWindow(IntPtr hWnd);
 
         /// <summary>
-        /// Scales a point given in 96-dpi units to the dpi of the window.
+        /// Turns a point in screen pixels into the device-independent units (1/96 inch) in which WPF
+        /// places windows, at the dpi of the given window's monitor.
         /// </summary>
         public static PuPoint GetDpiAwarePoint(float x, float y, nint hWnd)
         {
             var scale = GetDpiForWindow(hWnd) / DEFAULT_DPI;
-            return new PuPoint(x * scale, y * scale);
+            return new PuPoint(x / scale, y / scale);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace PuCommon.Model.Helpers
     /// Writes one line per message to a log file under the user's application-data folder. Messages
     /// below the level given to Initialize are dropped; until Initialize is called the level is ERROR.
     /// </summary>
-    public static class LogHelper
+    public static partial class LogHelper
     {
         private static readonly object Lock = new object();
         private static LogType _level = LogType.ERROR;

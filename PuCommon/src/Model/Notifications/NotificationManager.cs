@@ -7,7 +7,7 @@ namespace PuCommon.Model.Notifications
     /// <summary>
     /// Hands each notification to the listeners of NotificationAdded, which show it.
     /// </summary>
-    public static class NotificationManager
+    public static partial class NotificationManager
     {
         public static event EventHandler<Notification> NotificationAdded;
 

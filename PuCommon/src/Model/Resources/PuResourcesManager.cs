@@ -2,7 +2,7 @@ using System.Globalization;
 
 namespace PuCommon.Model.Resources
 {
-    public static class PuResourcesManager
+    public static partial class PuResourcesManager
     {
         /// <summary>
         /// The suffix of localized resource files for the user interface language, e.g. "en-us".

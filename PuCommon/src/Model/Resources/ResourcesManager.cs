@@ -4,7 +4,7 @@ using System.Windows.Media.Imaging;
 
 namespace PuCommon.Model.Resources
 {
-    public static class ResourcesManager
+    public static partial class ResourcesManager
     {
         /// <summary>
         /// An image of the Resources/Images folder of this assembly, by file name.

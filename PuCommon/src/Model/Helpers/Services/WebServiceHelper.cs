@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 
 namespace PuCommon.Model.Helpers.Services
 {
-    public static class WebServiceHelper
+    public static partial class WebServiceHelper
     {
         /// <summary>
         /// Posts the parameters as JSON and reads the JSON answer, also when the service answers

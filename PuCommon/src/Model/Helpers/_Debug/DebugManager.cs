@@ -7,7 +7,7 @@ namespace PuCommon.Model.Helpers._Debug
     /// <summary>
     /// Messages meant for developers: shown as notifications in a debug build only, always logged.
     /// </summary>
-    public static class DebugManager
+    public static partial class DebugManager
     {
         public static void AddDebugNotification(string message)
         {
