@@ -102,9 +102,21 @@ namespace PuCommon.Model.Helpers
             return JsonConvert.SerializeObject(value);
         }
 
+        /// <summary>
+        /// The object written by Serialize; the default of T for a text that holds none, such as the
+        /// alternative text of a shape made by an older version.
+        /// </summary>
         public static T Deserialize<T>(this string value)
         {
-            return JsonConvert.DeserializeObject<T>(value);
+            if (string.IsNullOrEmpty(value)) return default;
+            try
+            {
+                return JsonConvert.DeserializeObject<T>(value);
+            }
+            catch (JsonException)
+            {
+                return default;
+            }
         }
     }
 }
