@@ -1,5 +1,6 @@
 using RallaVik.SharePoint.WebServices.Core;
 using Microsoft.SharePoint.Client;
+using Microsoft.Identity.Client;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
