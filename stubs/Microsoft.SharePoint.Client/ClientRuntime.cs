@@ -47,7 +47,8 @@ namespace Microsoft.SharePoint.Client
 
         public void Load<T>(T clientObject, params Expression<Func<T, object>>[] retrievals) where T : ClientObject
         {
-            var existsOnly = retrievals.Length > 0 && retrievals.All(r => r.Body.ToString().EndsWith(".Exists"));
+            var existsOnly = retrievals.Length > 0 && retrievals.All(r =>
+                ((r.Body as UnaryExpression)?.Operand ?? r.Body) is MemberExpression member && member.Member.Name == "Exists");
             _loads.Add(() => clientObject.Ensure(existsOnly));
         }
 
