@@ -170,7 +170,6 @@ namespace Microsoft.SharePoint.Client
         }
 
         public string ServerErrorTypeName { get; }
-        public int ServerErrorCode { get; } = -2146232832;
     }
 
     public partial class WebRequestEventArgs : EventArgs

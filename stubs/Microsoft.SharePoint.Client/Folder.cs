@@ -68,7 +68,6 @@ namespace Microsoft.SharePoint.Client
         public string Name => Path.GetFileName(Locate());
         public string ServerRelativeUrl => Context.ServerRelativeOf(Locate());
         public bool Exists => System.IO.File.Exists(Locate());
-        public long Length => new FileInfo(Locate()).Length;
         public DateTime TimeLastModified => ((DateTime?)StubStore.GetValue(ItemXml, "Modified") ?? System.IO.File.GetLastWriteTimeUtc(Locate())).ToUniversalTime();
         public FileLevel Level => (FileLevel)((int?)ItemXml?.Attribute("Level") ?? (int)FileLevel.Published);
         public ListItem ListItemAllFields => new ListItem(Context, () => MetaFile);
@@ -177,8 +176,6 @@ namespace Microsoft.SharePoint.Client
 
         public ContentType ContentType => new ContentType(Context, () =>
             Path.Combine(StubStore.ListDirOf(ContentPath), (string)StubStore.GetValue(ItemXml, "ContentTypeId")));
-
-        public List ParentList => new List(Context, () => StubStore.ListDirOf(ContentPath));
 
         public void Update() => QueueUpdate();
 

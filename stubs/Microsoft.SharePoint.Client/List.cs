@@ -69,9 +69,6 @@ namespace Microsoft.SharePoint.Client
         public string DefaultViewUrl => Context.ServerRelativeOf(Locate()) +
             (BaseTemplate == (int)ListTemplateType.DocumentLibrary ? "/Forms/AllItems.aspx" : "/AllItems.aspx");
 
-        public int ItemCount => Directory.GetFiles(Locate(), "*.xml", SearchOption.AllDirectories)
-            .Count(f => Path.GetFileName(f) == StubStore.ItemFile || Path.GetFileName(Path.GetDirectoryName(f)) == StubStore.ItemsDir);
-
         public Folder RootFolder => new Folder(Context, Locate);
         public FieldCollection Fields => new FieldCollection(Context, Locate);
         public ContentTypeCollection ContentTypes => new ContentTypeCollection(Context, Locate);
@@ -116,8 +113,7 @@ namespace Microsoft.SharePoint.Client
 
         public Guid Id => Get<Guid>("Id");
         public string InternalName => Get<string>("InternalName");
-        public string StaticName => Get<string>("InternalName");
-        public string Title { get => Get<string>("Title"); set => Set("Title", value); }
+        public string Title => Get<string>("Title");
         public FieldType FieldTypeKind => Get<FieldType>("Type");
         public string TypeAsString => FieldTypeKind.ToString();
         public string DefaultValue { get => Get<string>("DefaultValue"); set => Set("DefaultValue", value); }
@@ -135,8 +131,6 @@ namespace Microsoft.SharePoint.Client
     public partial class FieldText : Field
     {
         internal FieldText(ClientRuntimeContext context, Func<string> locate) : base(context, locate) { }
-
-        public int MaxLength { get => Get<int?>("MaxLength") ?? 255; set => Set("MaxLength", value); }
     }
 
     public partial class FieldCollection : ClientObjectCollection<Field>
@@ -197,7 +191,6 @@ namespace Microsoft.SharePoint.Client
         internal override void Ensure(bool existsOnly) => _ = Element;
 
         public ContentTypeId Id => new ContentTypeId(Get<string>("Id"));
-        public string StringId => Get<string>("Id");
         public string Name => Get<string>("Name");
     }
 

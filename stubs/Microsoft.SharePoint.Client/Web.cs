@@ -17,7 +17,6 @@ namespace Microsoft.SharePoint.Client
         public Guid Id => Get<Guid>("Id");
         public string Title { get => Get<string>("Title"); set => Set("Title", value); }
         public string Description { get => Get<string>("Description"); set => Set("Description", value); }
-        public string WebTemplate => Get<string>("WebTemplate");
         public string Url => Context.UrlOf(Locate());
         public string ServerRelativeUrl => Context.ServerRelativeOf(Locate());
 
@@ -96,7 +95,6 @@ namespace Microsoft.SharePoint.Client
 
         public Guid Id => Get<Guid>("Id");
         public string Url => Context.UrlOf(Locate());
-        public string ServerRelativeUrl => Context.ServerRelativeOf(Locate());
         public Web RootWeb => new Web(Context, Locate);
     }
 
@@ -123,9 +121,6 @@ namespace Microsoft.SharePoint.Client
 
         internal override string MetaFile => Path.Combine(StubStore.Root, "_user.xml");
 
-        public int Id => Get<int>("Id");
         public string LoginName => Get<string>("LoginName");
-        public string Title => Get<string>("Title");
-        public string Email => Get<string>("Email");
     }
 }
