@@ -398,11 +398,11 @@ namespace RallaVik.Solutions.Provisioning.Console
                     object value = null;
                     switch( customArgument.ArgumentType )
                     {
-                        case BulkPackageCustomArgumentType.Text:
+                        case CustomArgumentType.String:
                             value = arguments.GetStringProperty( customArgument.Name, customArgument.Required );
                             break;
                         default:
-                            // Text is the only supported argument type. Any other type throws,
+                            // String is the only supported argument type. Any other type throws,
                             // even when the argument is optional and present.
                             throw new ArgumentException( $"Unable to update fields, as the custom argument '{customArgument.Name}' of type '{customArgument.ArgumentType}' is currently not a supported type." );
                     }
@@ -831,9 +831,9 @@ namespace RallaVik.Solutions.Provisioning.Console
             try
             {
                 var shell = "RallaVik.Solutions.Provisioning.Shared.ProvisioningClient";
-                // The client is resolved through its registered ProgID. If it is not registered,
-                // GetTypeFromProgID returns null, and this method returns false.
-                var provisioningClientType = Type.GetTypeFromProgID( shell );
+                // The client is resolved through its registered ProgID, or else by that type name in
+                // its assembly. If neither is found, this method returns false.
+                var provisioningClientType = GetProvisioningClientType( shell );
                 if( provisioningClientType != null )
                 {
                     // The "as" cast gives null if the type does not implement the interface, and
@@ -859,7 +859,7 @@ namespace RallaVik.Solutions.Provisioning.Console
                 // CheckSessionEnabled clears.
                 CredentialProviderUtility.InitDefaults( FilePaths.TokenCacheDirectory() );
                 var shell = "RallaVik.Solutions.Provisioning.Shared.ProvisioningClient";
-                var provisioningClientType = Type.GetTypeFromProgID( shell );
+                var provisioningClientType = GetProvisioningClientType( shell );
                 if( provisioningClientType != null )
                 {
                     provisioningClient = Activator.CreateInstance( provisioningClientType, new ClientContextFactory( FilePaths.TokenCacheDirectory() ),
@@ -874,6 +874,22 @@ namespace RallaVik.Solutions.Provisioning.Console
 
             provisioningClient = null;
             return false;
+        }
+
+        /// <summary>
+        /// Where there is no COM registration (or no COM, as under Mono), the type of that name is
+        /// taken from its assembly.
+        /// </summary>
+        private static Type GetProvisioningClientType( string progId )
+        {
+            try
+            {
+                return Type.GetTypeFromProgID( progId ) ?? Type.GetType( progId + ", RallaVik.Solutions.Provisioning.Shared" );
+            }
+            catch( Exception )
+            {
+                return Type.GetType( progId + ", RallaVik.Solutions.Provisioning.Shared" );
+            }
         }
 
         /// <summary>

@@ -55,9 +55,8 @@ namespace RallaVik.Solutions.Provisioning.Console.Helpers
 
             foreach (var arg in args)
             {
-                // Upper-casing makes the switches case-insensitive. It uses the current culture's
-                // rules.
-                var option = arg.ToUpper();
+                // Upper-casing makes the switches case-insensitive.
+                var option = arg.ToUpperInvariant();
 
                 switch (option)
                 {
@@ -224,7 +223,7 @@ namespace RallaVik.Solutions.Provisioning.Console.Helpers
             System.Console.WriteLine("\tTo view all options: /? /all");
             System.Console.WriteLine("\tTo view Languages: /? /languages");
             System.Console.WriteLine("\tTo view Site Templates: /? /sitetemplates");
-            System.Console.WriteLine("\tTo view Timezones: /? /timeszones");
+            System.Console.WriteLine("\tTo view Timezones: /? /timezones");
             System.Console.WriteLine("\tTo view Check Configuration: /? /checkConfig");
             System.Console.WriteLine("\tTo view Deploy Configuration: /? /deployConfig");
             System.Console.WriteLine("\tTo view Add To Library command: /? /AddToLibrary");
@@ -238,7 +237,7 @@ namespace RallaVik.Solutions.Provisioning.Console.Helpers
             System.Console.WriteLine("\tTo view Create DocumentSet command: /? /CreateDocumentSet");
             System.Console.WriteLine("\tTo view Batch File command: /? /BatchFile");
             System.Console.WriteLine("\tTo view Excel File command: /? /ExcelFile");
-            System.Console.WriteLine("\tTo view more than one option: /? /languages /site /library");
+            System.Console.WriteLine("\tTo view more than one option: /? /languages /createSite /createLibrary");
             System.Console.WriteLine("Global Arguments");
             System.Console.WriteLine("\t-sessionEnabled: accepted values are 1, true, 0, false");
             System.Console.WriteLine("Information");
@@ -326,7 +325,7 @@ namespace RallaVik.Solutions.Provisioning.Console.Helpers
             System.Console.WriteLine("\t-operation AddToLibrary");
             // Sample library URL. The web URL is derived from it elsewhere by dropping the last
             // path segment.
-            System.Console.WriteLine("\t-url \"http://xyz.sharepoint.com/sites/abc/library1");
+            System.Console.WriteLine("\t-url \"http://xyz.sharepoint.com/sites/abc/library1\"");
             System.Console.WriteLine("\t-packageKey MV_CM");
             System.Console.WriteLine("\t-optionKey MV_CM_MM_ADD_LIBRARY");
             System.Console.WriteLine("Example");
@@ -380,7 +379,7 @@ namespace RallaVik.Solutions.Provisioning.Console.Helpers
             // This operation is described as available on Office 365 only.
             System.Console.WriteLine("\tOffice 365 only");
             System.Console.WriteLine("Example");
-            System.Console.WriteLine($@"-operation CreateChannel -url ""http://xyz.sharepoint.com/sites/abc"" -packageKey MV -optionKey MV_DMF_Create_Channel -displayName ""Channel 1"" -description ""Channel 1""");
+            System.Console.WriteLine($@"-operation CreateChannel -url ""http://xyz.sharepoint.com/sites/abc"" -packageKey MV -optionKey MV_Create_Channel -displayName ""Channel 1"" -description ""Channel 1""");
         }
 
         private static void OutputCreateLibrary()
@@ -392,6 +391,7 @@ namespace RallaVik.Solutions.Provisioning.Console.Helpers
             System.Console.WriteLine("\t-url \"http://xyz.sharepoint.com/sites/abc/library1\"");
             System.Console.WriteLine("\t-packageKey MV_DMF");
             System.Console.WriteLine("\t-optionKey MV_DMF_Create_Library");
+            System.Console.WriteLine("\t-name \"Library 1\"");
             System.Console.WriteLine("Optional Arguments");
             System.Console.WriteLine("\t-description \"Library 1\"");
             System.Console.WriteLine("Example");
@@ -448,7 +448,7 @@ namespace RallaVik.Solutions.Provisioning.Console.Helpers
             System.Console.WriteLine("\t-siteTemplate: STS#3 is 'SharePoint Modern Team Site', to view the complete list enter /? /sitetemplates");
             System.Console.WriteLine("\t-storage (gigabytes): 1 is equal to one gigabyte, minimum is 1, maximum is 100");
             System.Console.WriteLine("\t-timezoneId: 76 is '(GMT + 10:00) Canberra, Melbourne, Sydney', to view the complete list enter /? /timezones");
-            System.Console.WriteLine("\t-administrators: add administrators");
+            System.Console.WriteLine("\t-administrator: add administrators");
             System.Console.WriteLine("\t-includeList: accepted values are 1, true, 0, false");
             System.Console.WriteLine("Example");
             System.Console.WriteLine($@"-operation CreateSiteCollection -url ""https://xyz.sharepoint.com/sites/abc"" -packageKey MV -optionKey MV_Create_SiteCollection -siteTemplate STS#3 -title ""A B C"" -languageId 1033 -timezoneId 76 -storage 1");
@@ -482,7 +482,7 @@ namespace RallaVik.Solutions.Provisioning.Console.Helpers
             System.Console.WriteLine("\t-mailEnabled: accepted values are 1, true, 0, false, if not specified it defaults to true");
             System.Console.WriteLine("\t-securityEnabled: accepted values are 1, true, 0, false, if not specified it defaults to false");
             System.Console.WriteLine("Example");
-            System.Console.WriteLine($@"RallaVik.Solutions.Provisioning.Console.exe -operation CreateTeam -packageKey MV -optionKey MV_Create_Team -url ""http://xyz.sharepoint.com"" -displayName ""Team 1"" -mailNickName Team1 -discription ""Team 1"" -visibility Private -mailEnabled 1 -securityEnabled 0 -members ""jane.smith@xyz.onmicrosoft.com;john.doe@xyz.onmicrosoft.com""");
+            System.Console.WriteLine($@"RallaVik.Solutions.Provisioning.Console.exe -operation CreateTeam -packageKey MV -optionKey MV_Create_Team -url ""http://xyz.sharepoint.com"" -displayName ""Team 1"" -mailNickName Team1 -description ""Team 1"" -visibility Private -mailEnabled 1 -securityEnabled 0 -members ""jane.smith@xyz.onmicrosoft.com;john.doe@xyz.onmicrosoft.com""");
 
         }
 
@@ -503,9 +503,9 @@ namespace RallaVik.Solutions.Provisioning.Console.Helpers
             System.Console.WriteLine("\t-components \"FolderStructureOne_ListContents;FolderStructureTwo_ListContents\"");
             System.Console.WriteLine("Example");
             // Two examples are shown: one without a file path and one with it.
-            System.Console.WriteLine(@"RallaVik.Solutions.Provisioning.Console.exe -operation CreateDocumentSet -packageKey MV -optionKey MV_DocumentSet_Create -url ""https://xyz.sharepoint.com/sites/sitecollection/library"" -name ""docset"" -parentcontenttypeid ""0x0120D520"" -sessionenabled 1");
+            System.Console.WriteLine(@"RallaVik.Solutions.Provisioning.Console.exe -operation CreateDocumentSet -packageKey MV -optionKey MV_DocumentSet_Create -url ""https://xyz.sharepoint.com/sites/sitecollection/library"" -displayName ""docset"" -parentcontenttypeid ""0x0120D520"" -sessionenabled 1");
             System.Console.WriteLine("Example with filepath");
-            System.Console.WriteLine(@"RallaVik.Solutions.Provisioning.Console.exe -operation CreateDocumentSet -packageKey MV -optionKey MV_DocumentSet_Create -url ""https://xyz.sharepoint.com/sites/sitecollection/library"" -name ""docset"" -parentcontenttypeid ""0x0120D520"" -filepath ""C:\Temp\DocumentSet.xml"" -sessionenabled 1");
+            System.Console.WriteLine(@"RallaVik.Solutions.Provisioning.Console.exe -operation CreateDocumentSet -packageKey MV -optionKey MV_DocumentSet_Create -url ""https://xyz.sharepoint.com/sites/sitecollection/library"" -displayName ""docset"" -parentcontenttypeid ""0x0120D520"" -filepath ""C:\Temp\DocumentSet.xml"" -sessionenabled 1");
 
         }
 

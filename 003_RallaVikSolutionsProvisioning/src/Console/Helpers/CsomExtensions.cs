@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using Microsoft.SharePoint.Client;
+using RallaVik.Solutions.Provisioning.Console.Domain.Custom;
 
 namespace RallaVik.Solutions.Provisioning.Console.Helpers
 {
@@ -27,6 +29,37 @@ namespace RallaVik.Solutions.Provisioning.Console.Helpers
 
             list = null;
             return false;
+        }
+
+        /// <summary>
+        /// Writes each update to the list field of that internal name (case ignored): a calculated
+        /// field gets the value as its formula, a text field as its default value.
+        /// </summary>
+        public static void UpdateList(this ClientContext context, List list, FieldUpdates fieldUpdates)
+        {
+            context.Load(list.Fields);
+            context.ExecuteQuery();
+
+            foreach (var update in fieldUpdates.GetUpdates())
+            {
+                var field = list.Fields.FirstOrDefault(f => f.InternalName.Equals(update.Key, StringComparison.OrdinalIgnoreCase));
+                if (field == null)
+                {
+                    throw new ArgumentException($"Unable to update list / library, as the list '{list.Title}' does not contain the field '{update.Key}'.");
+                }
+
+                switch (field.FieldTypeKind)
+                {
+                    case FieldType.Calculated:
+                        context.UpdateListCalculatedField(list, field, update.Value?.ToString());
+                        break;
+                    case FieldType.Text:
+                        context.UpdateListTextField(list, field, update.Value?.ToString());
+                        break;
+                    default:
+                        throw new ArgumentException($"Unable to update the field '{field.InternalName}', as fields of type '{field.FieldTypeKind}' are not supported.");
+                }
+            }
         }
 
         private static void UpdateListCalculatedField(this ClientContext context, List list, Field field, string value)

@@ -55,11 +55,11 @@ namespace RallaVik.Solutions.Provisioning.Console.Utilities
         /// </summary>
         public static void DeleteTempLog()
         {
-            if (File.Exists(FilePaths.TempLogFilePath))
+            if (File.Exists(FilePaths.StandaloneTempLogFilePath))
             {
                 try
                 {
-                    File.Delete(FilePaths.TempLogFilePath);
+                    File.Delete(FilePaths.StandaloneTempLogFilePath);
                 }
                 catch (Exception)
                 {

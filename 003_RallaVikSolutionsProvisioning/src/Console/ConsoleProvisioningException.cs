@@ -1,0 +1,11 @@
+using System;
+
+namespace RallaVik.Solutions.Provisioning.Console
+{
+    public class ConsoleProvisioningException : Exception
+    {
+        public ConsoleProvisioningException( string message ) : base( message )
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using RallaVik.Solutions.Provisioning.Interfaces;
+
+namespace RallaVik.Solutions.Provisioning.Shared
+{
+    public class ConfigurationCheckResult : IConfigurationCheckResult
+    {
+        public string SolutionDetails { get; set; }
+    }
+}
