@@ -11,7 +11,6 @@ namespace RallaVik.Solutions.Provisioning.LicenceCheck.Domain
     public class MiverenLicence
     {
         public Guid FarmId { get; }
-        public string Code { get; }
         public DateTime ExpiryDate { get; }
         public bool IsExpired => ExpiryDate < DateTime.Now;
         /// <summary>Fewer than 10 days left; also true once expired.</summary>
@@ -20,7 +19,6 @@ namespace RallaVik.Solutions.Provisioning.LicenceCheck.Domain
         public MiverenLicence(Guid farmId, XmlElement productElement)
         {
             FarmId = farmId;
-            Code = productElement.GetAttribute("code");
             if (DateTime.TryParse(productElement.GetAttribute("expirydate"), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out DateTime expiryDate))
             {
                 ExpiryDate = expiryDate.Kind == DateTimeKind.Utc ? expiryDate.ToLocalTime() : expiryDate;
