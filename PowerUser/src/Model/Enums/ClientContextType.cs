@@ -5,6 +5,7 @@ namespace PowerUser.Model.Enums
     /// </summary>
     public enum ClientContextType
     {
-        Activator
+        Activator,
+        AddIn
     }
 }

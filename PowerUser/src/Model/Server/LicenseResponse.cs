@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using PuCommon.Model.Notifications;
 
 namespace PowerUser.Model.Server
@@ -14,5 +15,10 @@ namespace PowerUser.Model.Server
         public bool CanResetLicense { get; set; }
 
         public Notification Notification { get; set; }
+
+        /// <summary>
+        /// The company's shared Excel template libraries that come with the licence.
+        /// </summary>
+        public List<string> SharedExcelTemplatesLibraries { get; set; }
     }
 }

@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using PuCommon.Model.Helpers.Services;
 using PuCommon.Model.Parameters;
+using PowerUser.Model.Server;
 
-namespace PowerUser.Model.Server
+namespace PowerUser.Model.Helpers
 {
     /// <summary>
     /// The client of the licence service. Its address is the setting "LicenceServerUrl", read from
@@ -19,6 +21,13 @@ namespace PowerUser.Model.Server
         public static string ServerUrl =>
             Environment.GetEnvironmentVariable(LicenceServerVariable)
             ?? ConfigurationManager.AppSettings[LicenceServerSetting];
+
+        /// <summary>
+        /// Whether the licence service's last answer named company template libraries.
+        /// </summary>
+        public bool HasSharedExcelTemplatesLibraries => SharedExcelTemplatesLibraries.Count > 0;
+
+        public List<string> SharedExcelTemplatesLibraries { get; private set; } = new List<string>();
 
         public LicenseResponse ActivateLicense(LicenseParameters parameters)
         {
@@ -40,6 +49,7 @@ namespace PowerUser.Model.Server
             var response = WebServiceHelper.Post<LicenseResponse>(new Uri(new Uri(ServerUrl), path).ToString(), parameters)
                 ?? new LicenseResponse();
             response.IsManaged = true;
+            Instance.SharedExcelTemplatesLibraries = response.SharedExcelTemplatesLibraries ?? new List<string>();
             return response;
         }
     }

@@ -1,0 +1,9 @@
+using PowerUser.Model.CustomUI.Artefacts;
+
+namespace PowerUser.Model.CustomUI.Interfaces
+{
+    public interface IArtefact
+    {
+        IControlContainer GetArtefact(PuArtefact artefact);
+    }
+}

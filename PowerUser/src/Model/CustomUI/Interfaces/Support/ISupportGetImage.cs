@@ -1,0 +1,9 @@
+using System;
+
+namespace PowerUser.Model.CustomUI.Interfaces.Support
+{
+    public interface ISupportGetImage
+    {
+        Func<string> GetImage { get; }
+    }
+}

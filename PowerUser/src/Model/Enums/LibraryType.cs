@@ -1,0 +1,11 @@
+namespace PowerUser.Model.Enums
+{
+    public enum LibraryType
+    {
+        ExcelTemplates,
+        Icons,
+        Pictures,
+        Charts,
+        Maps
+    }
+}

@@ -1,0 +1,10 @@
+namespace PowerUser.Model.Enums
+{
+    public enum OfficeApplication
+    {
+        Excel,
+        PowerPoint,
+        Word,
+        Outlook
+    }
+}

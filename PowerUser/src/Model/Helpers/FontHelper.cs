@@ -1,0 +1,9 @@
+namespace PowerUser.Model.Helpers
+{
+    /// <summary>
+    /// Fonts of the Office application; each application gives its own.
+    /// </summary>
+    public abstract class FontHelper
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System.Globalization;
+
+namespace PowerUser.Model.Helpers
+{
+    /// <summary>
+    /// The language of the Office application, which the add-in's texts follow.
+    /// </summary>
+    public abstract class LanguageManager
+    {
+        public virtual CultureInfo Culture => CultureInfo.CurrentUICulture;
+    }
+}

@@ -1,0 +1,9 @@
+namespace PowerUser.Model.Interfaces
+{
+    /// <summary>
+    /// Marks the Excel application model.
+    /// </summary>
+    public interface IApplicationExcel
+    {
+    }
+}

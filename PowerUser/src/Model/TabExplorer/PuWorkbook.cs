@@ -1,0 +1,10 @@
+namespace PowerUser.Model.TabExplorer
+{
+    /// <summary>
+    /// A workbook as the tab explorer and the file actions name it.
+    /// </summary>
+    public class PuWorkbook
+    {
+        public string Name { get; set; }
+    }
+}

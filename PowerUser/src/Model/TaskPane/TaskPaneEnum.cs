@@ -1,0 +1,12 @@
+namespace PowerUser.Model.TaskPane
+{
+    public enum TaskPaneEnum
+    {
+        Library,
+        TabExplorer,
+        Mekko,
+        Sankey,
+        Waterfall,
+        Tornado
+    }
+}
