@@ -1,4 +1,4 @@
-using ZaltaVan.Model.Charts;
+using PowerUser.Model.Charts;
 
 namespace ZalbeVik.Model
 {

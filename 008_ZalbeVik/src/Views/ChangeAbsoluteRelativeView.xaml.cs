@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Input;
-using ZaltaVan.Model.CustomUI.Artefacts;
-using ZaltaVan.Model.CustomUI.Interfaces.Support;
+using PowerUser.Model.CustomUI.Artefacts;
+using PowerUser.Model.CustomUI.Interfaces.Support;
 using ZalbeVik.ViewModels;
 using PuCommon.Model.Resources;
 using PuCommon.Properties;

@@ -1,7 +1,7 @@
 using System.Windows.Controls;
-using ZaltaVan.Model.CustomUI.Artefacts;
-using ZaltaVan.Model.CustomUI.Interfaces.Support;
-using ZaltaVan.Model.Library.Filters;
+using PowerUser.Model.CustomUI.Artefacts;
+using PowerUser.Model.CustomUI.Interfaces.Support;
+using PowerUser.Model.Library.Filters;
 using ZalbeVik.ViewModels;
 using PuCommon.Model.EventsModels;
 using PuCommon.Model.Resources;

@@ -1,8 +1,8 @@
 using System;
 using System.Windows;
 using System.Windows.Input;
-using ZaltaVan.Model.CustomUI.Artefacts;
-using ZaltaVan.Model.CustomUI.Interfaces.Support;
+using PowerUser.Model.CustomUI.Artefacts;
+using PowerUser.Model.CustomUI.Interfaces.Support;
 using ZalbeVik.ViewModels;
 using PuCommon.Model.Resources;
 using PuCommon.Properties;

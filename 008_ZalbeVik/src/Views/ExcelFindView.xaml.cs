@@ -1,14 +1,14 @@
 using System.Windows;
 using System.Windows.Input;
-using ZaltaVan.Model.CustomUI.Artefacts;
-using ZaltaVan.Model.CustomUI.Interfaces.Support;
+using PowerUser.Model.CustomUI.Artefacts;
+using PowerUser.Model.CustomUI.Interfaces.Support;
 using ZalbeVik.ViewModels;
 using PuCommon.Model.Resources;
 using PuCommon.Properties;
 using PuCommon.ViewModels.Common;
 using PuCommon.Views.Common;
 using System.Diagnostics.CodeAnalysis;
-using ZaltaVan.Model.Library.Memory;
+using PowerUser.Model.Library.Memory;
 
 namespace ZalbeVik.Views
 {

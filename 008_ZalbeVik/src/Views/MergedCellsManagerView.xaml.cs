@@ -1,6 +1,6 @@
 using System.Windows;
-using ZaltaVan.Model.CustomUI.Artefacts;
-using ZaltaVan.Model.CustomUI.Interfaces.Support;
+using PowerUser.Model.CustomUI.Artefacts;
+using PowerUser.Model.CustomUI.Interfaces.Support;
 using ZalbeVik.ViewModels;
 using PuCommon.Model;
 using PuCommon.Model.Notifications;
@@ -9,8 +9,8 @@ using PuCommon.Properties;
 using PuCommon.Views.Common;
 using PuCommon.Views.Interfaces;
 using System.Diagnostics.CodeAnalysis;
-using ZaltaVan.Model.Library.Excel.Queries.Cells.LibraryCells;
-using ZaltaVan.Model.Library.Excel.Queries.CustomCommandSearch;
+using PowerUser.Model.Library.Excel.Queries.Cells.LibraryCells;
+using PowerUser.Model.Library.Excel.Queries.CustomCommandSearch;
 using PuCommon.Model.Enums;
 
 namespace ZalbeVik.Views

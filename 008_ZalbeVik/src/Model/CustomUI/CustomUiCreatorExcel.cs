@@ -21,7 +21,7 @@ namespace ZalbeVik.Model.CustomUI
             customUi.AddChildren(ribbon);
             // Backstage and context menus are only added from Office 2010 up; on earlier versions
             // the custom UI holds the ribbon alone.
-            if (OfficeGlobals.Instance.PuOfficeApplication.OfficeVersion >= PoUiFramework.PuOfficeApplication.OfficeVersions.V2010)
+            if (OfficeGlobals.Instance.PuOfficeApplication.OfficeVersion >= PowerUser.Model.PuOfficeApplication.OfficeVersions.V2010)
             {
                 //Backstage
                 var backstage = new BackstageCreatorExcel().GetArtefact(PuArtefactsManager.BackstageArtefact);

@@ -1,6 +1,6 @@
 using Excel = Microsoft.Office.Interop.Excel;
-using ZaltaVan.Implementation;
-using ZaltaVan.Model.Helpers;
+using PowerUser.Implementation;
+using PowerUser.Model.Helpers;
 using ZalbeVik.Model.Helpers;
 using ZalbeVik.Model.Interfaces;
 using ZalbeVik.ViewModels;

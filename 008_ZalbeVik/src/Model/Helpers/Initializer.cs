@@ -1,9 +1,9 @@
 using Microsoft.Office.Tools.Ribbon;
 using Microsoft.VisualStudio.Tools.Applications.Runtime;
-using ZaltaVan.Model;
-using ZaltaVan.Model.Managers;
-using ZaltaVan.Model.TaskPane;
-using ZaltaVan.Properties;
+using PowerUser.Model;
+using PowerUser.Model.Managers;
+using PowerUser.Model.TaskPane;
+using PowerUser.Properties;
 using ZalbeVik.Model;
 using ZalbeVik.Model.Helpers;
 using ZalbeVik.ViewModels.Library;
@@ -11,7 +11,7 @@ using ZalbeVik.Views;
 using System;
 using System.Windows.Controls;
 using System.Windows.Forms;
-using ZaltaVan.Model.Helpers;
+using PowerUser.Model.Helpers;
 using PuCommon.Model.Notifications;
 using PuCommon.Model.Enums;
 
@@ -34,7 +34,7 @@ namespace ZalbeVik.Model.Helpers
             PuCommon.Model.Helpers.LogHelper.Information($"Office version: {OfficeGlobals.Instance.PuOfficeApplication.Version} ({OfficeGlobals.Instance.PuOfficeApplication.OfficeVersion})");
             PuCommon.Model.Helpers.LogHelper.Information($@"Content folder: {OfficeGlobals.Instance.PuOfficeApplication.FolderPath}");
             // The version check runs last, after logging is available to record its outcome.
-            ZaltaVan.Model.PuOfficeApplication.CheckVersion();
+            PowerUser.Model.PuOfficeApplication.CheckVersion();
         }
     }
 }

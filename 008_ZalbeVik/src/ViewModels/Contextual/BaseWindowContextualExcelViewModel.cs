@@ -1,4 +1,4 @@
-using ZaltaVan.ViewModels.Contextual;
+using PowerUser.ViewModels.Contextual;
 using Microsoft.Office.Interop.Excel;
 
 namespace ZalbeVik.ViewModels.Contextual

@@ -1,8 +1,8 @@
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Excel;
-using ZaltaVan.Model;
-using ZaltaVan.Model.Feeds;
-using ZaltaVan.Model.TabExplorer;
+using PowerUser.Model;
+using PowerUser.Model.Feeds;
+using PowerUser.Model.TabExplorer;
 using ZalbeVik.Model.Helpers;
 using PuCommon.Model;
 using PuCommon.Model.Drawing;

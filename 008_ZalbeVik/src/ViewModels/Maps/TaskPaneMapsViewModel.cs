@@ -1,11 +1,11 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Microsoft.Office.Interop.Excel;
-using ZaltaVan.Model.Helpers;
-using ZaltaVan.Model.Maps;
-using ZaltaVan.ViewModels.Interfaces;
-using ZaltaVan.ViewModels.Interfaces.Colors;
-using ZaltaVan.ViewModels.Library.Maps;
+using PowerUser.Model.Helpers;
+using PowerUser.Model.Maps;
+using PowerUser.ViewModels.Interfaces;
+using PowerUser.ViewModels.Interfaces.Colors;
+using PowerUser.ViewModels.Library.Maps;
 using ZalbeVik.Model;
 using ZalbeVik.Model.Helpers;
 using PuCommon.ViewModels.Common;

@@ -36,7 +36,7 @@ namespace PowerUser.Model.Helpers
         public static List<PuImageBaseViewModel> GetPuImages(IPuLibraryExtension extension, ResourceManager resourceManager)
         {
             return GetPuResources(extension, resourceManager)
-                .Select(r => new PuImageBaseViewModel(r.Id,
+                .Select(r => (PuImageBaseViewModel)new PuLibraryImageViewModel(r.Id,
                     extension.PreviewsFolder + r.Id + extension.PreviewFilesExtension,
                     extension.ContentFolder + r.Id + extension.ContentFilesExtension))
                 .ToList();

@@ -1,10 +1,10 @@
 #region references
 
-using ZaltaVan.Model.CustomUI.Artefacts;
-using ZaltaVan.Model.CustomUI.Artefacts.ContextMenus;
-using ZaltaVan.Model.Helpers;
-using ZaltaVan.Model.TaskPane;
-using ZaltaVan.Model.Waterfall;
+using PowerUser.Model.CustomUI.Artefacts;
+using PowerUser.Model.CustomUI.Artefacts.ContextMenus;
+using PowerUser.Model.Helpers;
+using PowerUser.Model.TaskPane;
+using PowerUser.Model.Waterfall;
 using ZalbeVik.Model.Charts;
 using ZalbeVik.Model.Helpers;
 using ZalbeVik.Model.Waterfall;

@@ -1,7 +1,7 @@
 using System;
-using ZaltaVan.Model.CustomUI.Artefacts;
-using ZaltaVan.Model.CustomUI.Artefacts.ContextMenus;
-using ZaltaVan.Model.CustomUI.Artefacts.ContextMenus.Controls;
+using PowerUser.Model.CustomUI.Artefacts;
+using PowerUser.Model.CustomUI.Artefacts.ContextMenus;
+using PowerUser.Model.CustomUI.Artefacts.ContextMenus.Controls;
 using ZalbeVik.Model.Helpers;
 using ZalbeVik.Model.Sankey;
 
@@ -74,7 +74,7 @@ namespace ZalbeVik.Model.CustomUI.ContextMenus
                                    return false;
                               }
                          },
-                         GetImage = CustomUiConstants.GetCustomUiControl<ZaltaVan.Model.CustomUI.Interfaces.Support.ISupportGetImage>("btnCreateSankeyChart").GetImage,
+                         GetImage = CustomUiConstants.GetCustomUiControl<PowerUser.Model.CustomUI.Interfaces.Support.ISupportGetImage>("btnCreateSankeyChart").GetImage,
                          OnAction = "OnButtonClicked",
                          ExecuteAction = () =>
                               {
@@ -83,10 +83,10 @@ namespace ZalbeVik.Model.CustomUI.ContextMenus
                                         
                                         // Unlicensed users only get a warning in the log; the task
                                         // pane is never opened for them.
-                                        if (ZaltaVan.Model.Helpers.LicenseManager.Instance.IsValidLicense)
+                                        if (PowerUser.Model.Helpers.LicenseManager.Instance.IsValidLicense)
                                         {
                                             // Show Taskpane
-                                            TaskPaneManagerExcel.Instance.ShowTaskPane(ZaltaVan.Model.TaskPane.TaskPaneEnum.SankeyChart);
+                                            TaskPaneManagerExcel.Instance.ShowTaskPane(PowerUser.Model.TaskPane.TaskPaneEnum.SankeyChart);
                                         }
                                         else
                                         {

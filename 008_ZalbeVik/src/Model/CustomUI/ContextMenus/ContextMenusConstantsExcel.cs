@@ -1,7 +1,7 @@
 using System;
 using Microsoft.Office.Interop.Excel;
-using ZaltaVan.Model.CustomUI.Artefacts.ContextMenus;
-using ZaltaVan.Model.CustomUI.Artefacts.ContextMenus.Controls;
+using PowerUser.Model.CustomUI.Artefacts.ContextMenus;
+using PowerUser.Model.CustomUI.Artefacts.ContextMenus.Controls;
 using ZalbeVik.Model.Enums;
 using ZalbeVik.Model.Helpers;
 using ZalbeVik.Model.Managers;

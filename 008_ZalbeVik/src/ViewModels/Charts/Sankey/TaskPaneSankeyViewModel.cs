@@ -1,6 +1,6 @@
-using ZaltaVan.Model.Charts.Sankey;
-using ZaltaVan.ViewModels.Charts;
-using ZaltaVan.ViewModels.Interfaces;
+using PowerUser.Model.Charts.Sankey;
+using PowerUser.ViewModels.Charts;
+using PowerUser.ViewModels.Interfaces;
 using ZalbeVik.Model;
 using ZalbeVik.Model.Charts;
 using ZalbeVik.Model.Helpers;
@@ -9,7 +9,7 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Input;
-using ZaltaVan.Model.Charts;
+using PowerUser.Model.Charts;
 using PuCommon.Model;
 using PuCommon.Model.Helpers;
 using PuCommon.Views.Helpers;
@@ -59,7 +59,7 @@ namespace ZalbeVik.ViewModels.Charts.Sankey
             string sheetName = ConstantsExcel.Instance.ActiveSheet.Name;
             try
             {
-                var address = ChartManagerExcel.GetHistoricalRange<ZaltaVan.Model.ChartShapeGroup>(_shape, out var initialSheetName);
+                var address = ChartManagerExcel.GetHistoricalRange<PowerUser.Model.ChartShapeGroup>(_shape, out var initialSheetName);
                 var userRange = SankeyManagerExcel.Instance.SelectRange(ChartManager.SelectDataSourcePrompt,
                     SankeyManagerExcel.Instance.RangeSelectionTitle, $"'{initialSheetName}'!{address.Address}");
 
@@ -167,7 +167,7 @@ namespace ZalbeVik.ViewModels.Charts.Sankey
             var fontFillForeColor = new PuCommon.Model.PuColor(labelHexaColor);
 
             //find sort the relevant shapes by selected series guid info
-            foreach (ZaltaVan.Model.OfficeShape vm in _shape.GroupItems)
+            foreach (PowerUser.Model.OfficeShape vm in _shape.GroupItems)
             {
                 // Immutable shapes are never restyled. The check runs before their alternative
                 // text is read.
@@ -183,7 +183,7 @@ namespace ZalbeVik.ViewModels.Charts.Sankey
                         {
                             var serieVm = new PuSerieViewModel()
                             {
-                                Serie = series.Deserialize<ZaltaVan.Model.Charts.PuSerie>()
+                                Serie = series.Deserialize<PowerUser.Model.Charts.PuSerie>()
                             };
 
                             if (serieVm.Serie.Id != CurrentSerieVm.Serie.Id)
@@ -204,7 +204,7 @@ namespace ZalbeVik.ViewModels.Charts.Sankey
                         {
                             var serieVm = new PuSerieViewModel()
                             {
-                                Serie = series.Deserialize<ZaltaVan.Model.Charts.PuSerie>()
+                                Serie = series.Deserialize<PowerUser.Model.Charts.PuSerie>()
                             };
 
                             if (serieVm.Serie.Id != CurrentSerieVm.Serie.Id)
@@ -228,7 +228,7 @@ namespace ZalbeVik.ViewModels.Charts.Sankey
         protected override void UpdateShapes(bool updateSeries, bool updateMarkets, bool updateTotals, bool updateLabels)
         {
             //find sort the relevant shapes by selected series guid info
-            foreach (ZaltaVan.Model.OfficeShape vm in _shape.GroupItems)
+            foreach (PowerUser.Model.OfficeShape vm in _shape.GroupItems)
             {
                 if (SankeyManagerExcel.IsImmutableShape(vm)) continue;
 
@@ -241,7 +241,7 @@ namespace ZalbeVik.ViewModels.Charts.Sankey
                         {
                             if (!updateSeries) continue;
 
-                            var serie = vm.AlternativeText.Deserialize<ZaltaVan.Model.Charts.PuSerie>();
+                            var serie = vm.AlternativeText.Deserialize<PowerUser.Model.Charts.PuSerie>();
                             // Series nodes use the market name and text helpers, as category nodes
                             // do, with the series total flags passed in.
                             serie.Name = ChartManager.GetMarketName(vm);
@@ -252,7 +252,7 @@ namespace ZalbeVik.ViewModels.Charts.Sankey
                     case "ZALTAVAN_SANKEY_CHART_CATEGORY_SHAPE":
                         {
                             if (!updateMarkets) continue;
-                            var market = vm.AlternativeText.Deserialize<ZaltaVan.Model.Charts.PuSerie>();
+                            var market = vm.AlternativeText.Deserialize<PowerUser.Model.Charts.PuSerie>();
                             market.Name = ChartManager.GetMarketName(vm);
                             vm.Text = ChartManager.GetMarketShapeText(market, true, _excelChartsTotalsCategoryValuesNumberIsChecked, _excelChartsNumberFormatsDecimalsValues,
                                 _excelChartsTotalsCategoryPercentageIsChecked, _excelChartsNumberFormatsDecimalsPercentage, _excelChartsNumberFormatsThousandsSeparatorIsChecked);
@@ -264,7 +264,7 @@ namespace ZalbeVik.ViewModels.Charts.Sankey
                             if (!updateLabels) continue;
 
                             var alternativeText = vm.AlternativeText;
-                            var dataNode = alternativeText.Deserialize<ZaltaVan.Model.Charts.PuSerie>();
+                            var dataNode = alternativeText.Deserialize<PowerUser.Model.Charts.PuSerie>();
 
                             var value = dataNode.Value;
                             var percentage = dataNode.Percentage;

@@ -1,5 +1,5 @@
-using ZaltaVan.Model.Charts.Tornado;
-using ZaltaVan.ViewModels.Interfaces;
+using PowerUser.Model.Charts.Tornado;
+using PowerUser.ViewModels.Interfaces;
 using ZalbeVik.Model;
 using ZalbeVik.Model.Charts;
 using ZalbeVik.Model.Helpers;
@@ -8,7 +8,7 @@ using System;
 using System.Diagnostics;
 using System.Windows.Input;
 using Excel = Microsoft.Office.Interop.Excel;
-using ZaltaVan.Model.Charts;
+using PowerUser.Model.Charts;
 using PuCommon.Model.Helpers;
 using PuCommon.Views.Helpers;
 
@@ -42,7 +42,7 @@ namespace ZalbeVik.ViewModels.Charts.Tornado
         /// </summary>
         protected override void RefreshDatas()
         {
-            var address = ChartManagerExcel.GetHistoricalRange<ZaltaVan.Model.ChartShapeGroup>(_shape, out var sheetName);
+            var address = ChartManagerExcel.GetHistoricalRange<PowerUser.Model.ChartShapeGroup>(_shape, out var sheetName);
 
             if (address == null)
                 return;
@@ -125,7 +125,7 @@ namespace ZalbeVik.ViewModels.Charts.Tornado
             NewHexaColor = settings.NewHexaColor;
             NewHexaColor2 = settings.NewHexaColor2;
             _currentSeriesIndex = settings.CurrentSeriesIndex;
-            Series = new System.Collections.ObjectModel.ObservableCollection<ZaltaVan.ViewModels.Charts.PuSerieViewModel>(settings.Series);
+            Series = new System.Collections.ObjectModel.ObservableCollection<PowerUser.ViewModels.Charts.PuSerieViewModel>(settings.Series);
             // Runs before the border and format flags are assigned. The series list and current
             // index must already be set at this point.
             OnSeriesSelectionChange(settings.CurrentSeriesIndex);
@@ -172,7 +172,7 @@ namespace ZalbeVik.ViewModels.Charts.Tornado
             var fontFillForeColor = new PuCommon.Model.PuColor(labelHexaColor);
 
             //find sort the relevant shapes by selected series guid info
-            foreach (ZaltaVan.Model.OfficeShape vm in _shape.GroupItems)
+            foreach (PowerUser.Model.OfficeShape vm in _shape.GroupItems)
             {
                 switch (vm.Name)
                 {
@@ -180,7 +180,7 @@ namespace ZalbeVik.ViewModels.Charts.Tornado
                         {
                             var series = vm.AlternativeText;
 
-                            var serieVm = new ZaltaVan.ViewModels.Charts.PuSerieViewModel()
+                            var serieVm = new PowerUser.ViewModels.Charts.PuSerieViewModel()
                             {
                                 Serie = series.Deserialize<PuSeries>().Serie1
                             };
@@ -203,7 +203,7 @@ namespace ZalbeVik.ViewModels.Charts.Tornado
                     case "ZALTAVAN_TORNADO_CHART_DATA_SHAPE":
                         {
                             var series = vm.AlternativeText;
-                            var serieVm = new ZaltaVan.ViewModels.Charts.PuSerieViewModel()
+                            var serieVm = new PowerUser.ViewModels.Charts.PuSerieViewModel()
                             {
                                 Serie = series.Deserialize<PuSeries>().Serie1
                             };
@@ -234,7 +234,7 @@ namespace ZalbeVik.ViewModels.Charts.Tornado
             try
             {
                 //find sort the relevant shapes by selected series guid info
-                foreach (ZaltaVan.Model.OfficeShape vm in _shape.GroupItems)
+                foreach (PowerUser.Model.OfficeShape vm in _shape.GroupItems)
                 {
                     // Runs for every grouped shape, before the name switch and regardless of the
                     // other flags.
@@ -246,7 +246,7 @@ namespace ZalbeVik.ViewModels.Charts.Tornado
                             {
                                 if (!updateSeries) continue;
 
-                                var serie = vm.AlternativeText.Deserialize<ZaltaVan.Model.Charts.PuSerie>();
+                                var serie = vm.AlternativeText.Deserialize<PowerUser.Model.Charts.PuSerie>();
                                 serie.Name = ChartManager.GetSerieName(vm);
                                 vm.Text = ChartManager.GetSerieShapeText(serie, _excelChartsTotalsSeriesValuesNumberIsChecked, _excelChartsNumberFormatsDecimalsValues,
                                     _excelChartsTotalsSeriesPercentageIsChecked, _excelChartsNumberFormatsDecimalsPercentage, _excelChartsNumberFormatsThousandsSeparatorIsChecked);
@@ -256,7 +256,7 @@ namespace ZalbeVik.ViewModels.Charts.Tornado
                             {
                                 if (!updateMarkets) continue;
                                 vm.Visible = Microsoft.Office.Core.MsoTriState.msoTrue;
-                                var market = vm.AlternativeText.Deserialize<ZaltaVan.Model.Charts.PuSerie>();
+                                var market = vm.AlternativeText.Deserialize<PowerUser.Model.Charts.PuSerie>();
                                 market.Name = ChartManager.GetMarketName(vm);
                                 vm.Text = ChartManager.GetMarketShapeText(market, true, _excelChartsTotalsCategoryValuesNumberIsChecked, _excelChartsNumberFormatsDecimalsValues,
                                     _excelChartsTotalsCategoryPercentageIsChecked, _excelChartsNumberFormatsDecimalsPercentage, _excelChartsNumberFormatsThousandsSeparatorIsChecked);
@@ -267,7 +267,7 @@ namespace ZalbeVik.ViewModels.Charts.Tornado
                                 if (!updateLabels) continue;
 
                                 var alternativeText = vm.AlternativeText;
-                                var dataNode = alternativeText.Deserialize<ZaltaVan.Model.Charts.PuSeries>().DataSerie;
+                                var dataNode = alternativeText.Deserialize<PowerUser.Model.Charts.PuSeries>().DataSerie;
 
                                 // Labels whose alternative text holds no data node are left
                                 // unchanged.

@@ -1,4 +1,4 @@
-using ZaltaVan.ViewModels;
+using PowerUser.ViewModels;
 using ZalbeVik.ViewModels.Library.Templates;
 
 namespace ZalbeVik.ViewModels.DesignTime.Library

@@ -1,8 +1,8 @@
-using ZaltaVan.Model;
-using ZaltaVan.Model.Droopy.Exceptions;
-using ZaltaVan.Model.Interfaces;
-using ZaltaVan.Model.SharedLibraries;
-using ZaltaVan.ViewModels;
+using PowerUser.Model;
+using PowerUser.Model.Droopy.Exceptions;
+using PowerUser.Model.Interfaces;
+using PowerUser.Model.SharedLibraries;
+using PowerUser.ViewModels;
 using ZalbeVik.Model.Helpers;
 using PuCommon;
 using PuCommon.Model;

@@ -1,5 +1,5 @@
-using ZaltaVan.Model.Library.Templates;
-using ZaltaVan.ViewModels.Library.Templates;
+using PowerUser.Model.Library.Templates;
+using PowerUser.ViewModels.Library.Templates;
 using ZalbeVik.Model.Helpers;
 using System;
 using System.Collections.Generic;
