@@ -6,4 +6,8 @@ namespace PowerUser.Model.Helpers
     public abstract class FontHelper
     {
     }
+
+    public abstract class OfficeFontHelper : FontHelper
+    {
+    }
 }

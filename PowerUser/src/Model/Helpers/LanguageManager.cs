@@ -1,5 +1,3 @@
-using System.Globalization;
-
 namespace PowerUser.Model.Helpers
 {
     /// <summary>
@@ -7,6 +5,9 @@ namespace PowerUser.Model.Helpers
     /// </summary>
     public abstract class LanguageManager
     {
-        public virtual CultureInfo Culture => CultureInfo.CurrentUICulture;
+    }
+
+    public abstract class OfficeLanguageManager : LanguageManager
+    {
     }
 }
