@@ -3,7 +3,6 @@ using PowerUser.Model.CustomUI.Artefacts;
 using PowerUser.Model.CustomUI.Interfaces.Support;
 using PowerUser.Model.Library.Filters;
 using ZalbeVik.ViewModels;
-using PuCommon.Model.EventsModels;
 using PuCommon.Model.Resources;
 using PuCommon.Properties;
 using PuCommon.Views.Common;

@@ -5,7 +5,6 @@ using PowerUser.Model.Feeds;
 using PowerUser.Model.TabExplorer;
 using ZalbeVik.Model.Helpers;
 using PuCommon.Model;
-using PuCommon.Model.Drawing;
 using PuCommon.Model.Helpers;
 using PuCommon.Model.Resources;
 using PuCommon.Properties;
