@@ -5,7 +5,7 @@ using System.Linq;
 using System.Resources;
 using PowerUser.Model.Interfaces;
 using PowerUser.ViewModels.Library;
-using PuCommon.ViewModels.Common;
+using PuCommon.Model;
 
 namespace PowerUser.Model.Helpers
 {

@@ -1,4 +1,4 @@
-using PuCommon.ViewModels.Common;
+using PuCommon.Model;
 
 namespace PowerUser.ViewModels.Library
 {

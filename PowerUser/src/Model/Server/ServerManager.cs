@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using System.Configuration;
 using PuCommon.Model.Helpers.Services;
 using PuCommon.Model.Parameters;
-using PowerUser.Model.Server;
 
-namespace PowerUser.Model.Helpers
+namespace PowerUser.Model.Server
 {
     /// <summary>
     /// The client of the licence service. Its address is the setting "LicenceServerUrl", read from
