@@ -1,6 +1,9 @@
+using System;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Threading;
+using PowerUser.Model.Managers;
 using PuExtension.IconsExample;
 using Xunit;
 
@@ -46,6 +49,37 @@ namespace ZalbeVik.Tests.PowerUser
 
             Assert.Equal(english.Select(h => h.Title), french.Select(h => h.Title));
             Assert.Equal(english.Last().Data.Select(d => d.Value), french.Last().Data.Select(d => d.Value));
+        }
+    
+        [Fact]
+        public void ExtensionsAreBroughtFromTheConfiguredSourceWhenMissingOrOlder()
+        {
+            var source = Path.Combine(Path.GetTempPath(), "pu-extensions-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(source);
+            var sourceFile = Path.Combine(source, "Acme.Icons.dll");
+            var target = Path.Combine(ExtensionManager.ExtensionsFolder, "Acme.Icons.dll");
+            Environment.SetEnvironmentVariable(ExtensionManager.ExtensionsSourceVariable, source);
+            try
+            {
+                File.WriteAllText(sourceFile, "v1");
+                ExtensionManager.DownloadExtensionsIfNeeded();
+                Assert.Equal("v1", File.ReadAllText(target));
+
+                // A local copy newer than the source is kept; an older one is replaced.
+                File.WriteAllText(sourceFile, "v2");
+                File.SetLastWriteTimeUtc(target, DateTime.UtcNow.AddHours(1));
+                ExtensionManager.DownloadExtensionsIfNeeded();
+                Assert.Equal("v1", File.ReadAllText(target));
+                File.SetLastWriteTimeUtc(target, DateTime.UtcNow.AddHours(-1));
+                ExtensionManager.DownloadExtensionsIfNeeded();
+                Assert.Equal("v2", File.ReadAllText(target));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(ExtensionManager.ExtensionsSourceVariable, null);
+                Directory.Delete(source, true);
+                File.Delete(target);
+            }
         }
     }
 }

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using PowerUser.Model.Enums;
-using PowerUser.Model.Helpers;
 using PowerUser.Model.Library.Filters;
 using PuCommon.Model.Helpers;
 
@@ -25,7 +24,10 @@ namespace PowerUser.Model.Managers
             Environment.GetEnvironmentVariable(ExtensionsSourceVariable)
             ?? ConfigurationManager.AppSettings[ExtensionsSourceSetting];
 
-        public static string ExtensionsFolder => Path.Combine(OfficeGlobals.Instance.PuOfficeApplication.FolderPath, ExtensionsFolderName);
+        /// <summary>
+        /// Beside the framework's assembly, in the add-in's folder.
+        /// </summary>
+        public static string ExtensionsFolder => Path.Combine(Path.GetDirectoryName(typeof(ExtensionManager).Assembly.Location), ExtensionsFolderName);
 
         /// <summary>
         /// The filters file is an array of items, each an object of "Header [kind]": value pairs.
