@@ -19,7 +19,7 @@ namespace PowerUser.Model.CustomUI.Artefacts.Ribbon
         protected void InitializeGeneral()
         {
             _dictGeneral.Add("ribbon", new RibbonObject { Id = "ribbon" });
-            _dictGeneral.Add("Power-user", InitializeProperties(new RibbonTab { Id = "Power-user", GetLabel = () => "Power-user", Keytip = "Y2" }));
+            _dictGeneral.Add("Power-user", InitializeProperties(new RibbonTab { Id = "Power-user", GetLabel = () => "Power-user" }));
             Dicts.Add(_dictGeneral);
         }
 
