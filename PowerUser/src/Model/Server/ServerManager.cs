@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using PuCommon.Model.Helpers.Services;
 using PuCommon.Model.Parameters;
@@ -20,6 +21,13 @@ namespace PowerUser.Model.Server
             Environment.GetEnvironmentVariable(LicenceServerVariable)
             ?? ConfigurationManager.AppSettings[LicenceServerSetting];
 
+        /// <summary>
+        /// Whether the licence service's last answer named company template libraries.
+        /// </summary>
+        public bool HasSharedExcelTemplatesLibraries => SharedExcelTemplatesLibraries.Count > 0;
+
+        public List<string> SharedExcelTemplatesLibraries { get; private set; } = new List<string>();
+
         public LicenseResponse ActivateLicense(LicenseParameters parameters)
         {
             return Post("api/licenses/activate", parameters);
@@ -40,6 +48,7 @@ namespace PowerUser.Model.Server
             var response = WebServiceHelper.Post<LicenseResponse>(new Uri(new Uri(ServerUrl), path).ToString(), parameters)
                 ?? new LicenseResponse();
             response.IsManaged = true;
+            Instance.SharedExcelTemplatesLibraries = response.SharedExcelTemplatesLibraries ?? new List<string>();
             return response;
         }
     }
