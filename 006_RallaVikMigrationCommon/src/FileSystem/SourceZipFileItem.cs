@@ -73,7 +73,7 @@ namespace RallaVik.Migration.Common.FileSystem
       _zipEntry = zipEntry;
     }
 
-    private SourceZipFileItem(SourceZipFileItem parent, ZipEntry zipEntry) : this(parent._sourceZipFile, zipEntry.FileName)
+    private SourceZipFileItem(SourceZipFileItem parent, ZipEntry zipEntry, string relativePath = null) : this(parent._sourceZipFile, relativePath ?? zipEntry.FileName)
     {
       _sourceZipFile = parent._sourceZipFile;
       _parent = parent;
@@ -92,7 +92,11 @@ namespace RallaVik.Migration.Common.FileSystem
       }
 
       MemoryStream memoryStream = new MemoryStream();
-      _zipEntry.Extract(memoryStream);
+      // The archive read by Load is closed by then, so the entry is read from a fresh one.
+      using (ZipFile zip = ZipFile.Read(_sourceZipFile.Path.OriginalString))
+      {
+        zip[_zipEntry.FileName].Extract(memoryStream);
+      }
       memoryStream.Seek(0, SeekOrigin.Begin);
       return memoryStream;
     }
@@ -191,9 +195,10 @@ namespace RallaVik.Migration.Common.FileSystem
       
       string parentPath = string.Join("/", pathElements, 0, pathElements.Length - 1);
       SourceZipFileItem zipFileItem = EnsureParentDirectoryItem(zipFile, directories, items, entry, parentPath);
-      // The new folder item takes the current entry, so an intermediate folder built while
-      // handling a deeper file keeps that file's entry.
-      SourceZipFileItem directoryItem = new SourceZipFileItem(zipFileItem, entry);
+      // The new folder item takes the current entry only when it is this folder's own entry; an
+      // intermediate folder built while handling a deeper file has none.
+      bool isOwnEntry = entry.IsDirectory && entry.FileName.TrimEnd('/').Equals(path, StringComparison.OrdinalIgnoreCase);
+      SourceZipFileItem directoryItem = new SourceZipFileItem(zipFileItem, isOwnEntry ? entry : null, path);
       directories.Add(path, directoryItem);
       zipFileItem._items.Add(directoryItem);
       return directoryItem;
