@@ -1,5 +1,4 @@
 using System.Activities;
-using System.Linq;
 
 namespace RallaVik.Migration.Common.MIVEREN
 {
@@ -15,7 +14,21 @@ namespace RallaVik.Migration.Common.MIVEREN
         return false;
       }
 
-      return activity is IMiverenMigrationActivity || WorkflowInspectionServices.GetActivities(activity).Any(a => a.HasMiverenActivity());
+      if (activity is IMiverenMigrationActivity)
+      {
+        return true;
+      }
+
+      // A loop rather than a lambda keeps the workflow types out of the assembly's other types.
+      foreach (Activity child in WorkflowInspectionServices.GetActivities(activity))
+      {
+        if (child.HasMiverenActivity())
+        {
+          return true;
+        }
+      }
+
+      return false;
     }
   }
 }
