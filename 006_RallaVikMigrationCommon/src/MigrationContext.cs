@@ -15,11 +15,9 @@ namespace RallaVik.Migration.Common
         public DbSet<RunItemLog> RunItemLogs { get; set; }
         public DbSet<BatchItem> BatchItems { get; set; }
 
-        public static string DatabasePath => Path.Combine(MigrationUtility.EnsureDirectory(string.Empty), "Migration.db");
-
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
-            optionsBuilder.UseSqlite($"Data Source={DatabasePath}");
+            optionsBuilder.UseSqlite($"Data Source={Path.Combine(MigrationUtility.EnsureDirectory(string.Empty), "Migration.db")}");
         }
     }
 }
