@@ -23,6 +23,8 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.VisualStudio.Threading;
 using Microsoft.WindowsAPICodePack.Taskbar;
 using Task = System.Threading.Tasks.Task;
+using CredentialProviderUtility = RallaVik.Solutions.Provisioning.Auth.Domain.CredentialProviderUtility;
+using MigrationAadProvider = RallaVik.Solutions.Provisioning.Auth.Domain.AuthenticationManager;
 
 namespace RallaVik.Migration.Common
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.Serialization;
-using RallaVik.Migration.Common.Utilities;
+using RallaVik.Solutions.Provisioning.Auth.Domain;
 using RallaVik.Solutions.Provisioning.Interfaces;
 using RallaVik.SharePoint.WebServices.Core;
 using Microsoft.SharePoint.Client;
@@ -19,7 +19,7 @@ namespace RallaVik.Migration.Common.MIVEREN
         public ClientContextFactory(IMigrationTarget target)
         {
             TokenCachePath = target.TokenCachePath;
-            CredentialProviderUtility.EnsureProviders(TokenCachePath);
+            CredentialProviderUtility.InitDefaults(TokenCachePath);
         }
 
         [OnDeserialized]
@@ -28,7 +28,7 @@ namespace RallaVik.Migration.Common.MIVEREN
             // Deserialization does not run the constructor, so the threading context and the
             // providers must be recreated here.
             CredentialProviderUtility.JoinableTaskContext = new Microsoft.VisualStudio.Threading.JoinableTaskContext();
-            CredentialProviderUtility.EnsureProviders(TokenCachePath);
+            CredentialProviderUtility.InitDefaults(TokenCachePath);
         }
 
         public ClientContext CreateClient(string url)
