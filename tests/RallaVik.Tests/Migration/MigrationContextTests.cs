@@ -17,7 +17,6 @@ namespace RallaVik.Tests.Migration
         {
             // The database lives in the application-data folder; point it at a folder of the test's own.
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "mig-appdata-" + Guid.NewGuid().ToString("N")));
-            Environment.SetEnvironmentVariable("APPDATA", Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"));
             using (var context = new MigrationContext())
             {
                 context.Database.Migrate();
