@@ -28,10 +28,10 @@ namespace RallaVik.Migration.Common.FileSystem
     public long Size => _zipEntry?.UncompressedSize ?? 0;
 
     /// <summary>
-    /// Folders made only from path prefixes have no entry of their own, so they count as roots here
-    /// and report minimum dates and zero size.
+    /// Folders made only from path prefixes have no entry of their own, so they report minimum
+    /// dates and zero size; those at the top of the archive count as roots here.
     /// </summary>
-    public bool IsRoot => _zipEntry == null;
+    public bool IsRoot => _zipEntry == null && _parent == null;
 
     public ISourceItem Parent => _parent;
 

@@ -32,14 +32,10 @@ namespace RallaVik.Tests.Migration
 
         public void Dispose() => Directory.Delete(_root, true);
 
-        // Visits the tree in the order of MigrationPackageOperation.ProcessItemsAsync: the root when
-        // included, the items of a folder, then each child's subtree.
+        // Visits the tree in the order of MigrationPackageOperation.ProcessItemsAsync: the items of a
+        // folder, then each child's subtree.
         private static void Walk(ISourceItem item, List<ISourceItem> visited)
         {
-            if (item.IsRoot && item.Source.RootItem == item)
-            {
-                visited.Add(item);
-            }
             foreach (var child in item.Items)
             {
                 visited.Add(child);
@@ -67,7 +63,7 @@ namespace RallaVik.Tests.Migration
         public void WalksFolderTreeWithZipAsFolder()
         {
             var source = CreateSource(ignoreHidden: true, extractZip: true);
-            var visited = new List<ISourceItem>();
+            var visited = new List<ISourceItem> { source.RootItem };
             Walk(source.RootItem, visited);
 
             Assert.True(source.RootItem.IsRoot);
@@ -87,6 +83,7 @@ namespace RallaVik.Tests.Migration
             // Folders made for a path inside the zip are folders, with their own path.
             var folder = visited.Single(i => i.Name == "y");
             Assert.False(folder.IsFile);
+            Assert.False(folder.IsRoot);
             Assert.Equal(Path.Combine(_root, "x", "y"), folder.Path);
             Assert.Null(folder.GetData());
         }
@@ -94,8 +91,9 @@ namespace RallaVik.Tests.Migration
         [Fact]
         public void HiddenItemsAndZipExtractionFollowThePackage()
         {
-            var visited = new List<ISourceItem>();
-            Walk(CreateSource(ignoreHidden: false, extractZip: false).RootItem, visited);
+            var source = CreateSource(ignoreHidden: false, extractZip: false);
+            var visited = new List<ISourceItem> { source.RootItem };
+            Walk(source.RootItem, visited);
 
             Assert.Equal(new[] { ".hidden.txt", "a.txt", "b.txt", "pack.zip", "sub" }, visited.Skip(1).Select(i => i.Name).OrderBy(n => n, StringComparer.Ordinal));
             Assert.True(visited.Single(i => i.Name == "pack.zip").IsZip);
