@@ -57,11 +57,11 @@ namespace Microsoft.SharePoint.Client
         }
 
         /// <summary>Creates the site collection at the URL unless it exists (the tenant admin's part).</summary>
-        public static void EnsureSiteCollection(string url, string title, string template = "STS#3")
+        public static void EnsureSiteCollection(string url, string title, string template = "STS#3", int language = 1033)
         {
             var dir = DirOf(new Uri(url));
             if (System.IO.File.Exists(Path.Combine(dir, SiteFile))) return;
-            CreateWeb(dir, title, "", template, 1033);
+            CreateWeb(dir, title, "", template, language);
             Save(new XElement("site", new XAttribute("Id", Guid.NewGuid())), Path.Combine(dir, SiteFile));
         }
 

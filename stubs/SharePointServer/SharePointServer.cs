@@ -1,7 +1,7 @@
 // Stand-in for a SharePoint server's REST and SOAP endpoints that the project calls itself
 // (/_api/contextinfo, /_api/web, the /_vti_bin/client.svc bearer challenge, Webs.asmx
-// GetObjectIdFromUrl) and for the Microsoft Graph calls on groups, teams and channels (under
-// /v1.0/). It listens on 127.0.0.1 and answers from the tenant folder of the CSOM stand-in
+// GetObjectIdFromUrl, the site manager's /_api/SPSiteManager status and create) and for the
+// Microsoft Graph calls on groups, teams and channels (under /v1.0/). It listens on 127.0.0.1 and answers from the tenant folder of the CSOM stand-in
 // (SHAREPOINT_STUB_ROOT); Graph objects are kept as JSON files under <root>/_graph.
 using System;
 using System.Collections.Generic;
@@ -103,6 +103,8 @@ namespace SharePointServer
                 };
                 Write(response, 200, "application/json;odata=verbose", Json.Serialize(new Dictionary<string, object> { { "d", properties } }));
             }
+            else if (Before(request.Url, "/_api/SPSiteManager/") != null)
+                SiteManager(request, response);
             else if ((web = Before(request.Url, "/_vti_bin/Webs.asmx")) != null && request.HttpMethod == "POST")
                 ObjectIdFromUrl(request, response);
             else
@@ -114,6 +116,36 @@ namespace SharePointServer
         {
             var index = url.AbsolutePath.IndexOf(endpoint, StringComparison.OrdinalIgnoreCase);
             return index < 0 ? null : url.GetLeftPart(UriPartial.Authority) + url.AbsolutePath.Substring(0, index);
+        }
+
+        /// <summary>
+        /// SPSiteManager/status?url='...' and SPSiteManager/create (POST {request:{Url, Title, Lcid,
+        /// WebTemplate}}): SiteStatus 2 is a ready site collection, 0 none.
+        /// </summary>
+        private static void SiteManager(HttpListenerRequest request, HttpListenerResponse response)
+        {
+            string url, operation;
+            if (request.HttpMethod == "POST" && request.Url.AbsolutePath.EndsWith("/create", StringComparison.OrdinalIgnoreCase))
+            {
+                Dictionary<string, object> input;
+                using (var reader = new StreamReader(request.InputStream))
+                    input = (Dictionary<string, object>)Json.Deserialize<Dictionary<string, object>>(reader.ReadToEnd())["request"];
+                url = (string)input["Url"];
+                StubStore.EnsureSiteCollection(url, input["Title"] as string, input["WebTemplate"] as string ?? "STS#3",
+                    input.TryGetValue("Lcid", out var lcid) ? Convert.ToInt32(lcid) : 1033);
+                operation = "Create";
+            }
+            else
+            {
+                url = (request.QueryString["url"] ?? "").Trim('\'');
+                operation = "Status";
+            }
+            var site = StubStore.Load(Path.Combine(StubStore.DirOf(new Uri(url)), StubStore.SiteFile));
+            var status = new Dictionary<string, object>
+            {
+                { "SiteStatus", site == null ? 0 : 2 }, { "SiteUrl", site == null ? "" : url }, { "SiteId", (string)site?.Attribute("Id") ?? Guid.Empty.ToString() }
+            };
+            Write(response, 200, "application/json;odata=verbose", Json.Serialize(new Dictionary<string, object> { { "d", new Dictionary<string, object> { { operation, status } } } }));
         }
 
         private static void ObjectIdFromUrl(HttpListenerRequest request, HttpListenerResponse response)

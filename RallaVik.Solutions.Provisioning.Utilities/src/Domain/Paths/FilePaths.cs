@@ -18,6 +18,11 @@ namespace RallaVik.Solutions.Provisioning.Utilities.Domain.Paths
         /// </summary>
         public static string StandaloneAppDataRoamingMiverenStoreLocation => Path.Combine( StandaloneAppDataRoamingMiverenLocation, "Store" );
 
+        /// <summary>
+        /// The licence files that the licence check keeps, one per server.
+        /// </summary>
+        public static string StandaloneLicenceLocation => Path.Combine( StandaloneAppDataRoamingMiverenLocation, "Licences" );
+
         public static string StandaloneTempLogFilePath => Path.Combine( StandaloneAppDataRoamingMiverenLocation, "Logs", "MIVERENConsoleTemp.log" );
 
         /// <summary>

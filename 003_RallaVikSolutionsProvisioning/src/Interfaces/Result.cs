@@ -1,0 +1,7 @@
+namespace RallaVik.Solutions.Provisioning.Interfaces
+{
+    public class Result : IResult
+    {
+        public IResultComponent[] ResultComponents { get; set; }
+    }
+}
