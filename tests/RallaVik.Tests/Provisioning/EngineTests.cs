@@ -128,6 +128,45 @@ namespace RallaVik.Tests.Provisioning
         }
 
         [Fact]
+        public void CreateSiteCollection_ThroughTheSiteManager_AndASecondIsAlreadyExists()
+        {
+            var url = $"{SharePointStandIn.BaseUrl}/sites/{Guid.NewGuid():N}";
+            var args = Arguments( "-operation", "CreateSiteCollection", "-url", url, "-packageKey", "MV", "-optionKey", "MV_Create_Site", "-siteTemplate", "STS#3",
+                "-title", "A B C", "-languageId", "1036", "-timezoneId", "76", "-storage", "1" );
+            var result = OperationHelper.ProcessOperation( _client, args );
+
+            using( var context = Open( url ) )
+            {
+                var site = context.Site;
+                context.Load( site );
+                context.ExecuteQuery();
+                Assert.Equal( site.Id, result.ResultComponents.Single().ProvisionedComponents.Single().Id );
+                Assert.Equal( "A B C", site.RootWeb.Title );
+                Assert.Contains( site.RootWeb.Lists, l => l.Title == "Matters" );
+            }
+            Assert.Throws<AlreadyExistsException>( () => OperationHelper.ProcessOperation( _client, args ) );
+        }
+
+        [Fact]
+        public void AddToLibrary_AddsTheOptionsFieldsToTheLibrary()
+        {
+            var site = SharePointStandIn.NewSiteCollection( "Matters" );
+            using( var context = Open( site ) )
+            {
+                context.Web.Lists.Add( new ListCreationInformation { Title = "Plain", TemplateType = (int)ListTemplateType.DocumentLibrary } );
+                context.ExecuteQuery();
+            }
+
+            _client.AddToLibrary( site + "/Plain", "MV_DMF", "MV_DMF_Create_Library" );
+
+            using( var context = Open( site ) )
+            {
+                Assert.Contains( context.Web.Lists.GetByTitle( "Plain" ).Fields, f => f.InternalName == "MatterName" );
+            }
+            Assert.Throws<AlreadyExistsException>( () => _client.AddToLibrary( site + "/Plain", "MV_DMF", "MV_DMF_Create_Library" ) );
+        }
+
+        [Fact]
         public void AddToSiteCollection_IsAlreadyExistsOnceApplied_UnlessRepairing()
         {
             var site = SharePointStandIn.NewSiteCollection( "Clients" );
