@@ -14,7 +14,8 @@ namespace RallaVik.Solutions.Provisioning.Shared
 {
     /// <summary>
     /// The provisioning engine. Its reference data and solution details come from Configuration.xml
-    /// in the configuration store that DeployConfig fills.
+    /// in the configuration store that DeployConfig fills. Each operation checks the licence of the
+    /// operation's server first and then hands the work to ProvisioningOperations.
     /// </summary>
     [ComVisible( true )]
     [ProgId( "RallaVik.Solutions.Provisioning.Shared.ProvisioningClient" )]
