@@ -99,7 +99,18 @@ namespace RallaVik.Migration.Common.Outlook
             return folderPath.StartsWith("\\\\") ? folderPath.Remove(0, 1).Split(FolderPathSeparator) : folderPath.Split(FolderPathSeparator);
         }
 
-        public static Application GetOutlookApplication() => Marshal.GetActiveObject("Outlook.Application") as Application;
+        public static Application GetOutlookApplication()
+        {
+            try
+            {
+                return Marshal.GetActiveObject("Outlook.Application") as Application;
+            }
+            catch
+            {
+                // No running Outlook to attach to (or no COM, as under Mono): start one.
+                return new Application();
+            }
+        }
 
         private static OutlookFolder GetFolder(string folderPath, bool fetchCounts)
         {
