@@ -148,7 +148,7 @@ namespace RallaVik.Migration.Common.Outlook
                         {
                             // The folder name is read here even though ReleaseAll has not run yet
                             // in this path.
-                            result = new NullSourceItem(this, subFolder.Name, e) { IsFile = false };
+                            result = new NullSourceItem(Source, subFolder.Name, e) { IsFile = false };
                         }
                         finally
                         {
@@ -180,7 +180,7 @@ namespace RallaVik.Migration.Common.Outlook
             }
             catch { }
 
-            return new NullSourceItem(this, subject, ex) { IsFile = true };
+            return new NullSourceItem(Source, subject, ex) { IsFile = true };
         }
 
         public void ClearItems() => _Items = null;

@@ -2,7 +2,6 @@ namespace RallaVik.Migration.Common.SharePoint.Utilities
 {
     using Aspose.Email;
     using Aspose.Email.Mapi;
-    using Microsoft.WindowsAPICodePack.Shell;
     using RallaVik.Migration.Common.Model;
     using RallaVik.Migration.Common.Utilities;
     using System;
