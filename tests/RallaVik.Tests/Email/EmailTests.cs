@@ -4,9 +4,8 @@ using System.IO;
 using System.Linq;
 using Microsoft.Office.Interop.Outlook;
 using RallaVik.Migration.Common;
-using RallaVik.Migration.Common.FileSystem;
 using RallaVik.Migration.Common.Model;
-using RallaVik.Migration.Common.Outlook;
+using RallaVik.Migration.Common.SharePoint;
 using RallaVik.Migration.Common.SharePoint.Utilities;
 using Xunit;
 
@@ -45,7 +44,7 @@ namespace RallaVik.Tests.Email
             File.WriteAllBytes(Path.Combine(folder, name), data);
             var package = new Package { SourcePath = folder, SourceType = MigrationSourceType.FileSystem };
             setup?.Invoke(package);
-            return new FileSystemSource(package).RootItem.Items.Single();
+            return package.Source.RootItem.Items.Single();
         }
 
         private static byte[] MakeMsg()
@@ -87,6 +86,22 @@ namespace RallaVik.Tests.Email
                 Assert.Equal("Alice Smith", fields["mvOriginal_x0020_Author"]);
                 Assert.EndsWith(Path.GetExtension(name), fileName);
             }
+        }
+
+        [Fact]
+        public void AFileThatIsNoEmailGetsItsOriginalFileFields()
+        {
+            var item = SourceFile("notes.txt", new byte[] { 1, 2, 3 });
+
+            var (isEmail, stream, _, _) = item.GetEmailData();
+            var fields = Fields(item.GetOriginalFileProperties());
+
+            Assert.False(isEmail);
+            Assert.Null(stream);
+            Assert.Equal("notes.txt", fields["Original_x0020_FileName"]);
+            Assert.Equal("notes.txt", fields["mvOriginalFileName"]);
+            Assert.Equal(item.Modified, fields["OriginalModified"]);
+            Assert.Empty(SourceFile("a.EML", new byte[0]).GetOriginalFileProperties());
         }
 
         [Fact]
@@ -150,7 +165,7 @@ namespace RallaVik.Tests.Email
             inbox.Folders.Add("Sub");
 
             var package = new Package { SourcePath = inbox.FolderPath, SourceType = MigrationSourceType.OutlookStore };
-            var source = new OutlookStoreSource(package);
+            var source = package.Source;
 
             Assert.Equal("Inbox", source.RootItem.Name);
             Assert.Equal(3UL, source.RootItem.GetItemCount(0, true));
