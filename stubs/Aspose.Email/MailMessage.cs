@@ -42,9 +42,10 @@ namespace Aspose.Email
 
     public abstract class SaveOptions
     {
-        protected SaveOptions(MailMessageSaveType saveType) => SaveType = saveType;
-
-        public MailMessageSaveType SaveType { get; }
+        // The format follows the options' type.
+        protected SaveOptions(MailMessageSaveType saveType)
+        {
+        }
     }
 
     public class EmlSaveOptions : SaveOptions

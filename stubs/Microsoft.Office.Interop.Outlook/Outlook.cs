@@ -70,7 +70,7 @@ namespace Microsoft.Office.Interop.Outlook
 
         public int Count => List.Count;
 
-        public Folder this[object index] => index is int i ? List[i - 1] : List.FirstOrDefault(f => f.Name == (string)index);
+        public Folder this[object index] => List.FirstOrDefault(f => f.Name == (string)index);
 
         public Folder GetFirst()
         {
