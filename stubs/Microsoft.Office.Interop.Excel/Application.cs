@@ -65,7 +65,15 @@ namespace Microsoft.Office.Interop.Excel
         public Workbook ThisWorkbook => ActiveWorkbookValue;
         public dynamic ActiveSheet => ActiveWorkbookValue?.ActiveSheet;
         public Window ActiveWindow => ActiveWorkbookValue?.Windows.Items.FirstOrDefault();
-        public Windows Windows => new Windows { };
+        public Windows Windows
+        {
+            get
+            {
+                var windows = new Windows();
+                foreach (Workbook workbook in Workbooks) windows.Items.AddRange(workbook.Windows.Items);
+                return windows;
+            }
+        }
         public Chart ActiveChart => ActiveWorkbookValue?.ActiveChart;
         public Sheets Sheets => ActiveWorkbookValue?.Sheets;
         public Sheets Worksheets => ActiveWorkbookValue?.Worksheets;
@@ -96,7 +104,32 @@ namespace Microsoft.Office.Interop.Excel
             if (sheet == null) return;
             var window = ActiveWindowFor(sheet);
             window.Selections[sheet] = selection;
-            if (selection is Range selected) window.ActiveCells[sheet] = (Range)selected.Item(1, null);
+            if (selection is Range selected)
+            {
+                window.ActiveCells[sheet] = (Range)selected.Item(1, null);
+                if (EnableEvents) SheetSelectionChange?.Invoke(sheet, selected);
+            }
+        }
+
+        /// <summary>Excel's application events (AppEvents), raised while EnableEvents is on.</summary>
+        public event AppEvents_SheetSelectionChangeEventHandler SheetSelectionChange;
+        public event AppEvents_SheetChangeEventHandler SheetChange;
+        public event AppEvents_SheetActivateEventHandler SheetActivate;
+        public event AppEvents_WorkbookActivateEventHandler WorkbookActivate;
+
+        internal void OnSheetChange(object sheet, Range target)
+        {
+            if (EnableEvents) SheetChange?.Invoke(sheet, target);
+        }
+
+        internal void OnSheetActivate(object sheet)
+        {
+            if (EnableEvents) SheetActivate?.Invoke(sheet);
+        }
+
+        internal void OnWorkbookActivate(Workbook workbook)
+        {
+            if (EnableEvents) WorkbookActivate?.Invoke(workbook);
         }
 
         internal Chart SelectedChart(Workbook workbook)
@@ -167,6 +200,11 @@ namespace Microsoft.Office.Interop.Excel
     public partial class Application : _Application
     {
     }
+
+    public delegate void AppEvents_SheetSelectionChangeEventHandler(object Sh, Range Target);
+    public delegate void AppEvents_SheetChangeEventHandler(object Sh, Range Target);
+    public delegate void AppEvents_SheetActivateEventHandler(object Sh);
+    public delegate void AppEvents_WorkbookActivateEventHandler(Workbook Wb);
 
     internal sealed class ClipboardPicture
     {

@@ -43,7 +43,11 @@ namespace Microsoft.Office.Interop.Excel
 
         /// <summary>Cells[RowIndex, ColumnIndex] and Item: by row and column from the first cell, or by position (row by row); Rows[i] and Columns[i] by row or column.</summary>
         [System.Runtime.CompilerServices.IndexerName("_Default")]
-        public dynamic this[object RowIndex, object ColumnIndex = null] => Item(RowIndex, ColumnIndex);
+        public dynamic this[object RowIndex, object ColumnIndex = null]
+        {
+            get => Item(RowIndex, ColumnIndex);
+            set => Item(RowIndex, ColumnIndex).Value = value;
+        }
 
         internal Range Item(object RowIndex, object ColumnIndex)
         {
@@ -236,6 +240,12 @@ namespace Microsoft.Office.Interop.Excel
 
         void Write(object value, Action<Cell, object, int, int> write)
         {
+            WriteCells(value, write);
+            Application.OnSheetChange(Sheet, this);
+        }
+
+        void WriteCells(object value, Action<Cell, object, int, int> write)
+        {
             Area a = First;
             if (value is Array array && array.Rank == 2)
             {
@@ -305,7 +315,11 @@ namespace Microsoft.Office.Interop.Excel
 
         public dynamic FormulaR1C1
         {
-            get => Read(c => c.Formula == null ? ConstantText(c.Value) : null);
+            get
+            {
+                var cell = Sheet.GetCell(Row, Column, false) ?? new Cell();
+                return cell.Formula == null ? ConstantText(cell.Value) : A1.ConvertFormula(cell.Formula, XlReferenceStyle.xlA1, XlReferenceStyle.xlR1C1, null, Row, Column);
+            }
             set => Write((object)value, (cell, v, dr, dc) => WriteValue(cell, v is string s && s.StartsWith("=") ? A1.ConvertFormula(s, XlReferenceStyle.xlR1C1, XlReferenceStyle.xlA1, null, First.R1 + dr, First.C1 + dc) : v, 0, 0));
         }
 

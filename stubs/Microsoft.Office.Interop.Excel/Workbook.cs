@@ -89,7 +89,9 @@ namespace Microsoft.Office.Interop.Excel
 
         public void Activate()
         {
+            if (Application.ActiveWorkbookValue == this) return;
             Application.ActiveWorkbookValue = (Workbook)this;
+            Application.OnWorkbookActivate((Workbook)this);
         }
 
         public void Save() => Saved = true;

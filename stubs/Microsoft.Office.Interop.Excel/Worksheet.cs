@@ -186,7 +186,9 @@ namespace Microsoft.Office.Interop.Excel
         public void Activate()
         {
             Workbook.Activate();
+            if (Workbook.ActiveSheet == this) return;
             Workbook.ActiveSheet = this;
+            Application.OnSheetActivate(this);
             Application.SetSelection(Application.ActiveWindowFor(this).SelectionOf(this));
         }
 
