@@ -73,7 +73,7 @@ namespace ExcelDna.Integration
         public const int xlSheetNm = 5 | xlSpecial;
         public const int xlfReftext = 146;
 
-        /// <summary>The C API calls the functions make: xlSheetNm gives "[Book]Sheet" of a reference; xlfReftext its A1 text (absolute, with the sheet).</summary>
+        /// <summary>The C API calls the functions make: xlSheetNm gives "[Book]Sheet" of a reference; xlfReftext its text with the sheet (R1C1, or A1 when the second argument is true).</summary>
         public static object Excel(int xlFunction, params object[] parameters)
         {
             var reference = parameters.FirstOrDefault() as ExcelReference;
@@ -85,7 +85,7 @@ namespace ExcelDna.Integration
                 case xlfReftext:
                     if (reference == null) throw new XlCallException(XlReturn.XlReturnFailed);
                     var range = reference.Sheet.Range[reference.Sheet.Cells[reference.RowFirst + 1, reference.ColumnFirst + 1], reference.Sheet.Cells[reference.RowLast + 1, reference.ColumnLast + 1]];
-                    return "[" + ((Workbook)reference.Sheet.Parent).Name + "]" + reference.Sheet.Name + "!" + range.get_Address(true, true, XlReferenceStyle.xlR1C1);
+                    return "[" + ((Workbook)reference.Sheet.Parent).Name + "]" + reference.Sheet.Name + "!" + range.get_Address(true, true, parameters.Length > 1 && parameters[1] is bool a1 && a1 ? XlReferenceStyle.xlA1 : XlReferenceStyle.xlR1C1);
                 default:
                     throw new XlCallException(XlReturn.XlReturnInvXlfn);
             }

@@ -523,10 +523,10 @@ namespace Microsoft.Office.Interop.Excel
 
         public object ClearFormats()
         {
-            foreach (var cell in HeldCells(false))
+            foreach (var p in Positions().ToList())
             {
-                var blank = new Cell { Value = cell.Value, Formula = cell.Formula, IsArrayFormula = cell.IsArrayFormula, Validation = cell.Validation };
-                Sheet.CellStore[Positions().First(p => Sheet.GetCell(p.Row, p.Column, false) == cell)] = blank;
+                var cell = Sheet.GetCell(p.Row, p.Column, false);
+                if (cell != null) Sheet.CellStore[(p.Row, p.Column)] = new Cell { Value = cell.Value, Formula = cell.Formula, IsArrayFormula = cell.IsArrayFormula, Validation = cell.Validation };
             }
             return true;
         }
