@@ -157,6 +157,9 @@ namespace Microsoft.SharePoint.Client
 
         public int Id => (int)StubStore.GetValue(ItemXml, "ID");
 
+        public List ParentList => new List(Context, () => StubStore.ListDirOf(ContentPath)
+            ?? throw new ServerException("The item is not in a list.", "System.ArgumentException"));
+
         public object this[string fieldName]
         {
             get

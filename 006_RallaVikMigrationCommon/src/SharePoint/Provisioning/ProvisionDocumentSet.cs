@@ -23,10 +23,8 @@ namespace RallaVik.Migration.Common.SharePoint.Provisioning
         /// <param name="contentType">The content type of the file</param>
         /// <param name="created">The DateTime object representing the date+time when the FILE WAS CREATED ON THE DISK - NOT WHEN THE FILE IS CREATED IN SHAREPOINT</param>
         /// <param name="modified">The DateTime object representing the date+time when the FILE WAS LAST MODIFIED ON THE DISK - NOT WHEN IS MODIFIED IN SHAREPOINT</param>
-        public ProvisionDocumentSet(string name, string contentType, DateTime created, DateTime modified) : base(name, SPObjectType.Folder)
+        public ProvisionDocumentSet(string name, string contentType, DateTime created, DateTime modified) : base(name, SPObjectType.DocumentSet)
         {
-            // The base type is Folder rather than DocumentSet, so SPTargetProvisionActions selects
-            // the folder action for it; any difference has to come from ContentType.
             ContentType = contentType;
             Created = created;
             Modified = modified;

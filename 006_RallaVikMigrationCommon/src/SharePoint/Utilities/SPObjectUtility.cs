@@ -61,7 +61,7 @@ namespace RallaVik.Migration.Common.SharePoint.Utilities
 
             // Resolves the web that actually contains the object, so the context below opens on
             // that web and not on the site collection root.
-            var siteUrl = SPOUtility.GetContextInfo(parsedUrl).GetContextWebInformation.WebFullUrl;
+            var siteUrl = SPOUtility.GetContextInfo(parsedUrl).d.GetContextWebInformation.WebFullUrl;
 
             using (var clientContext = new miveRenClientContext(siteUrl, true))
             {

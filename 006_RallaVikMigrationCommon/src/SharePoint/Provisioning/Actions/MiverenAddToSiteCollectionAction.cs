@@ -3,6 +3,7 @@ using RallaVik.Migration.Common.MIVEREN;
 using RallaVik.Migration.Common.SharePoint.Utilities;
 using RallaVik.Migration.Common.Utilities;
 using RallaVik.SharePoint.WebServices.Core;
+using UrlUtility = RallaVik.Migration.Common.SharePoint.Utilities.UrlUtility;
 
 namespace RallaVik.Migration.Common.SharePoint.Provisioning.Actions
 {

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
 using RallaVik.SharePoint.WebServices.Core;
@@ -16,53 +17,62 @@ namespace RallaVik.Migration.Common.SharePoint.Provisioning.Actions
             // reference at Properties.
             IProvisionLibrary provisionLibrary = provisionObject as IProvisionLibrary;
 
-            var parentWeb = ((miveRenClientContext)parentTargetObject.ClientContext).Web;
-            // Properties holding an SPObjectProperty marker are replaced with resolved values
-            // before creation; other values stay untouched.
-            provisionLibrary.Properties.ForEach(p =>
+            // The context is opened on the parent web, where the library is created.
+            using (var context = new miveRenClientContext(parentTargetObject.WebUrl, true))
             {
-                object val = p.Value;
-                if (val is SPObjectProperty)
+                var parentWeb = context.Web;
+                context.Load(parentWeb, w => w.Title);
+                context.Load(parentWeb.Lists);
+                await context.ExecuteQueryRetryAsync();
+
+                // Properties holding an SPObjectProperty marker are replaced with resolved values
+                // before creation; other values stay untouched.
+                provisionLibrary.Properties.ForEach(p =>
                 {
-                    SPObjectProperty propResolver = (SPObjectProperty)val;
-                    switch (propResolver)
+                    object val = p.Value;
+                    if (val is SPObjectProperty)
                     {
-                        case SPObjectProperty.ParentWebTitle:
+                        SPObjectProperty propResolver = (SPObjectProperty)val;
+                        switch (propResolver)
                         {
-                            // Title was never loaded on parentWeb here, so reading it relies on
-                            // the context having fetched it before.
-                            p.Value = parentWeb.Title;
+                            case SPObjectProperty.WebTitle:
+                            {
+                                p.Value = parentWeb.Title;
                             }
                             break;
+                        }
                     }
-                }
-            });
+                });
 
-            string targetFQN = SPUtility.CombineUrl(parentTargetObject.ObjectPath, provisionLibrary.Name);
-            // The context is opened on the library path itself, not the parent web URL.
-            using (var context = new miveRenClientContext(targetFQN))
-            {
-                ListCreationInformation lci = new ListCreationInformation();
-                lci.Title = provisionLibrary.Title;
-                lci.TemplateFeatureId = new Guid(provisionLibrary.TemplateFeatureId);
-                lci.TemplateType = provisionLibrary.TemplateType;
-                lci.QuickLaunchOption = provisionLibrary.OnQuickLaunch ? QuickLaunchOptions.On : QuickLaunchOptions.Off;
-                lci.Url = provisionLibrary.Url;
-
-                var list = context.Web.Lists.Add(lci);
-                // Setting and updating the title is queued with the Add, so one round trip creates
-                // and renames the list.
-                if (!string.IsNullOrEmpty(provisionLibrary.Title))
+                // An existing library of that title is reused, as ProvisionWebAction reuses webs.
+                var list = parentWeb.Lists.FirstOrDefault(l => string.Equals(l.Title, provisionLibrary.Title, StringComparison.OrdinalIgnoreCase));
+                if (list == null)
                 {
-                    // title var wasn't getting set with current PnP version. So we need to set it after creation.
-                    list.Title = provisionLibrary.Title;
+                    ListCreationInformation lci = new ListCreationInformation();
+                    lci.Title = provisionLibrary.Title;
+                    lci.Description = provisionLibrary.Description;
+                    lci.TemplateType = (int)(Enum.TryParse(provisionLibrary.TemplateName, true, out ListTemplateType templateType) ? templateType : ListTemplateType.DocumentLibrary);
+                    lci.QuickLaunchOption = provisionLibrary.ShowOnQuickLaunch ? QuickLaunchOptions.On : QuickLaunchOptions.Off;
+                    lci.Url = provisionLibrary.Name;
+
+                    list = context.Web.Lists.Add(lci);
+                    // Setting and updating the title is queued with the Add, so one round trip creates
+                    // and renames the list.
+                    if (!string.IsNullOrEmpty(provisionLibrary.Title))
+                    {
+                        // title var wasn't getting set with current PnP version. So we need to set it after creation.
+                        list.Title = provisionLibrary.Title;
+                    }
+                    list.EnableVersioning = provisionLibrary.EnableVersioning;
+                    list.EnableMinorVersions = provisionLibrary.EnableVersioning && provisionLibrary.EnableMinorVersions;
                     list.Update();
                 }
 
+                context.Load(list, l => l.Id);
+                context.Load(list.RootFolder, f => f.ServerRelativeUrl);
                 await context.ExecuteQueryRetryAsync();
-                // DefaultViewUrl and Id are read after the query, so they reflect the created
-                // list.
-                return new ProvisionActionResult(new SPTargetObject(list.DefaultViewUrl, list.Id, provisionObject.TargetType, parentTargetObject));
+                // The library's object path is its root folder URL, as for the other targets.
+                return new ProvisionActionResult(new SPTargetObject(context.MakeFullUrl(list.RootFolder.ServerRelativeUrl), list.Id, provisionObject.TargetType, parentTargetObject));
             }
         }
     }

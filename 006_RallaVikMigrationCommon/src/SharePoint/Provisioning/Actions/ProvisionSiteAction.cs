@@ -6,6 +6,7 @@ using RallaVik.Migration.Common.SharePoint.Client;
 using RallaVik.Migration.Common.SharePoint.Utilities;
 using RallaVik.Migration.Common.Utilities;
 using RallaVik.SharePoint.WebServices.Core;
+using UrlUtility = RallaVik.Migration.Common.SharePoint.Utilities.UrlUtility;
 using Microsoft.SharePoint.Client;
 
 namespace RallaVik.Migration.Common.SharePoint.Provisioning.Actions

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using RallaVik.Migration.Common.SharePoint.Client;
 using RallaVik.Migration.Common.Utilities;
 using RallaVik.SharePoint.WebServices.Core;
+using UrlUtility = RallaVik.Migration.Common.SharePoint.Utilities.UrlUtility;
 using Microsoft.SharePoint.Client;
 using RallaVik.Migration.Common.SharePoint.Utilities;
 using PnP.Framework.Entities;
