@@ -3,6 +3,7 @@ using System.Activities;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using RallaVik.Migration.Common.Model;
@@ -106,17 +107,22 @@ namespace RallaVik.Migration.Common.SharePoint
                 throw new MigrationException("The package has no workflow.");
             }
 
-            var arguments = (workflow as DynamicActivity)?.Properties.Where(p => typeof(Argument).IsAssignableFrom(p.Type)).ToList()
-                ?? new List<DynamicActivityProperty>();
-            string NameOf(Type type) => arguments.FirstOrDefault(p => p.Type.GetGenericArguments()[0] == type)?.Name
-                ?? throw new MigrationException($"Workflow does not have an argument of type '{type.Name}'");
+            // Found by a loop: a lambda over the workflow types would put them into the class's
+            // shared lambda cache, which the other members load too.
+            string targetName = null, sourceItemName = null, provisionObjectName = null;
+            foreach (var property in (IEnumerable<DynamicActivityProperty>)(workflow as DynamicActivity)?.Properties ?? Enumerable.Empty<DynamicActivityProperty>())
+            {
+                var type = typeof(Argument).IsAssignableFrom(property.Type) ? property.Type.GetGenericArguments()[0] : null;
+                if (type == typeof(IMigrationTarget)) targetName = targetName ?? property.Name;
+                if (type == typeof(ISourceItem)) sourceItemName = sourceItemName ?? property.Name;
+                if (type == typeof(IProvisionObject)) provisionObjectName = provisionObjectName ?? property.Name;
+            }
 
-            var provisionObjectName = NameOf(typeof(IProvisionObject));
             var inputs = new Dictionary<string, object>
             {
-                [NameOf(typeof(IMigrationTarget))] = this,
-                [NameOf(typeof(ISourceItem))] = item,
-                [provisionObjectName] = null
+                [targetName ?? throw new MigrationException("Workflow does not have an argument of type 'IMigrationTarget'")] = this,
+                [sourceItemName ?? throw new MigrationException("Workflow does not have an argument of type 'ISourceItem'")] = item,
+                [provisionObjectName ?? throw new MigrationException("Workflow does not have an argument of type 'IProvisionObject'")] = null
             };
 
             var outputs = WorkflowInvoker.Invoke(workflow, inputs);
@@ -128,7 +134,7 @@ namespace RallaVik.Migration.Common.SharePoint
         /// the new object for the source item's children. A validate-only run stops at the target
         /// URL.
         /// </summary>
-        internal async Task ProvisionAsync(MigrationActivity activity, MigrationActivityResult result, CancellationToken cancellationToken)
+        public async Task ProvisionAsync(MigrationActivity activity, MigrationActivityResult result, CancellationToken cancellationToken)
         {
             var provisionObject = activity.ProvisionObject;
             result.TargetName = provisionObject.Name;
@@ -201,7 +207,15 @@ namespace RallaVik.Migration.Common.SharePoint
             {
                 if (!_targetObjectMap.TryGetValue(url.TrimEnd('/'), out var targetObject))
                 {
-                    targetObject = SPObjectUtility.GetTargetObject(url);
+                    try
+                    {
+                        targetObject = SPObjectUtility.GetTargetObject(url);
+                    }
+                    catch (WebException) when (activity.ProvisionObject?.CanReparent == true)
+                    {
+                        // The server faults for a URL where nothing is.
+                        targetObject = SPTargetObject.EmptyObject;
+                    }
                     if (!ReferenceEquals(targetObject, SPTargetObject.EmptyObject))
                     {
                         _targetObjectMap.TryAddToTargetObjectMap(url, targetObject);

@@ -112,7 +112,6 @@ namespace RallaVik.Migration.Common.SharePoint.Utilities
                     return new SPTargetObject(parsedUrl, (Guid)listItem["UniqueId"], SPObjectType.Folder, webWeb.ToTargetObject());
                 }
 
-                // Files return no parent object, unlike folders and document sets.
                 if (objectId.IsFile && objectId.IsListItem && objectId.LibraryId != Guid.Empty)
                 {
                     // load the list item via its id
@@ -120,7 +119,7 @@ namespace RallaVik.Migration.Common.SharePoint.Utilities
                     clientContext.Load(item, x => x["UniqueId"]);
                     clientContext.ExecuteQueryRetry(maxRetryCount);
 
-                    return new SPTargetObject(parsedUrl, (Guid)item["UniqueId"], SPObjectType.File);
+                    return new SPTargetObject(parsedUrl, (Guid)item["UniqueId"], SPObjectType.File, webWeb.ToTargetObject());
                 }
             }
 
