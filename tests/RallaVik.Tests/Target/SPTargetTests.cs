@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.SharePoint.Client;
@@ -170,6 +172,26 @@ namespace RallaVik.Tests.Target
             Assert.Equal(SPObjectType.File, SPObjectUtility.GetTargetObject(_site + "/Files/a.txt").ObjectType);
             // A file in no library is no object that the migration can use.
             Assert.Same(SPTargetObject.EmptyObject, SPObjectUtility.GetTargetObject(_site + "/outside.txt"));
+        }
+
+        [Fact]
+        public async Task ProvisionerWebIsRefusedWithoutALicence()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            using (new LicenceServer.LicenceServer(port))
+            {
+                Environment.SetEnvironmentVariable("RALLAVIK_LICENCE_SERVER", $"http://127.0.0.1:{port}/");
+                var package = NewPackage();
+
+                var error = await Assert.ThrowsAnyAsync<Exception>(() =>
+                    Migrate(new SPTarget(package), Item(package, "Projects"), new ProvisionMiverenWeb("Projects", "MV", "MV_Create_Site")));
+
+                Assert.Contains("No licence was found", error.Message);
+                Assert.False(new ClientContext(_site).Web.WebExists("Projects"));
+            }
         }
 
         [Fact]
