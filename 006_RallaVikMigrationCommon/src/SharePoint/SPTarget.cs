@@ -154,7 +154,6 @@ namespace RallaVik.Migration.Common.SharePoint
 
             _targetObjectMap.TryAddToTargetObjectMap(activity.SourceItem.Path, provisionResult.TargetObject);
             _targetObjectMap.TryAddToTargetObjectMap(provisionResult.TargetObject.ObjectPath, provisionResult.TargetObject);
-            result.TargetName = provisionObject.Name;
             result.TargetPath = provisionResult.TargetObject.ObjectPath;
             result.IsMigrated = true;
             result.IsUploaded = provisionResult.IsUploaded;

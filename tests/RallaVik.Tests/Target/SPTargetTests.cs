@@ -174,8 +174,9 @@ namespace RallaVik.Tests.Target
             Assert.Same(SPTargetObject.EmptyObject, SPObjectUtility.GetTargetObject(_site + "/outside.txt"));
         }
 
-        [Fact]
-        public async Task ProvisionerWebIsRefusedWithoutALicence()
+        // The Provisioner's engine, found and created as its console does, against the refusing
+        // licence-server stand-in.
+        private static async Task<Exception> RefusedByTheProvisioner(Func<Task> migrate)
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -184,14 +185,33 @@ namespace RallaVik.Tests.Target
             using (new LicenceServer.LicenceServer(port))
             {
                 Environment.SetEnvironmentVariable("RALLAVIK_LICENCE_SERVER", $"http://127.0.0.1:{port}/");
-                var package = NewPackage();
-
-                var error = await Assert.ThrowsAnyAsync<Exception>(() =>
-                    Migrate(new SPTarget(package), Item(package, "Projects"), new ProvisionMiverenWeb("Projects", "MV", "MV_Create_Site")));
-
-                Assert.Contains("No licence was found", error.Message);
-                Assert.False(new ClientContext(_site).Web.WebExists("Projects"));
+                return await Assert.ThrowsAnyAsync<Exception>(migrate);
             }
+        }
+
+        [Fact]
+        public async Task ProvisionerWebIsRefusedWithoutALicence()
+        {
+            var package = NewPackage();
+
+            var error = await RefusedByTheProvisioner(() =>
+                Migrate(new SPTarget(package), Item(package, "Projects"), new ProvisionMiverenWeb("Projects", "MV", "MV_Create_Site")));
+
+            Assert.Contains("No licence was found", error.Message);
+            Assert.False(new ClientContext(_site).Web.WebExists("Projects"));
+        }
+
+        [Fact]
+        public async Task LinkedAddToSiteCollectionRunsAfterTheLibraryAndIsRefusedWithoutALicence()
+        {
+            var package = NewPackage();
+            var library = new ProvisionLibrary("Projects");
+            library.LinkedActions.Add(new MiverenAddToSiteCollectionAction("MV_DMF", "MV_DMF_Add_SiteCollection"));
+
+            var error = await RefusedByTheProvisioner(() => Migrate(new SPTarget(package), Item(package, "Projects"), library));
+
+            Assert.StartsWith("Failed to execute linked action 'MiverenAddToSiteCollectionAction'. No licence was found for '" + _site + "'", error.Message);
+            Assert.Equal(SPObjectType.DocumentLibrary, SPObjectUtility.GetTargetObject(_site + "/Projects").ObjectType);
         }
 
         [Fact]
