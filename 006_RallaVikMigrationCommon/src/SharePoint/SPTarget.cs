@@ -154,6 +154,8 @@ namespace RallaVik.Migration.Common.SharePoint
 
             _targetObjectMap.TryAddToTargetObjectMap(activity.SourceItem.Path, provisionResult.TargetObject);
             _targetObjectMap.TryAddToTargetObjectMap(provisionResult.TargetObject.ObjectPath, provisionResult.TargetObject);
+            // Provisioning may rename the object (an e-mail takes its standard file name).
+            result.TargetName = provisionObject.Name;
             result.TargetPath = provisionResult.TargetObject.ObjectPath;
             result.IsMigrated = true;
             result.IsUploaded = provisionResult.IsUploaded;
