@@ -1,0 +1,11 @@
+namespace PowerUser.Model.Charts
+{
+    public enum ChartType
+    {
+        Mekko,
+        Sankey,
+        Tornado,
+        Waterfall,
+        LikertScale
+    }
+}

@@ -1,0 +1,6 @@
+namespace PowerUser.Model.Charts.Mekko
+{
+    public class MekkoChartSettings : ChartSettings
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PowerUser.Model.Charts.Sankey
+{
+    public class SankeyChartSettings : ChartSettings
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PowerUser.Model.Charts.Tornado
+{
+    public class TornadoChartSettings : ChartSettings
+    {
+    }
+}

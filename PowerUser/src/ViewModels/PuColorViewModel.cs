@@ -1,0 +1,14 @@
+using PuCommon.Model;
+
+namespace PowerUser.ViewModels
+{
+    public class PuColorViewModel
+    {
+        public PuColor PuColor { get; set; }
+
+        public PuColorViewModel(PuColor puColor)
+        {
+            PuColor = puColor;
+        }
+    }
+}
