@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Microsoft.Office.Interop.Excel;
 using PowerUser.Model;
 using PowerUser.Model.Charts;
-using PowerUser.Model.DynamicShapes;
 using PowerUser.Model.Helpers;
 using ZalbeVik.Model.Helpers;
 using PuCommon.Model;

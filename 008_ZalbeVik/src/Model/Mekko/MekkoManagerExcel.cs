@@ -10,7 +10,6 @@ using PowerUser.Model.Office;
 using PowerUser.Model.TaskPane;
 using PowerUser.ViewModels;
 using PowerUser.ViewModels.Charts;
-using PowerUser.ViewModels.TaskPane.Controls;
 using ZalbeVik.Model.Charts;
 using ZalbeVik.Model.Helpers;
 using PuCommon.Model;
@@ -77,7 +76,7 @@ namespace ZalbeVik.Model.Mekko
 
         protected override TaskPaneEnum ChartTaskPaneEnum
         {
-            get { return TaskPaneEnum.MekkoChart; }
+            get { return TaskPaneEnum.Mekko; }
         }
 
         public override string ChartShapeName

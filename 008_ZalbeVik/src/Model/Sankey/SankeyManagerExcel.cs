@@ -1,6 +1,5 @@
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Excel;
-using Microsoft.Office.Tools.Ribbon;
 using PowerUser.Model;
 using PowerUser.Model.Charts;
 using PowerUser.Model.Charts.Sankey;
@@ -8,7 +7,6 @@ using PowerUser.Model.Office;
 using PowerUser.Model.TaskPane;
 using PowerUser.ViewModels;
 using PowerUser.ViewModels.Charts;
-using PowerUser.Views.UserControls;
 using ZalbeVik.Model.Charts;
 using ZalbeVik.Model.Helpers;
 using PuCommon.Model;
@@ -70,7 +68,7 @@ namespace ZalbeVik.Model.Sankey
 
 		public override ChartType ChartType => ChartType.Sankey;
 
-		protected override TaskPaneEnum ChartTaskPaneEnum => TaskPaneEnum.SankeyChart;
+		protected override TaskPaneEnum ChartTaskPaneEnum => TaskPaneEnum.Sankey;
 
 		public override string ChartShapeName => "POWER_USER_SANKEY_CHART";
 

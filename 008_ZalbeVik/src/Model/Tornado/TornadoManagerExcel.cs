@@ -97,7 +97,7 @@ namespace ZalbeVik.Model.Tornado
         public override ChartType ChartType => ChartType.Tornado;
 
 
-        protected override TaskPaneEnum ChartTaskPaneEnum => TaskPaneEnum.TORNADO_CHART;
+        protected override TaskPaneEnum ChartTaskPaneEnum => TaskPaneEnum.Tornado;
 
         public override string ChartShapeName => "POWER_USER_TORNADO_CHART";
 

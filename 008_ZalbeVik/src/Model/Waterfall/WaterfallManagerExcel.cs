@@ -16,11 +16,10 @@ namespace ZalbeVik.Model.Waterfall
     using ZalbeVik.Model.Charts;
     using ZalbeVik.Model.Helpers;
     using ZalbeVik.Model.TaskPanes;
-    using ZalbeVik.View;
-    using ZalbeVik.ViewModels;
     using PuCommon.Properties;
     using PuCommon.Model;
     using PuCommon.Model.Notifications;
+    using PuCommon.Model.Enums;
     using PuCommon.Model.FeatureUsages;
     using PuCommon.Model.Helpers;
 
@@ -87,13 +86,13 @@ namespace ZalbeVik.Model.Waterfall
 
         public override ChartType ChartType
         {
-            get { return ChartType.WATERFALL; }
+            get { return ChartType.Waterfall; }
         }
 
         public static string TaskPaneTitle = Translations.WATERFALL_CHART;
         protected override TaskPaneEnum ChartTaskPaneEnum
         {
-            get { return TaskPaneEnum.WATERFALL_CHART; }
+            get { return TaskPaneEnum.Waterfall; }
         }
 
         public override string ChartShapeName
@@ -1045,7 +1044,7 @@ namespace ZalbeVik.Model.Waterfall
                                                                  waterfallChartSettings.ExcelChartsNumberFormatsThousandsSeparatorIsChecked);
 
                 serieShape.HorizontalAnchor = MsoHorizontalAnchor.msoAnchorNone;
-                serieShape.SetHorizontalAlignment(HorizontalAlignment.LEFT);
+                serieShape.SetHorizontalAlignment(HorizontalAlignment.Left);
                 serieShape.FillVisible = MsoTriState.msoFalse;
                 serieShape.LineVisible = MsoTriState.msoFalse;
                 serieShape.AutoSize = MsoAutoSize.msoAutoSizeShapeToFitText;
@@ -1087,7 +1086,7 @@ namespace ZalbeVik.Model.Waterfall
             totalShape.Name = TotalChartShapeName;
             totalShape.AlternativeText = totalSerie.Serialize();
             totalShape.HorizontalAnchor = MsoHorizontalAnchor.msoAnchorNone;
-            totalShape.SetHorizontalAlignment(HorizontalAlignment.CENTER);
+            totalShape.SetHorizontalAlignment(HorizontalAlignment.Center);
             totalShape.Text = ChartManager.GetTotalShapeText(totalSerie,
                                                             waterfallChartSettings.ExcelChartsTotalsChartValuesNumberIsChecked,
                                                             waterfallChartSettings.ExcelChartsNumberFormatsThousandsSeparatorIsChecked,

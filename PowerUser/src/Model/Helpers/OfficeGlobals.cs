@@ -1,3 +1,5 @@
+using PuCommon.Model.Helpers;
+
 namespace PowerUser.Model.Helpers
 {
     /// <summary>

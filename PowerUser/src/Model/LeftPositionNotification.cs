@@ -1,7 +1,7 @@
 using PuCommon.Model.Enums;
 using PuCommon.Model.Notifications;
 
-namespace PowerUser.Model.Notifications
+namespace PowerUser.Model
 {
     /// <summary>
     /// A notification shown at the left of the window, away from the task panes on the right.

@@ -1,8 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
-using PuCommon.Model;
 
-namespace PowerUser.Model.Helpers
+namespace PuCommon.Model.Helpers
 {
     /// <summary>
     /// Colours of the Office application; each application adds how it applies them.
