@@ -3,7 +3,6 @@ using PowerUser.ViewModels.Charts;
 using PowerUser.ViewModels.Interfaces.Colors;
 using ZalbeVik.Model;
 using PowerUser.Model.Charts;
-using PowerUser.Model.DynamicShapes;
 using PuCommon.Model;
 using PuCommon.Model.Helpers;
 using PuCommon.Model.Resources;
@@ -20,13 +19,14 @@ using ZalbeVik.Model.Charts;
 using PowerUser.Model.Helpers;
 using ZalbeVik.Model.Helpers;
 using PowerUser.Model;
-using PowerUser.Model.XmlNodes;
 using System.Windows.Media;
 
 namespace ZalbeVik.ViewModels.Charts
 {
     public abstract class TaskPaneChartsBase : MainViewModel, IButtonColorPalette, IButtonColorPalette2, IChartSettings
     {
+        protected OfficeShape _shape;
+
         #region MainView Properties
 
         public ImageSource SelectSourceImage

@@ -195,7 +195,7 @@ namespace ZalbeVik.ViewModels.Charts.Mekko
         {
           // Label and data shapes store a PuSeries and are matched through Serie1; colour shapes
           // store a single PuSerie.
-          case "ZALTAVAN_MEKKO_CHART_DATA_LABELS_SHAPE":
+          case "POWER_USER_MEKKO_CHART_DATA_LABELS_SHAPE":
             {
               var serieVmDataLabelShape = new PuSerieViewModel()
               {
@@ -204,7 +204,7 @@ namespace ZalbeVik.ViewModels.Charts.Mekko
               UpdateDatas(serieVmDataLabelShape, shp, newFillColor, newLabelColor, isBold, isItalic, labelSize);
             }
             break;
-          case "ZALTAVAN_MEKKO_CHART_DATA_SHAPE":
+          case "POWER_USER_MEKKO_CHART_DATA_SHAPE":
             {
               var serieVmDataShape = new PuSerieViewModel()
               {
@@ -213,7 +213,7 @@ namespace ZalbeVik.ViewModels.Charts.Mekko
               UpdateDatas(serieVmDataShape, shp, newFillColor, newLabelColor, isBold, isItalic, labelSize);
             }
             break;
-          case "ZALTAVAN_MEKKO_CHART_SERIE_COLOR_SHAPE":
+          case "POWER_USER_MEKKO_CHART_SERIE_COLOR_SHAPE":
             {
               var serieVmColorShape = new PuSerieViewModel()
               {
@@ -265,7 +265,7 @@ namespace ZalbeVik.ViewModels.Charts.Mekko
 
         switch (shape.Name) 
         {
-          case "ZALTAVAN_MEKKO_CHART_DATA_LABELS_SHAPE":
+          case "POWER_USER_MEKKO_CHART_DATA_LABELS_SHAPE":
             {
               if (updateLabels)
               {
@@ -290,7 +290,7 @@ namespace ZalbeVik.ViewModels.Charts.Mekko
             }
             break;
 
-          case "ZALTAVAN_MEKKO_CHART_SERIE_SHAPE":
+          case "POWER_USER_MEKKO_CHART_SERIE_SHAPE":
             {
               if (updateSeries)
               {
@@ -308,7 +308,7 @@ namespace ZalbeVik.ViewModels.Charts.Mekko
               }
             }
             break;
-          case "ZALTAVAN_MEKKO_CHART_MARKET_SHAPE":
+          case "POWER_USER_MEKKO_CHART_MARKET_SHAPE":
             {
               if (updateMarkets)
               {

@@ -177,9 +177,9 @@ namespace ZalbeVik.ViewModels.Charts.Sankey
 
                 switch (vm.Name)
                 {
-                    case "ZALTAVAN_SANKEY_CHART_SERIE_SHAPE":
-                    case "ZALTAVAN_SANKEY_CHART_SUB_SERIE_SHAPE":
-                    case "ZALTAVAN_SANKEY_CHART_SUB_CATEGORY_SHAPE":
+                    case "POWER_USER_SANKEY_CHART_SERIE_SHAPE":
+                    case "POWER_USER_SANKEY_CHART_SUB_SERIE_SHAPE":
+                    case "POWER_USER_SANKEY_CHART_SUB_CATEGORY_SHAPE":
                         {
                             var serieVm = new PuSerieViewModel()
                             {
@@ -200,7 +200,7 @@ namespace ZalbeVik.ViewModels.Charts.Sankey
 
                             break;
                         }
-                    case "ZALTAVAN_SANKEY_CHART_CONNECTOR_SHAPE":
+                    case "POWER_USER_SANKEY_CHART_CONNECTOR_SHAPE":
                         {
                             var serieVm = new PuSerieViewModel()
                             {
@@ -237,7 +237,7 @@ namespace ZalbeVik.ViewModels.Charts.Sankey
 
                 switch (vm.Name)
                 {
-                    case "ZALTAVAN_SANKEY_CHART_SERIE_SHAPE":
+                    case "POWER_USER_SANKEY_CHART_SERIE_SHAPE":
                         {
                             if (!updateSeries) continue;
 
@@ -249,7 +249,7 @@ namespace ZalbeVik.ViewModels.Charts.Sankey
                                 _excelChartsTotalsSeriesPercentageIsChecked, _excelChartsNumberFormatsDecimalsPercentage, _excelChartsNumberFormatsThousandsSeparatorIsChecked);
                             break;
                         }
-                    case "ZALTAVAN_SANKEY_CHART_CATEGORY_SHAPE":
+                    case "POWER_USER_SANKEY_CHART_CATEGORY_SHAPE":
                         {
                             if (!updateMarkets) continue;
                             var market = vm.AlternativeText.Deserialize<PowerUser.Model.Charts.PuSerie>();
@@ -258,8 +258,8 @@ namespace ZalbeVik.ViewModels.Charts.Sankey
                                 _excelChartsTotalsCategoryPercentageIsChecked, _excelChartsNumberFormatsDecimalsPercentage, _excelChartsNumberFormatsThousandsSeparatorIsChecked);
                             break;
                         }
-                    case "ZALTAVAN_SANKEY_CHART_SUB_SERIE_SHAPE":
-                    case "ZALTAVAN_SANKEY_CHART_SUB_CATEGORY_SHAPE":
+                    case "POWER_USER_SANKEY_CHART_SUB_SERIE_SHAPE":
+                    case "POWER_USER_SANKEY_CHART_SUB_CATEGORY_SHAPE":
                         {
                             if (!updateLabels) continue;
 

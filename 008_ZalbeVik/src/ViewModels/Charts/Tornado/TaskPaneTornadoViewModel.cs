@@ -176,7 +176,7 @@ namespace ZalbeVik.ViewModels.Charts.Tornado
             {
                 switch (vm.Name)
                 {
-                    case "ZALTAVAN_TORNADO_CHART_DATA_LABEL_SHAPE":
+                    case "POWER_USER_TORNADO_CHART_DATA_LABEL_SHAPE":
                         {
                             var series = vm.AlternativeText;
 
@@ -200,7 +200,7 @@ namespace ZalbeVik.ViewModels.Charts.Tornado
 
                             break;
                         }
-                    case "ZALTAVAN_TORNADO_CHART_DATA_SHAPE":
+                    case "POWER_USER_TORNADO_CHART_DATA_SHAPE":
                         {
                             var series = vm.AlternativeText;
                             var serieVm = new PowerUser.ViewModels.Charts.PuSerieViewModel()
@@ -242,7 +242,7 @@ namespace ZalbeVik.ViewModels.Charts.Tornado
 
                     switch (vm.Name)
                     {
-                        case "ZALTAVAN_TORNADO_CHART_SERIE_SHAPE":
+                        case "POWER_USER_TORNADO_CHART_SERIE_SHAPE":
                             {
                                 if (!updateSeries) continue;
 
@@ -252,7 +252,7 @@ namespace ZalbeVik.ViewModels.Charts.Tornado
                                     _excelChartsTotalsSeriesPercentageIsChecked, _excelChartsNumberFormatsDecimalsPercentage, _excelChartsNumberFormatsThousandsSeparatorIsChecked);
                                 break;
                             }
-                        case "ZALTAVAN_TORNADO_CHART_CATEGORY_LABEL_SHAPE":
+                        case "POWER_USER_TORNADO_CHART_CATEGORY_LABEL_SHAPE":
                             {
                                 if (!updateMarkets) continue;
                                 vm.Visible = Microsoft.Office.Core.MsoTriState.msoTrue;
@@ -262,7 +262,7 @@ namespace ZalbeVik.ViewModels.Charts.Tornado
                                     _excelChartsTotalsCategoryPercentageIsChecked, _excelChartsNumberFormatsDecimalsPercentage, _excelChartsNumberFormatsThousandsSeparatorIsChecked);
                                 break;
                             }
-                        case "ZALTAVAN_TORNADO_CHART_DATA_LABEL_SHAPE":
+                        case "POWER_USER_TORNADO_CHART_DATA_LABEL_SHAPE":
                             {
                                 if (!updateLabels) continue;
 

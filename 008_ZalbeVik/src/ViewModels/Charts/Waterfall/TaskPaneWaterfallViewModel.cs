@@ -158,7 +158,7 @@ namespace ZalbeVik.ViewModels.Charts.Waterfall
                 var shapeText = shape.AlternativeText;
                 switch (shape.Name)
                 {
-                    case "ZALTAVAN_WATER_FALL_CHART_DATA_LABEL_SHAPE":
+                    case "POWER_USER_WATER_FALL_CHART_DATA_LABEL_SHAPE":
                         var serieVmDataLabelShape = new PuSerieViewModel
                         {
                             Serie = shapeText.Deserialize<PuSeries>().Serie1
@@ -166,7 +166,7 @@ namespace ZalbeVik.ViewModels.Charts.Waterfall
                         UpdateDatas(serieVmDataLabelShape, shape, newFillColor, newLabelColor, isBold, isItalic,labelSize);
                         break;
 
-                    case "ZALTAVAN_WATER_FALL_CHART_DATA_SHAPE":
+                    case "POWER_USER_WATER_FALL_CHART_DATA_SHAPE":
                         var serieVmDataShape = new PuSerieViewModel
                         {
                             Serie = shapeText.Deserialize<PuSeries>().Serie1
@@ -174,7 +174,7 @@ namespace ZalbeVik.ViewModels.Charts.Waterfall
                         UpdateDatas(serieVmDataShape, shape, newFillColor, newLabelColor, isBold, isItalic,labelSize);
                         break;
 
-                    case "ZALTAVAN_WATER_FALL_CHART_SERIE_COLOR_SHAPE":
+                    case "POWER_USER_WATER_FALL_CHART_SERIE_COLOR_SHAPE":
                         var tt = new PuSerieViewModel
                         {
                             Serie = shapeText.Deserialize<PuSerie>()
@@ -252,7 +252,7 @@ namespace ZalbeVik.ViewModels.Charts.Waterfall
                 var shapeText = shape.AlternativeText;
                 switch (shape.Name)
                 {
-                    case "ZALTAVAN_WATER_FALL_CHART_CATEGORY_SHAPE":
+                    case "POWER_USER_WATER_FALL_CHART_CATEGORY_SHAPE":
                         var category = new PuCategoryViewModel
                         {
                             Category = shapeText.Deserialize<PuCategory>()
@@ -318,7 +318,7 @@ namespace ZalbeVik.ViewModels.Charts.Waterfall
                 TryUpdateShapes(shape, updateTotals);
                 switch (shape.Name)
                 {
-                    case "ZALTAVAN_WATER_FALL_CHART_SERIE_SHAPE":
+                    case "POWER_USER_WATER_FALL_CHART_SERIE_SHAPE":
                         if (updateSeries)
                         {
                             var seriesGraph = shape.AlternativeText.Deserialize<PuSerie>();
@@ -326,7 +326,7 @@ namespace ZalbeVik.ViewModels.Charts.Waterfall
                             shape.Text = ChartManager.GetSerieShapeText(seriesGraph, ExcelChartsTotalsSeriesValuesNumberIsChecked, ExcelChartsNumberFormatsDecimalsValues, ExcelChartsTotalsSeriesPercentageIsChecked, ExcelChartsNumberFormatsDecimalsPercentage, ExcelChartsNumberFormatsThousandsSeparatorIsChecked);
                         }
                         break;
-                    case "ZALTAVAN_WATER_FALL_CHART_CATEGORY_LABEL_SHAPE":
+                    case "POWER_USER_WATER_FALL_CHART_CATEGORY_LABEL_SHAPE":
                         if (updateMarkets)
                         {
                             shape.Visible = MsoTriState.msoTrue;
@@ -347,7 +347,7 @@ namespace ZalbeVik.ViewModels.Charts.Waterfall
                             }
                         }
                         break;
-                    case "ZALTAVAN_WATER_FALL_CHART_DATA_LABEL_SHAPE":
+                    case "POWER_USER_WATER_FALL_CHART_DATA_LABEL_SHAPE":
                         if (updateLabels)
                         {
                             var categoryGraph = shape.AlternativeText.Deserialize<PuSeries>().DataSerie;
@@ -377,7 +377,7 @@ namespace ZalbeVik.ViewModels.Charts.Waterfall
             {
                 switch (shape.Name)
                 {
-                    case "ZALTAVAN_WATER_FALL_CHART_CONNECTING_LINES":
+                    case "POWER_USER_WATER_FALL_CHART_CONNECTING_LINES":
                         if (updateConnectors)
                         {
                             // Connectors are shown or hidden rather than removed, so the lines
