@@ -99,12 +99,14 @@ namespace PowerUser.Model.Charts
 
         #region Settings read back from a drawn chart
         /// <summary>
-        /// The settings of the chart drawn as the group shape: options, title, borders, number
+        /// The settings of the chart drawn as the group shape: place, options, title, borders, number
         /// formats and series, read by the chart type's own Initialize* readers.
         /// </summary>
         public T Initialize<T>(OfficeShape shape) where T : ChartSettings, new()
         {
-            var chartSettings = new T { Shape = shape, Left = shape.Left + BACKGROUND_MARGIN, Top = shape.Top + BACKGROUND_MARGIN };
+            // Every chart type draws its title (the total shape) at the chart's place.
+            var totalShape = shape.GroupItems.FirstOrDefault(s => s.Name == TotalChartShapeName);
+            var chartSettings = new T { Shape = shape, Left = totalShape?.Left ?? shape.Left, Top = totalShape?.Top ?? shape.Top };
             chartSettings.RangeAddress = shape.AlternativeText.Deserialize<ChartShapeGroup>()?.RangeName;
             if (!InvokeReader("InitializeChart", chartSettings, shape))
                 InitializeChart(chartSettings, shape);
