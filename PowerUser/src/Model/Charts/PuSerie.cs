@@ -64,20 +64,4 @@ namespace PowerUser.Model.Charts
             Category = category;
         }
     }
-
-    public class PuKeyValue
-    {
-        public string Key { get; set; }
-        public string Value { get; set; }
-
-        public PuKeyValue()
-        {
-        }
-
-        public PuKeyValue(string key, string value)
-        {
-            Key = key;
-            Value = value;
-        }
-    }
 }
