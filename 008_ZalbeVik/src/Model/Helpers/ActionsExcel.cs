@@ -1,11 +1,9 @@
-using Microsoft.Office.Tools.Ribbon;
 using PowerUser;
 using PowerUser.Model;
 using PowerUser.Model.Enums;
 using PowerUser.Model.Managers;
 using PowerUser.Model.TabExplorer;
 using PowerUser.Model.TaskPane;
-using PowerUser.Views;
 using ZalbeVik.Model;
 using ZalbeVik.Model.Enums;
 using ZalbeVik.Model.Helpers;

@@ -1,5 +1,4 @@
 using Excel = Microsoft.Office.Interop.Excel;
-using PowerUser.Implementation;
 using PowerUser.Model.Helpers;
 using ZalbeVik.Model.Helpers;
 using ZalbeVik.Model.Interfaces;

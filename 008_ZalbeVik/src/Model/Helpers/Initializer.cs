@@ -1,5 +1,3 @@
-using Microsoft.Office.Tools.Ribbon;
-using Microsoft.VisualStudio.Tools.Applications.Runtime;
 using PowerUser.Model;
 using PowerUser.Model.Managers;
 using PowerUser.Model.TaskPane;

@@ -445,7 +445,7 @@ namespace ZalbeVik.Model.Helpers
                         if (taskPanes5 == null)
                             return false;
                         taskPanes5.TryGetValue(TaskPaneEnum.Tornado, out var _taskPane5);
-                        return _taskPane5?.WpfUserControl is ZalbeVik.Views.Charts.Waterfall.TaskPaneWaterfallView && _taskPane5?.ActiveTaskPane != null && !(_taskPane5?.ActiveTaskPane.Control.IsDisposed ?? false) && _taskPane5?.ActiveTaskPane.Visible == true && _taskPane5?.Workbook == ConstantsExcel.Instance.Application.ActiveWorkbook;
+                        return _taskPane5?.WpfUserControl is ZalbeVik.Views.Charts.Tornado.TaskPaneTornadoView && _taskPane5?.ActiveTaskPane != null && !(_taskPane5?.ActiveTaskPane.Control.IsDisposed ?? false) && _taskPane5?.ActiveTaskPane.Visible == true && _taskPane5?.Workbook == ConstantsExcel.Instance.Application.ActiveWorkbook;
                     case "btnTabExplorer":
                         // This check stops First below from running over storage that has no
                         // explorer entry at all.

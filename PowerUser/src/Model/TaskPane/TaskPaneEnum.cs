@@ -7,6 +7,7 @@ namespace PowerUser.Model.TaskPane
         Mekko,
         Sankey,
         Waterfall,
-        Tornado
+        Tornado,
+        Maps
     }
 }

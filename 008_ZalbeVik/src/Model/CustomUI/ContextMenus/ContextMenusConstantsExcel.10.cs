@@ -1,12 +1,9 @@
 using System;
 using System.Windows;
 using Microsoft.Office.Interop.Excel;
-using Microsoft.Office.Tools.Ribbon;
 using PowerUser.Model.CustomUI.Artefacts;
 using PowerUser.Model.CustomUI.Artefacts.ContextMenus;
 using PowerUser.Model.CustomUI.Artefacts.ContextMenus.Controls;
-using PowerUser.Model.CustomUI.Artefacts.ContextMenus.Menus;
-using PowerUser.Model.CustomUI.Artefacts.ContextMenus.SplitButtons;
 using PowerUser.Model.CustomUI.Interfaces.Support;
 using PowerUser.Model.Helpers;
 using PowerUser.Model.TaskPane;
@@ -15,11 +12,9 @@ using ZalbeVik.Model.Waterfall;
 using PuCommon.Model.Helpers;
 using PuCommon.Properties;
 using Application = Microsoft.Office.Interop.Excel.Application;
-using Button = PowerUser.Model.CustomUI.Controls.Button;
 
 namespace ZalbeVik.Model.CustomUI.ContextMenus
 {
-    using Button = PowerUser.Model.CustomUI.Controls.Button;
 
     internal partial class ContextMenusConstantsExcel : ContextMenusConstants
     {
@@ -77,7 +72,7 @@ namespace ZalbeVik.Model.CustomUI.ContextMenus
                         // Without a valid license the panel is not opened and only a warning is
                         // logged.
                         if (LicenseManager.Instance.IsValidLicense)
-                            TaskPaneManagerExcel.Instance.ShowTaskPane(TaskPaneEnum.WaterfallChart);
+                            TaskPaneManagerExcel.Instance.ShowTaskPane(TaskPaneEnum.Waterfall);
                         else
                             LogHelper.Warning("This feature is only available in Premium version");
                     } catch (Exception e){LogHelper.Error(e);} }

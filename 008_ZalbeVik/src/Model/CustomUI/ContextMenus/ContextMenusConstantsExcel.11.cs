@@ -7,7 +7,7 @@ using ZalbeVik.Model.Tornado;
 using PowerUser.Model.Helpers;
 using System.Windows;
 using ZalbeVik.Model.Helpers;
-using ContextMenuMenu = PowerUser.Model.CustomUI.Artefacts.ContextMenus.ContextMenuMenu;
+using ContextMenuMenu = PowerUser.Model.CustomUI.Artefacts.ContextMenus.Controls.ContextMenuMenu;
 
 namespace ZalbeVik.Model.CustomUI.ContextMenus
 {

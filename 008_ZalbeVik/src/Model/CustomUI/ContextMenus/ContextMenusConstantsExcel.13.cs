@@ -81,7 +81,7 @@ namespace ZalbeVik.Model.CustomUI.ContextMenus
                             // click, where they get a warning instead of the pane.
                             if (LicenseManager.Instance.IsValidLicense)
                             {
-                                TaskPaneManagerExcel.Instance.ShowTaskPane(TaskPaneEnum.TornadoCharts);
+                                TaskPaneManagerExcel.Instance.ShowTaskPane(TaskPaneEnum.Tornado);
                             }
                             else
                             {

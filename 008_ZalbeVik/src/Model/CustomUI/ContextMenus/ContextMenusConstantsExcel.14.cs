@@ -1,7 +1,6 @@
 using System;
 using PowerUser.Model.CustomUI.Artefacts.ContextMenus;
 using PowerUser.Model.CustomUI.Artefacts.ContextMenus.Controls;
-using PowerUser.Model.CustomUI.Controls;
 using ZalbeVik.Model.Helpers;
 using PuCommon.Model.Helpers;
 using PuCommon.Properties;

@@ -2,7 +2,6 @@ using System;
 using PowerUser.Model.CustomUI.Artefacts;
 using PowerUser.Model.CustomUI.Artefacts.ContextMenus;
 using PowerUser.Model.CustomUI.Artefacts.ContextMenus.Controls;
-using PowerUser.Model.CustomUI.Controls;
 using PowerUser.Model.CustomUI.Interfaces.Support;
 using PowerUser.Model.Helpers;
 using PowerUser.Model.TaskPane;

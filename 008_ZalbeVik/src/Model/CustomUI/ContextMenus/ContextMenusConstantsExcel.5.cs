@@ -1,6 +1,5 @@
 using PowerUser.Model.CustomUI.Artefacts.ContextMenus;
 using PowerUser.Model.CustomUI.Artefacts.ContextMenus.Controls;
-using PowerUser.Model.CustomUI.Controls;
 using PowerUser.Model.Helpers;
 using ZalbeVik.Model.Helpers;
 using ZalbeVik.Model.Sankey;

@@ -86,7 +86,7 @@ namespace ZalbeVik.Model.CustomUI.ContextMenus
                                         if (PowerUser.Model.Helpers.LicenseManager.Instance.IsValidLicense)
                                         {
                                             // Show Taskpane
-                                            TaskPaneManagerExcel.Instance.ShowTaskPane(PowerUser.Model.TaskPane.TaskPaneEnum.SankeyChart);
+                                            TaskPaneManagerExcel.Instance.ShowTaskPane(PowerUser.Model.TaskPane.TaskPaneEnum.Sankey);
                                         }
                                         else
                                         {

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using PowerUser.Model.CustomUI.Artefacts.ContextMenus;
 using PowerUser.Model.CustomUI.Artefacts.ContextMenus.Controls;
 using PowerUser.Model.Helpers;
-using ZalbeVik.Model.CustomUI.RibbonMenus.Menus;
 using ZalbeVik.Model.Helpers;
 using ZalbeVik.Model.Waterfall;
 using PuCommon.Model.Helpers;

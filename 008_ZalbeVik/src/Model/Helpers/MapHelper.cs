@@ -1,0 +1,128 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Office.Interop.Excel;
+using PowerUser.Model.Charts;
+using PowerUser.Model.TaskPane;
+using PuCommon.Model.Helpers;
+using ZalbeVik.Model.TaskPanes;
+
+namespace ZalbeVik.Model.Helpers
+{
+    /// <summary>
+    /// The data maps of the active sheet: a group named POWER_USER_DATA_MAP whose alternative text
+    /// names the data range (area names in its first column, values in its second), one shape per
+    /// area named as the area, and optional legend shapes.
+    /// </summary>
+    internal class MapHelper
+    {
+        internal const string MAP_SHAPE_NAME = "POWER_USER_DATA_MAP";
+        internal const string LEGEND_SHAPE_NAME = "POWER_USER_DATA_MAP_LEGEND";
+        internal const string COLOR_LEGEND_SHAPE_NAME = "POWER_USER_DATA_MAP_COLOR_LEGEND";
+
+        public static MapHelper Instance { get; } = new MapHelper();
+
+        private MapHelper()
+        {
+        }
+
+        private static List<Shape> GetMaps()
+        {
+            return ConstantsExcel.Instance.ActiveSheet.Shapes.Cast<Shape>().Where(s => s.Name == MAP_SHAPE_NAME && s.AlternativeText != "").ToList();
+        }
+
+        /// <summary>
+        /// The map when it is the one selected shape.
+        /// </summary>
+        private static Shape GetSelectedMap()
+        {
+            var selection = ConstantsExcel.Instance.Application.Selection;
+            if (selection == null || selection is Range)
+                return null;
+            ShapeRange shapeRange = selection.ShapeRange;
+            return shapeRange.Count == 1 && shapeRange.Name == MAP_SHAPE_NAME ? shapeRange.Item(1) : null;
+        }
+
+        private static Shape GetMapItem(string name)
+        {
+            return GetSelectedMap()?.GroupItems.Cast<Shape>().FirstOrDefault(s => s.Name == name);
+        }
+
+        public bool HasMaps()
+        {
+            return GetMaps().Any();
+        }
+
+        public bool HasLegend()
+        {
+            return GetMapItem(LEGEND_SHAPE_NAME) != null;
+        }
+
+        public bool HasColorLegend()
+        {
+            return GetMapItem(COLOR_LEGEND_SHAPE_NAME) != null;
+        }
+
+        public void SelectLegend()
+        {
+            GetMapItem(LEGEND_SHAPE_NAME)?.Select();
+        }
+
+        public void SelectColorLegend()
+        {
+            GetMapItem(COLOR_LEGEND_SHAPE_NAME)?.Select();
+        }
+
+        /// <summary>
+        /// Colours each area of each map from its value in the data range, from white for the
+        /// smallest value to the map's colour (its fill colour) for the largest.
+        /// </summary>
+        public void RefreshMaps()
+        {
+            foreach (var map in GetMaps())
+            {
+                var rangeName = map.AlternativeText.Deserialize<TaskPaneShapeGroup>().RangeName;
+                var range = ExcelChart.Instance.GetRange(rangeName, out _)?.Range;
+                if (range == null)
+                {
+                    LogHelper.Warning($"The data range {rangeName} of a map no longer exists");
+                    continue;
+                }
+
+                var values = new Dictionary<string, double>();
+                foreach (Range row in range.Rows)
+                {
+                    if (((Range)row.Cells[1, 2]).Value is double value)
+                        values[Convert.ToString(((Range)row.Cells[1, 1]).Value)] = value;
+                }
+                if (values.Count == 0)
+                    continue;
+
+                var min = values.Values.Min();
+                var max = values.Values.Max();
+                var color = map.Fill.ForeColor.RGB;
+                foreach (Shape area in map.GroupItems)
+                {
+                    if (!values.TryGetValue(area.Name, out var value))
+                        continue;
+                    var ratio = max > min ? (value - min) / (max - min) : 1;
+                    area.Fill.ForeColor.RGB = Blend(color, ratio);
+                }
+            }
+        }
+
+        private static int Blend(int color, double ratio)
+        {
+            int channel(int shift) => (int)Math.Round(255 - (255 - ((color >> shift) & 0xFF)) * ratio) << shift;
+            return channel(0) | channel(8) | channel(16);
+        }
+
+        /// <summary>
+        /// Opens the maps pane for the selected map.
+        /// </summary>
+        public void EditMapDesign()
+        {
+            TaskPaneManagerExcel.Instance.ShowTaskPane(TaskPaneEnum.Maps);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using PowerUser.Model.Helpers;
+
+namespace ZalbeVik.Model.Helpers
+{
+    /// <summary>
+    /// Excel's language.
+    /// </summary>
+    public class OfficeLanguageManagerExcel : OfficeLanguageManager
+    {
+    }
+}

@@ -1,0 +1,46 @@
+using PowerUser.Model.Helpers;
+
+namespace ZalbeVik.Model.Helpers
+{
+    /// <summary>
+    /// Excel's user settings: the preference toggles of the ribbon and the add-in's options.
+    /// </summary>
+    public class UserSettingsManagerExcel : UserSettingsManager
+    {
+        public bool CanShowHints
+        {
+            get => GetValue(nameof(CanShowHints), true);
+            set => SetValue(nameof(CanShowHints), value);
+        }
+
+        public bool DisableF1Shortcut
+        {
+            get => GetValue(nameof(DisableF1Shortcut), false);
+            set => SetValue(nameof(DisableF1Shortcut), value);
+        }
+
+        public bool IsPointerActive
+        {
+            get => GetValue(nameof(IsPointerActive), false);
+            set => SetValue(nameof(IsPointerActive), value);
+        }
+
+        public bool IsAutoFitActive
+        {
+            get => GetValue(nameof(IsAutoFitActive), false);
+            set => SetValue(nameof(IsAutoFitActive), value);
+        }
+
+        public bool IsCalendarActive
+        {
+            get => GetValue(nameof(IsCalendarActive), false);
+            set => SetValue(nameof(IsCalendarActive), value);
+        }
+
+        public bool ShouldUseIntellisense
+        {
+            get => GetValue(nameof(ShouldUseIntellisense), true);
+            set => SetValue(nameof(ShouldUseIntellisense), value);
+        }
+    }
+}
