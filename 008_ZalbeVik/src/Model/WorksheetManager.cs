@@ -137,7 +137,7 @@ namespace ZalbeVik.Model
             var column = startColumn;
             while (true)
             {
-                var block = sheet.Range[sheet.Cells[startRow, column], sheet.Cells[startRow + puRange.Rows - 1, column + puRange.Columns - 1]];
+                Range block = sheet.Range[sheet.Cells[startRow, column], sheet.Cells[startRow + puRange.Rows - 1, column + puRange.Columns - 1]];
                 if (block.Cast<Range>().All(c => c.Value == null && !(bool)c.HasFormula))
                     return block.get_Address();
                 column++;

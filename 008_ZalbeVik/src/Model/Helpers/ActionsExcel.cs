@@ -366,7 +366,7 @@ namespace ZalbeVik.Model.Helpers
             // Assigning an empty string to Password clears the active workbook's open password. A
             // success notification is raised right after, whatever the state was before.
             ConstantsExcel.Instance.Application.ActiveWorkbook.Password = string.Empty;
-            PuCommon.Model.Notifications.NotificationManager.AddNotification(new PuCommon.Model.Notifications.Notification(Translations.NOTIFICATION_TEXT_THE_PASSWORD_HAS_BEEN_REMOVED, Translations.NOTIFICATION_TITLE_THE_PASSWORD_HAS_BEEN_REMOVED, PuCommon.Model.Enums.NotificationType.SUCCESS, (int)Model.Notifications.Type.OTHER));
+            PuCommon.Model.Notifications.NotificationManager.AddNotification(new PuCommon.Model.Notifications.Notification(Translations.NOTIFICATION_TEXT_THE_PASSWORD_HAS_BEEN_REMOVED, Translations.NOTIFICATION_TITLE_THE_PASSWORD_HAS_BEEN_REMOVED, PuCommon.Model.Enums.NotificationType.SUCCESS, (int)PowerUser.Model.Notifications.Type.OTHER));
         } 
     }
     #endregion

@@ -2,7 +2,6 @@ using Excel = Microsoft.Office.Interop.Excel;
 using PowerUser.Model.Helpers;
 using ZalbeVik.Model.Helpers;
 using ZalbeVik.Model.Interfaces;
-using ZalbeVik.ViewModels;
 
 namespace ZalbeVik.Model.Helpers
 {

@@ -4,8 +4,6 @@ using PowerUser.Model.TaskPane;
 using PowerUser.Properties;
 using ZalbeVik.Model;
 using ZalbeVik.Model.Helpers;
-using ZalbeVik.ViewModels.Library;
-using ZalbeVik.Views;
 using System;
 using System.Windows.Controls;
 using System.Windows.Forms;

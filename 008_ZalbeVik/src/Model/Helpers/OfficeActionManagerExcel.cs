@@ -4,11 +4,13 @@ using System.Globalization;
 using System.Linq;
 using PowerUser.Model.CustomUI.Artefacts;
 using PowerUser.Model.Helpers;
+using PowerUser.Model.Server;
 using PowerUser.Model.TaskPane;
 using PowerUser.ViewModels.TaskPane;
 using ZalbeVik.Model.Library.Icons;
-using ZalbeVik.ViewModels.TaskPane;
+using ZalbeVik.Model.TaskPanes;
 using PuCommon.Model.Notifications;
+using LicenseManager = PowerUser.Model.Helpers.LicenseManager;
 
 namespace ZalbeVik.Model.Helpers
 {
@@ -244,16 +246,16 @@ namespace ZalbeVik.Model.Helpers
                         break;
                     case "btnDefaultFormatNumbers":
                     case "btnFormatAsNumbers":
-                        ActionsExcel.FormatAsNumbers();
+                        ActionsExcel.FormatAsNumbers(false);
                         break;
                     case "btnFormatAsThousands":
-                        ActionsExcel.FormatAsThousands();
+                        ActionsExcel.FormatAsThousands(false);
                         break;
                     case "btnFormatAsMillions":
-                        ActionsExcel.FormatAsMillions();
+                        ActionsExcel.FormatAsMillions(false);
                         break;
                     case "btnFormatAsBillions":
-                        ActionsExcel.FormatAsBillions();
+                        ActionsExcel.FormatAsBillions(false);
                         break;
                     case "btnFormatAsPercentagePoints":
                         ActionsExcel.FormatAsPercentagePoints();

@@ -13,7 +13,7 @@ namespace ZalbeVik.Model.Helpers.Extensions
         private static extern int GetDpiForWindow(nint hWnd);
         public static PuPoint GetAbsolutePosition(this Range range)
         {
-            nint hWnd = new(ConstantsExcel.Instance.Application.ActiveWindow.Hwnd);
+            nint hWnd = ConstantsExcel.Instance.Application.ActiveWindow.Hwnd;
             // GetDpiForWindow returns dots per inch, and 96 is the 100% baseline, so 144 gives a
             // scale of 1.5.
             float dpi = GetDpiForWindow(hWnd) / 96f;
@@ -22,8 +22,8 @@ namespace ZalbeVik.Model.Helpers.Extensions
             double zoom = ConstantsExcel.Instance.Application.ActiveWindow.Zoom / 75;
             // The bottom-right corner of the range is used, so the point sits just past the cell
             // rather than over it.
-            float rangeX = ConstantsExcel.Instance.Application.ActiveWindow.PointsToScreenPixelsX((range.Left + range.Width) * zoom * dpi);
-            float rangeY = ConstantsExcel.Instance.Application.ActiveWindow.PointsToScreenPixelsY((range.Top + range.Height) * zoom * dpi);
+            float rangeX = ConstantsExcel.Instance.Application.ActiveWindow.PointsToScreenPixelsX((int)((range.Left + range.Width) * zoom * dpi));
+            float rangeY = ConstantsExcel.Instance.Application.ActiveWindow.PointsToScreenPixelsY((int)((range.Top + range.Height) * zoom * dpi));
 
             var p = PuCommon.Model.Helpers.Helper.GetDpiAwarePoint(rangeX, rangeY, hWnd);
             p.Left = p.Left + 1.0;

@@ -1,6 +1,7 @@
 using System;
 using Microsoft.Office.Interop.Excel;
 using PowerUser.Model;
+using PowerUser.Model.Charts;
 using PuCommon.Model.Helpers;
 
 namespace ZalbeVik.Model.Helpers.Extensions

@@ -5,7 +5,7 @@ using Microsoft.Office.Tools;
 using PowerUser.Model.TaskPane;
 using PowerUser.Views.Interfaces;
 using PuCommon.Model.Helpers;
-using ZalbeVik.Model.Helpers;
+using ZalbeVik.Model.TaskPanes;
 using ZalbeVik.Model.Mekko;
 using ZalbeVik.Model.Sankey;
 using ZalbeVik.Model.Tornado;
@@ -15,7 +15,7 @@ using ZalbeVik.Views.Charts.Sankey;
 using ZalbeVik.Views.Charts.Tornado;
 using ZalbeVik.Views.Charts.Waterfall;
 
-namespace ZalbeVik.Model.TaskPanes
+namespace ZalbeVik.Model.Helpers
 {
     /// <summary>
     /// Opens and hides the add-in's task panes; each workbook has its own pane of each kind,
