@@ -239,7 +239,7 @@ namespace ZalbeVik.Model
             var range = SelectedRange;
             if (range == null) return;
             range.Copy();
-            ConstantsExcel.Instance.ActiveSheet.Paste(Link: true);
+            ConstantsExcel.Instance.ActiveSheet.Pictures().Paste(Link: true);
         }
 
         /// <summary>
