@@ -1,6 +1,5 @@
 using PowerUser.Model.CustomUI;
 using PowerUser.Model.CustomUI.Interfaces.Support;
-using PowerUser.Model.CustomUI.Tabs;
 using PowerUser.ViewModels;
 using ZalbeVik.Model;
 using PuCommon.Model;

@@ -8,7 +8,6 @@ using PuCommon.Properties;
 using PuCommon.ViewModels.Common;
 using PuCommon.Views.Common;
 using System.Diagnostics.CodeAnalysis;
-using PowerUser.Model.Library.Memory;
 
 namespace ZalbeVik.Views
 {

@@ -9,8 +9,6 @@ using PuCommon.Properties;
 using PuCommon.Views.Common;
 using PuCommon.Views.Interfaces;
 using System.Diagnostics.CodeAnalysis;
-using PowerUser.Model.Library.Excel.Queries.Cells.LibraryCells;
-using PowerUser.Model.Library.Excel.Queries.CustomCommandSearch;
 using PuCommon.Model.Enums;
 
 namespace ZalbeVik.Views

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Office.Interop.Excel;
+using PowerUser.Model;
 using PowerUser.Model.Charts;
 using PowerUser.Model.TaskPane;
 using PuCommon.Model.Helpers;

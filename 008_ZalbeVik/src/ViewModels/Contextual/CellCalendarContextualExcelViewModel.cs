@@ -1,6 +1,5 @@
 using Microsoft.Office.Interop.Excel;
 using ZalbeVik.Model.Helpers.Extensions;
-using ZalbeVik.Properties;
 using PuCommon.Model;
 using PuCommon.Model.FeatureUsages;
 using PuCommon.Model.Helpers;

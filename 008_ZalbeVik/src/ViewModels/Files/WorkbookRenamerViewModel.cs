@@ -1,7 +1,6 @@
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Excel;
 using PowerUser.Model;
-using PowerUser.Model.Feeds;
 using PowerUser.Model.TabExplorer;
 using ZalbeVik.Model.Helpers;
 using PuCommon.Model;

@@ -14,6 +14,17 @@ namespace PowerUser.Model.Excel
         public double Value { get; }
         public bool HasDoubleValue { get; }
 
+        /// <summary>
+        /// Whether the cell holds anything, as its sheet reader tells.
+        /// </summary>
+        public bool HasValue { get; protected set; }
+
+        protected PuCell(int rowIndex, int columnIndex)
+        {
+            RowIndex = rowIndex;
+            ColumnIndex = columnIndex;
+        }
+
         public PuCell(Application application, string sheetName, int rowIndex, int columnIndex)
         {
             RowIndex = rowIndex;

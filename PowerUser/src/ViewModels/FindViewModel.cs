@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows.Input;
+using PowerUser.Model.CustomUI;
+using PowerUser.Model.Helpers;
+using PuCommon.ViewModels.Common;
+using PuCommon.Views.Helpers;
+
+namespace PowerUser.ViewModels
+{
+    /// <summary>
+    /// Finds the ribbon's features by their label, screentip or supertip, and runs the one chosen.
+    /// </summary>
+    public abstract class FindViewModel : MainViewModel
+    {
+        private List<ControlBase> _controls = new List<ControlBase>();
+
+        private string _searchText;
+        public string SearchText
+        {
+            get => _searchText;
+            set => SetProperty(() => SearchText, ref _searchText, value);
+        }
+
+        private ObservableCollection<ControlBase> _results = new ObservableCollection<ControlBase>();
+        public ObservableCollection<ControlBase> Results
+        {
+            get => _results;
+            set => SetProperty(() => Results, ref _results, value);
+        }
+
+        private ICommand _executeCommand;
+        public ICommand ExecuteCommand => _executeCommand ?? (_executeCommand = new CustomRelayCommand<ControlBase>(control =>
+        {
+            Close?.Invoke();
+            control.ExecuteAction();
+        }, control => control?.ExecuteAction != null));
+
+        /// <summary>
+        /// Loads the ribbon's controls that run a feature, once per control.
+        /// </summary>
+        public void Initialize()
+        {
+            _controls = OfficeGlobals.Instance.PuOfficeApplication.RibbonConstants.Dicts
+                .SelectMany(d => d.Values)
+                .Where(c => c.ExecuteAction != null && !IsADuplicate(c))
+                .ToList();
+        }
+
+        public void Find()
+        {
+            var text = SearchText?.Trim();
+            Results = new ObservableCollection<ControlBase>(string.IsNullOrEmpty(text)
+                ? Enumerable.Empty<ControlBase>()
+                : _controls.Where(c => Matches(c.GetLabel, text) || Matches(c.GetScreentip, text) || Matches(c.GetSupertip, text)));
+        }
+
+        private static bool Matches(Func<string> getText, string text)
+        {
+            return getText?.Invoke()?.IndexOf(text, StringComparison.CurrentCultureIgnoreCase) >= 0;
+        }
+
+        /// <summary>
+        /// The free-version clones repeat a feature that is listed already.
+        /// </summary>
+        protected bool IsCommonDuplicate(ControlBase controlBase)
+        {
+            return controlBase.IsFreeVersionSpecific;
+        }
+
+        protected virtual bool IsADuplicate(ControlBase controlBase)
+        {
+            return IsCommonDuplicate(controlBase);
+        }
+    }
+}
