@@ -37,6 +37,8 @@ namespace PowerUser.Model
             {
                 var excelWorkbook = application.Workbooks[workbook.Name];
                 var oldFullName = excelWorkbook.FullName;
+                // A bare name keeps the workbook in its folder.
+                newFullName = Path.Combine(Path.GetDirectoryName(oldFullName) ?? string.Empty, newFullName);
                 excelWorkbook.SaveAs(newFullName);
                 if (File.Exists(oldFullName) && !string.Equals(oldFullName, newFullName, StringComparison.OrdinalIgnoreCase))
                 {
