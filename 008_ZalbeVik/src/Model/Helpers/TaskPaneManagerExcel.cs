@@ -21,7 +21,7 @@ namespace ZalbeVik.Model.Helpers
     /// Opens and hides the add-in's task panes; each workbook has its own pane of each kind,
     /// made the first time it is shown.
     /// </summary>
-    public class TaskPaneManagerExcel
+    class TaskPaneManagerExcel
     {
         public static TaskPaneManagerExcel Instance { get; } = new TaskPaneManagerExcel();
 

@@ -8,7 +8,7 @@ namespace ZalbeVik.Model.TaskPanes
     /// <summary>
     /// One task pane of one workbook: a VSTO pane whose WinForms control hosts the WPF view.
     /// </summary>
-    public class TaskPaneObjectExcel
+    class TaskPaneObjectExcel
     {
         public CustomTaskPane ActiveTaskPane { get; }
         public System.Windows.Controls.UserControl WpfUserControl { get; }
