@@ -1,7 +1,7 @@
 namespace PowerUser.Views.Interfaces
 {
     /// <summary>
-    /// A task pane's view, which builds its view model each time the pane is shown.
+    /// The content of a task pane, loaded each time the pane is shown.
     /// </summary>
     public interface ITaskPane
     {
