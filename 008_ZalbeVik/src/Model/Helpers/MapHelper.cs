@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Office.Interop.Excel;
-using PowerUser.Model.Charts;
+using PowerUser.Model;
 using PowerUser.Model.TaskPane;
 using PuCommon.Model.Helpers;
 using ZalbeVik.Model.TaskPanes;

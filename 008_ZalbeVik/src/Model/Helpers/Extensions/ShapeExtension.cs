@@ -1,7 +1,6 @@
 using System;
 using Microsoft.Office.Interop.Excel;
 using PowerUser.Model;
-using PowerUser.Model.Charts;
 using PuCommon.Model.Helpers;
 
 namespace ZalbeVik.Model.Helpers.Extensions

@@ -1,9 +1,3 @@
-<<<<<<< HEAD
-using System.Collections.Generic;
-using System.Linq;
-using Microsoft.Office.Core;
-using PowerUser.Model.Enums;
-=======
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,23 +6,10 @@ using Newtonsoft.Json;
 using PowerUser.Model.Enums;
 using PuCommon.Model;
 using PuCommon.Model.Helpers;
->>>>>>> xl17
 
 namespace PowerUser.Model.Library.Icons
 {
     /// <summary>
-<<<<<<< HEAD
-    /// Restyles the library's icons: an icon alone (Style1), or grouped over a background shape,
-    /// filled (Style2 to Style4) or outlined (Style5 to Style7) as a circle, a rounded square or a
-    /// square. Each application gives the shape calls.
-    /// </summary>
-    public abstract class ShapeIconsManagerBase
-    {
-        public const string ICON_SHAPE_NAME = "POWER_USER_ICON";
-        public const string ICON_GROUP_SHAPE_NAME = "POWER_USER_ICON_GROUP";
-        public const string ICON_BACKGROUND_SHAPE_NAME = "POWER_USER_ICON_BACKGROUND";
-        private const float BACKGROUND_MARGIN_FACTOR = 0.25f;
-=======
     /// The icons of the library once in the document, and their styles: the icon alone (Style1), or in
     /// front of a circle, a rounded square or a square, filled with the icon's colour and the icon in
     /// white (Style2 to Style4), or outlined in the icon's colour (Style5 to Style7). An icon, or the
@@ -39,7 +20,6 @@ namespace PowerUser.Model.Library.Icons
         public const string ICON_KEY = "POWER_USER_ICON";
         private const string BACKGROUND_NAME = "POWER_USER_ICON_BACKGROUND";
         private const float BACKGROUND_PADDING = 0.25f;
->>>>>>> xl17
 
         protected abstract OfficeShape CreateOfficeShape(MsoAutoShapeType msoAutoShapeType, float left, float top, float width, float height);
         protected abstract void UnSelectShapes();
@@ -49,60 +29,6 @@ namespace PowerUser.Model.Library.Icons
         protected abstract OfficeShape GetShape(int shapeId);
         public abstract List<OfficeShape> GetSelectedShapes();
 
-<<<<<<< HEAD
-        /// <summary>
-        /// The selected icons, alone or in their styled group.
-        /// </summary>
-        public List<OfficeShape> GetSelectedShapeIcons()
-        {
-            return GetSelectedShapes().Where(s => s.Name == ICON_SHAPE_NAME || s.Name == ICON_GROUP_SHAPE_NAME).ToList();
-        }
-
-        public void UpdateStyle(ShapeIconStyle style)
-        {
-            var iconIds = new List<int>();
-            foreach (var shape in GetSelectedShapeIcons())
-            {
-                var icon = shape;
-                if (shape.Name == ICON_GROUP_SHAPE_NAME)
-                {
-                    var items = UnGroupShape(shape);
-                    items.Where(s => s.Name == ICON_BACKGROUND_SHAPE_NAME).ToList().ForEach(s => s.Delete());
-                    icon = items.First(s => s.Name == ICON_SHAPE_NAME);
-                }
-                iconIds.Add(icon.Id);
-            }
-
-            UnSelectShapes();
-            foreach (var iconId in iconIds)
-            {
-                var icon = GetShape(iconId);
-                if (style == ShapeIconStyle.Style1)
-                    continue;
-
-                var margin = System.Math.Max(icon.Width, icon.Height) * BACKGROUND_MARGIN_FACTOR;
-                var background = CreateOfficeShape(GetBackgroundType(style), icon.Left - margin, icon.Top - margin, icon.Width + 2 * margin, icon.Height + 2 * margin);
-                background.Name = ICON_BACKGROUND_SHAPE_NAME;
-                var isFilled = style <= ShapeIconStyle.Style4;
-                background.FillVisible = isFilled ? MsoTriState.msoTrue : MsoTriState.msoFalse;
-                background.LineVisible = isFilled ? MsoTriState.msoFalse : MsoTriState.msoTrue;
-                background.ZOrder(MsoZOrderCmd.msoSendToBack);
-                GroupShapes(background, icon).Name = ICON_GROUP_SHAPE_NAME;
-            }
-        }
-
-        private static MsoAutoShapeType GetBackgroundType(ShapeIconStyle style)
-        {
-            switch ((int)style % 3)
-            {
-                case 2:
-                    return MsoAutoShapeType.msoShapeOval;
-                case 0:
-                    return MsoAutoShapeType.msoShapeRoundedRectangle;
-                default:
-                    return MsoAutoShapeType.msoShapeRectangle;
-            }
-=======
         public static bool IsShapeIcon(OfficeShape shape)
         {
             if (string.IsNullOrEmpty(shape.AlternativeText))
@@ -171,7 +97,6 @@ namespace PowerUser.Model.Library.Icons
             background.ZOrder(MsoZOrderCmd.msoSendToBack);
             icon.FillForeColor = filled ? ColorHelper.WHITE_COLOR : color;
             return GroupShapes(background, icon);
->>>>>>> xl17
         }
     }
 }

@@ -1,37 +1,14 @@
 using System.Linq;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Excel;
-using PowerUser.Model.Enums;
-using PuCommon.Model.Helpers;
 using Xunit;
 using ZalbeVik.Model.Helpers;
-using ZalbeVik.Model.Library.Icons;
 
 namespace ZalbeVik.Tests.Model008
 {
     [Collection("Excel008")]
-    public class IconsAndMapsTests
+    public class MapHelperTests
     {
-        [Fact]
-        public void IconStyleGroupsTheIconOverItsBackgroundAndStyleOneTakesItAway()
-        {
-            var excel = new ExcelFixture();
-            var icon = excel.ActiveSheet.Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 40, 40, 20, 20);
-            icon.Name = "POWER_USER_ICON";
-            icon.Select();
-
-            ShapeIconsManager.Instance.UpdateStyle(ShapeIconStyle.Style2);
-
-            var group = Assert.Single(excel.ActiveSheet.Shapes.Cast<Shape>());
-            Assert.Equal("POWER_USER_ICON_GROUP", group.Name);
-            var background = group.GroupItems.Cast<Shape>().Single(s => s.Name == "POWER_USER_ICON_BACKGROUND");
-            Assert.Equal((MsoAutoShapeType.msoShapeOval, 35f, 30f), (background.AutoShapeType, background.Left, background.Width));
-
-            group.Select();
-            ShapeIconsManager.Instance.UpdateStyle(ShapeIconStyle.Style1);
-            Assert.Equal("POWER_USER_ICON", Assert.Single(excel.ActiveSheet.Shapes.Cast<Shape>()).Name);
-        }
-
         [Fact]
         public void MapsAreColouredFromTheirDataAndTheirLegendCanBeSelected()
         {
