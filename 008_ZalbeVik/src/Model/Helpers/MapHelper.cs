@@ -14,7 +14,7 @@ namespace ZalbeVik.Model.Helpers
     /// names the data range (area names in its first column, values in its second), one shape per
     /// area named as the area, and optional legend shapes.
     /// </summary>
-    internal class MapHelper
+    internal partial class MapHelper
     {
         internal const string MAP_SHAPE_NAME = "POWER_USER_DATA_MAP";
         internal const string LEGEND_SHAPE_NAME = "POWER_USER_DATA_MAP_LEGEND";

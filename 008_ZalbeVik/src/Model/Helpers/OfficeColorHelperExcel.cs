@@ -9,6 +9,11 @@ namespace ZalbeVik.Model.Helpers
     /// </summary>
     public class OfficeColorHelperExcel : ColorHelper
     {
+        /// <summary>
+        /// The first accent colour of the Office theme, the colour Excel gives a new chart's first series.
+        /// </summary>
+        public PuColor ThemeColorAccent1 => new PuColor("#4472C4");
+
         public void SetColor(ColorFormat colorFormat, PuColor puColor)
         {
             var color = puColor.Color;

@@ -33,7 +33,7 @@ namespace ZalbeVik.Model.Helpers
         public Dictionary<Workbook, Dictionary<TaskPaneEnum, TaskPaneObjectExcel>> TaskPaneStorage { get; } = new Dictionary<Workbook, Dictionary<TaskPaneEnum, TaskPaneObjectExcel>>();
 
         /// <summary>
-        /// The title and the view of each kind of pane. The library, explorer and maps panes are
+        /// The title and the view of each kind of pane. The library and explorer panes are
         /// added by their views.
         /// </summary>
         public Dictionary<TaskPaneEnum, Tuple<Func<string>, Func<System.Windows.Controls.UserControl>>> Views { get; } = new Dictionary<TaskPaneEnum, Tuple<Func<string>, Func<System.Windows.Controls.UserControl>>>
@@ -41,7 +41,8 @@ namespace ZalbeVik.Model.Helpers
             { TaskPaneEnum.Mekko, Tuple.Create<Func<string>, Func<System.Windows.Controls.UserControl>>(() => MekkoManagerExcel.TaskPaneTitle, () => new TaskPaneMekkoView()) },
             { TaskPaneEnum.Sankey, Tuple.Create<Func<string>, Func<System.Windows.Controls.UserControl>>(() => SankeyManagerExcel.TaskPaneTitle, () => new TaskPaneSankeyView()) },
             { TaskPaneEnum.Waterfall, Tuple.Create<Func<string>, Func<System.Windows.Controls.UserControl>>(() => WaterfallManagerExcel.TaskPaneTitle, () => new TaskPaneWaterfallView()) },
-            { TaskPaneEnum.Tornado, Tuple.Create<Func<string>, Func<System.Windows.Controls.UserControl>>(() => TornadoManagerExcel.TaskPaneTitle, () => new TaskPaneTornadoView()) }
+            { TaskPaneEnum.Tornado, Tuple.Create<Func<string>, Func<System.Windows.Controls.UserControl>>(() => TornadoManagerExcel.TaskPaneTitle, () => new TaskPaneTornadoView()) },
+            { TaskPaneEnum.Maps, Tuple.Create<Func<string>, Func<System.Windows.Controls.UserControl>>(() => PuCommon.Properties.Translations.EDIT_MAP_DESIGN, () => new Views.Maps.TaskPaneMapsView()) }
         };
 
         private TaskPaneManagerExcel()

@@ -1,6 +1,7 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Microsoft.Office.Interop.Excel;
+using PowerUser.Model;
 using PowerUser.Model.Helpers;
 using PowerUser.Model.Maps;
 using PowerUser.ViewModels.Interfaces;
@@ -30,6 +31,8 @@ namespace ZalbeVik.ViewModels.Maps
     public class TaskPaneMapsViewModel : MainViewModel, IButtonColorPalette, IButtonColorPalette2, ISupportHelpButton
     {
         #region Properties
+
+        private OfficeShape _officeShape;
 
         private bool _isTaskPaneInitialized;
         public bool IsTaskPaneInitialized
@@ -409,7 +412,7 @@ namespace ZalbeVik.ViewModels.Maps
 
             // Only a shape with this exact name is treated as a data map; any other shape leaves
             // the pane uninitialized.
-            if (_officeShape.Name != "ZALTAVAN_DATA_MAP")
+            if (_officeShape.Name != PuMapHelper.MAP_SHAPE_NAME)
             {
                 LogHelper.Warning("Could not edit the map with the shape " + _officeShape.Name + ".");
                 return;
