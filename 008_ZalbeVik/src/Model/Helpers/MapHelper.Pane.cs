@@ -90,7 +90,10 @@ namespace ZalbeVik.Model.Helpers
         public List<RangeSettingsViewModel> GetRangesSettings(MapsGroup mapsGroup, EventHandler<RangeSettingsViewModel> onChanged, bool isInDesignMode)
         {
             if (mapsGroup.RangesSettings == null || mapsGroup.RangesSettings.Count == 0)
-                mapsGroup.RangesSettings = new List<RangeSettings> { CreateRangeSettings(mapsGroup, true, isInDesignMode), CreateRangeSettings(mapsGroup, false, isInDesignMode) };
+            {
+                mapsGroup.RangesSettings = new List<RangeSettings> { CreateRangeSettings(mapsGroup, true, isInDesignMode) };
+                mapsGroup.RangesSettings.Add(CreateRangeSettings(mapsGroup, false, isInDesignMode));
+            }
             var viewModels = mapsGroup.RangesSettings.Select((r, i) => new RangeSettingsViewModel(r, i, onChanged)).ToList();
             for (var i = 0; i < viewModels.Count; i++)
                 viewModels[i].UpdateWhenValueIs(mapsGroup.RangesSettings, i);
