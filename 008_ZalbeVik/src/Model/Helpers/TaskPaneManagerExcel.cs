@@ -33,8 +33,7 @@ namespace ZalbeVik.Model.Helpers
         public Dictionary<Workbook, Dictionary<TaskPaneEnum, TaskPaneObjectExcel>> TaskPaneStorage { get; } = new Dictionary<Workbook, Dictionary<TaskPaneEnum, TaskPaneObjectExcel>>();
 
         /// <summary>
-        /// The title and the view of each kind of pane. The library and explorer panes are
-        /// added by their views.
+        /// The title and the view of each kind of pane. The tab explorer has no view in the add-in.
         /// </summary>
         public Dictionary<TaskPaneEnum, Tuple<Func<string>, Func<System.Windows.Controls.UserControl>>> Views { get; } = new Dictionary<TaskPaneEnum, Tuple<Func<string>, Func<System.Windows.Controls.UserControl>>>
         {
@@ -42,7 +41,8 @@ namespace ZalbeVik.Model.Helpers
             { TaskPaneEnum.Sankey, Tuple.Create<Func<string>, Func<System.Windows.Controls.UserControl>>(() => SankeyManagerExcel.TaskPaneTitle, () => new TaskPaneSankeyView()) },
             { TaskPaneEnum.Waterfall, Tuple.Create<Func<string>, Func<System.Windows.Controls.UserControl>>(() => WaterfallManagerExcel.TaskPaneTitle, () => new TaskPaneWaterfallView()) },
             { TaskPaneEnum.Tornado, Tuple.Create<Func<string>, Func<System.Windows.Controls.UserControl>>(() => TornadoManagerExcel.TaskPaneTitle, () => new TaskPaneTornadoView()) },
-            { TaskPaneEnum.Maps, Tuple.Create<Func<string>, Func<System.Windows.Controls.UserControl>>(() => PuCommon.Properties.Translations.EDIT_MAP_DESIGN, () => new Views.Maps.TaskPaneMapsView()) }
+            { TaskPaneEnum.Maps, Tuple.Create<Func<string>, Func<System.Windows.Controls.UserControl>>(() => PuCommon.Properties.Translations.EDIT_MAP_DESIGN, () => new Views.Maps.TaskPaneMapsView()) },
+            { TaskPaneEnum.Library, Tuple.Create<Func<string>, Func<System.Windows.Controls.UserControl>>(() => PuCommon.Properties.Translations.TEMPLATES_PROPER_CASE, () => new Views.Library.TaskPaneLibraryView()) }
         };
 
         private TaskPaneManagerExcel()

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using PowerUser.Model.Helpers;
+using PowerUser.Model.Library.Templates;
+using PuCommon.Model.Helpers;
 
 namespace ZalbeVik.Model.Helpers
 {
@@ -41,6 +44,21 @@ namespace ZalbeVik.Model.Helpers
         {
             get => GetValue(nameof(ShouldUseIntellisense), true);
             set => SetValue(nameof(ShouldUseIntellisense), value);
+        }
+
+        /// <summary>
+        /// The template files the user added to the library.
+        /// </summary>
+        public List<ConfiguredTemplates> ConfiguredTemplatesLibraries
+        {
+            get => GetValue(nameof(ConfiguredTemplatesLibraries), string.Empty).Deserialize<List<ConfiguredTemplates>>() ?? new List<ConfiguredTemplates>();
+            set => SetValue(nameof(ConfiguredTemplatesLibraries), value.Serialize());
+        }
+
+        public string LibraryTemplatesFavoriteCategory
+        {
+            get => GetValue(nameof(LibraryTemplatesFavoriteCategory), string.Empty);
+            set => SetValue(nameof(LibraryTemplatesFavoriteCategory), value);
         }
     }
 }

@@ -16,6 +16,8 @@ namespace ZalbeVik.ViewModels.Library.Templates
     {
         public override List<PuImageBaseViewModel> Images { get; set; } = new List<PuImageBaseViewModel>();
 
+        public event System.EventHandler<PowerUser.ViewModels.Library.Templates.PuConfiguredTemplateBaseViewModel> ConfiguredTemplatesUpdated;
+
         protected override void StartProgressManager(PowerUser.Model.PuImage puImageTemplate)
         {
             ProgressManager.Show(Translations.LOADING_CONFIGURE_LIBRARIES);
@@ -63,7 +65,7 @@ namespace ZalbeVik.ViewModels.Library.Templates
                 // The list is assigned back to the settings property so that its setter runs after
                 // the in-place Add.
                 ConstantsExcel.Instance.UserSettingsManager.ConfiguredTemplatesLibraries = configuredTemplatesLibraries;
-                puConfiguredTemplateViewModel = new PuConfiguredTemplateViewModel(configuredShortCut);
+                puConfiguredTemplateViewModel = new PuConfiguredTemplateViewModel(configuredShortCut, (sender, e) => ConfiguredTemplatesUpdated?.Invoke(sender, e));
                 return true;
             }
         }

@@ -1,5 +1,4 @@
 using PowerUser.Model;
-using PowerUser.Model.Droopy.Exceptions;
 using PowerUser.Model.Interfaces;
 using PowerUser.Model.SharedLibraries;
 using PowerUser.ViewModels;
