@@ -24,19 +24,19 @@ namespace PowerUser.ViewModels
             set => SetProperty(() => SearchText, ref _searchText, value);
         }
 
-        private ObservableCollection<ControlBase> _results = new ObservableCollection<ControlBase>();
-        public ObservableCollection<ControlBase> Results
+        private ObservableCollection<FindResult> _results = new ObservableCollection<FindResult>();
+        public ObservableCollection<FindResult> Results
         {
             get => _results;
             set => SetProperty(() => Results, ref _results, value);
         }
 
         private ICommand _executeCommand;
-        public ICommand ExecuteCommand => _executeCommand ?? (_executeCommand = new CustomRelayCommand<ControlBase>(control =>
+        public ICommand ExecuteCommand => _executeCommand ?? (_executeCommand = new CustomRelayCommand<FindResult>(result =>
         {
             Close?.Invoke();
-            control.ExecuteAction();
-        }, control => control?.ExecuteAction != null));
+            result.Control.ExecuteAction();
+        }, result => result != null));
 
         /// <summary>
         /// Loads the ribbon's controls that run a feature, once per control.
@@ -52,9 +52,10 @@ namespace PowerUser.ViewModels
         public void Find()
         {
             var text = SearchText?.Trim();
-            Results = new ObservableCollection<ControlBase>(string.IsNullOrEmpty(text)
-                ? Enumerable.Empty<ControlBase>()
-                : _controls.Where(c => Matches(c.GetLabel, text) || Matches(c.GetScreentip, text) || Matches(c.GetSupertip, text)));
+            Results = new ObservableCollection<FindResult>(string.IsNullOrEmpty(text)
+                ? Enumerable.Empty<FindResult>()
+                : _controls.Where(c => Matches(c.GetLabel, text) || Matches(c.GetScreentip, text) || Matches(c.GetSupertip, text))
+                    .Select(c => new FindResult(c.GetLabel?.Invoke() ?? c.Id, c)));
         }
 
         private static bool Matches(Func<string> getText, string text)
@@ -73,6 +74,21 @@ namespace PowerUser.ViewModels
         protected virtual bool IsADuplicate(ControlBase controlBase)
         {
             return IsCommonDuplicate(controlBase);
+        }
+    }
+
+    /// <summary>
+    /// A feature found: its label and the control that runs it.
+    /// </summary>
+    public class FindResult
+    {
+        public string Label { get; }
+        public ControlBase Control { get; }
+
+        public FindResult(string label, ControlBase control)
+        {
+            Label = label;
+            Control = control;
         }
     }
 }
