@@ -13,7 +13,7 @@ namespace ZalbeVik.Tests.Model008
     {
         public Application Application { get; } = new Application();
         public Worksheet ActiveSheet => (Worksheet)Application.ActiveWorkbook.ActiveSheet;
-        public UserSettingsManagerExcel UserSettingsManager => null;
+        public UserSettingsManagerExcel UserSettingsManager { get; set; }
         public OfficeColorHelperExcel ColorHelper { get; } = new OfficeColorHelperExcel();
         public OfficeFontHelperExcel FontHelper => null;
 
