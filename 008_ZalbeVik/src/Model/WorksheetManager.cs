@@ -53,8 +53,9 @@ namespace ZalbeVik.Model
 
         public OfficeShape GroupShapes(List<OfficeShape> shapes)
         {
+            // By position, not by name: a chart's shapes share names.
             var sheet = (Worksheet)((ExcelShape)shapes[0]).Shape.Parent;
-            return new ExcelShape(sheet.Shapes.Range[shapes.Select(s => s.Name).ToArray()].Group());
+            return new ExcelShape(sheet.Shapes.Range[shapes.Select(s => (object)((ExcelShape)s).Shape.ZOrderPosition).ToArray()].Group());
         }
 
         public OfficeShape GroupShapes(params OfficeShape[] shapes)
@@ -221,7 +222,7 @@ namespace ZalbeVik.Model
             var range = SelectedRange;
             if (range == null) return;
             var visibleCells = range.SpecialCells(XlCellType.xlCellTypeVisible);
-            var destination = SelectRange(Translations.SELECT_RANGE_TEXT_SELECT_THE_DESTINATION_RANGE, Translations.SELECT_RANGE_TITLE_SELECT_THE_DESTINATION_RANGE, " ");
+            var destination = SelectRange(Translations.SELECT_RANGE_TEXT_SELECT_THE_DESTINATION_RANGE, Translations.SELECT_RANGE_TITLE_SELECT_THE_DESTINATION_RANGE);
             if (destination == null) return;
             var row = destination.Range.Row;
             foreach (Range area in visibleCells.Areas)
@@ -348,7 +349,7 @@ namespace ZalbeVik.Model
         {
             var range = SelectedRange;
             if (range == null) return;
-            var destination = SelectRange(Translations.SELECT_RANGE_TEXT_SELECT_THE_DESTINATION_RANGE, Translations.SELECT_RANGE_TITLE_SELECT_THE_DESTINATION_RANGE, " ");
+            var destination = SelectRange(Translations.SELECT_RANGE_TEXT_SELECT_THE_DESTINATION_RANGE, Translations.SELECT_RANGE_TITLE_SELECT_THE_DESTINATION_RANGE);
             if (destination == null) return;
             foreach (Range cell in range)
                 ((Range)destination.Range.Cells[cell.Row - range.Row + 1, cell.Column - range.Column + 1]).Formula = cell.Formula;
