@@ -328,17 +328,23 @@ namespace ZalbeVik.Model
             var range = SelectedRange;
             if (range == null) return;
             foreach (var border in borders)
+            {
+                // Excel refuses inside lines on a single row or column.
+                if ((border == XlBordersIndex.xlInsideVertical && range.Columns.Count == 1) || (border == XlBordersIndex.xlInsideHorizontal && range.Rows.Count == 1))
+                    continue;
                 range.Borders[border].LineStyle = XlLineStyle.xlContinuous;
+            }
         }
 
         /// <summary>
-        /// Formats the selection as dates; the pattern's "/" becomes the culture's date separator.
+        /// Formats the selection as dates, in the pattern the ribbon built with the culture's
+        /// separator.
         /// </summary>
         public void FormatDate(string format)
         {
             var range = SelectedRange;
             if (range == null) return;
-            range.NumberFormat = format.Replace("/", CultureInfo.CurrentCulture.DateTimeFormat.DateSeparator);
+            range.NumberFormat = format;
         }
 
         /// <summary>

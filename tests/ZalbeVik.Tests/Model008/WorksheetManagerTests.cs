@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Excel;
@@ -151,8 +150,8 @@ namespace ZalbeVik.Tests.Model008
         {
             var excel = new ExcelFixture().With("A1:C1", new object[] { "Title" });
 
-            Manager.FormatDate("dd/mm/yyyy");
-            Assert.Equal("dd" + CultureInfo.CurrentCulture.DateTimeFormat.DateSeparator + "mm" + CultureInfo.CurrentCulture.DateTimeFormat.DateSeparator + "yyyy", excel["B1"].NumberFormat);
+            Manager.FormatDate("dddd, mmmm dd, yyyy");
+            Assert.Equal("dddd, mmmm dd, yyyy", excel["B1"].NumberFormat);
 
             Manager.CenterAcrossSelection();
             Assert.Equal((int)XlHAlign.xlHAlignCenterAcrossSelection, (int)excel["C1"].HorizontalAlignment);
