@@ -1,0 +1,137 @@
+using System.Globalization;
+using ExcelDna.Integration;
+using Microsoft.Office.Interop.Excel;
+using PuCommon.Model.Helpers;
+using Xunit;
+using ZalbeVik_UDF;
+
+namespace ZalbeVik.Tests.Udf
+{
+    /// <summary>
+    /// The worksheet functions called as ExcelDna calls them, on a stand-in workbook:
+    /// sheet "Data" holds keys in A2:A5, values in B2:B5 and weights in C2:C3.
+    /// </summary>
+    [Collection("ExcelDnaUtil")]
+    public class UserDefinedFunctionsTests
+    {
+        private readonly Workbook _workbook;
+        private readonly Worksheet _sheet;
+
+        public UserDefinedFunctionsTests()
+        {
+            Application application = new Application();
+            _workbook = application.Workbooks.Add();
+            _sheet = (Worksheet)_workbook.Worksheets[1];
+            _sheet.Name = "Data";
+            object[,] data =
+            {
+                { "key", "value", "weight" },
+                { "a", 3.0, 1.0 },
+                { "b", 7.0, 3.0 },
+                { "a", 5.0, null },
+                { "b", 2.0, null },
+            };
+            for (int r = 0; r < data.GetLength(0); r++)
+            {
+                for (int c = 0; c < data.GetLength(1); c++)
+                {
+                    if (data[r, c] != null)
+                    {
+                        _sheet.Cells[r + 1, c + 1].Value = data[r, c];
+                    }
+                }
+            }
+            ExcelDnaUtil.Application = application;
+        }
+
+        // "A2:B5" style references, as ExcelDna passes reference arguments (0-based).
+        private static ExcelReference Ref(int row1, int col1, int row2, int col2, string sheet = "Data")
+        {
+            return new ExcelReference(row1 - 1, row2 - 1, col1 - 1, col2 - 1, sheet);
+        }
+
+        [Fact]
+        public void ExistenceChecks_ReportMissingSheetAsNotAvailable()
+        {
+            _workbook.Names.Add("Table", "=Data!$A$1:$C$5");
+            _sheet.Shapes.AddShape(Microsoft.Office.Core.MsoAutoShapeType.msoShapeRectangle, 10, 10, 50, 20).Name = "Box";
+            _sheet.Range["D1"].Formula = "=B2*2";
+
+            Assert.Equal("True", UserDefinedFunctions.SheetExists("data"));
+            Assert.Equal("False", UserDefinedFunctions.SheetExists("Other"));
+            Assert.Equal("True", UserDefinedFunctions.RangeExists("Data", "Table"));
+            Assert.Equal("False", UserDefinedFunctions.RangeExists("Data", "Nothing"));
+            Assert.Equal("#N/A", UserDefinedFunctions.RangeExists("Other", "Table"));
+            Assert.Equal("True", UserDefinedFunctions.ShapeExists("Data", "Box"));
+            Assert.Equal("False", UserDefinedFunctions.ShapeExists("Data", "Circle"));
+            Assert.True(UserDefinedFunctions.HasFormulas(Ref(1, 4, 1, 4)));
+            Assert.False(UserDefinedFunctions.HasFormulas(Ref(1, 1, 1, 1)));
+        }
+
+        [Fact]
+        public void LastCell_IsBottomRightOfContent()
+        {
+            _sheet.Range["E2"].Value = "far";
+
+            Assert.Equal("$E$5", UserDefinedFunctions.LastCellAddress("Data"));
+            Assert.Equal("5", UserDefinedFunctions.LastRowNumber("Data"));
+            Assert.Equal("5", UserDefinedFunctions.LastColumnNumber("Data"));
+            Assert.Equal("#N/A", UserDefinedFunctions.LastCell("Other"));
+        }
+
+        [Fact]
+        public void SumColorAndCountColor_MatchReferenceFill()
+        {
+            _sheet.Range["B2"].Interior.ColorIndex = 6;
+            _sheet.Range["B4"].Interior.ColorIndex = 6;
+            _sheet.Range["B3"].Interior.ColorIndex = 3;
+
+            Assert.Equal(8.0, UserDefinedFunctions.SumColor(Ref(2, 2, 5, 2), Ref(2, 2, 2, 2)));
+            Assert.Equal(2, UserDefinedFunctions.CountColor(Ref(2, 2, 5, 2), Ref(4, 2, 4, 2)));
+        }
+
+        [Fact]
+        public void CountUniqueAndCountVisible()
+        {
+            _sheet.Range["A3"].EntireRow.Hidden = true;
+
+            Assert.Equal(2, UserDefinedFunctions.CountUnique(Ref(2, 1, 6, 1)));
+            Assert.Equal(6, UserDefinedFunctions.CountVisible(Ref(2, 1, 5, 2)));
+        }
+
+        [Fact]
+        public void WordFunctions_SplitTextAndCells()
+        {
+            _sheet.Range["E1"].Value = "I really love using Power-user";
+            _sheet.Range["E2"].Value = "two words";
+
+            Assert.Equal("love", UserDefinedFunctions.Word_n("I really love using Power-user", 3));
+            Assert.Equal("Power-user", UserDefinedFunctions.Word_n(Ref(1, 5, 1, 5), 5));
+            Assert.Equal("#N/A", UserDefinedFunctions.Word_n("one", 2));
+            Assert.Equal(7, UserDefinedFunctions.CountWords(Ref(1, 5, 3, 5)));
+        }
+
+        [Fact]
+        public void Lookups_KeepMaxOrMinOfMatches()
+        {
+            Assert.Equal("5", UserDefinedFunctions.Vlookup_Max("a", Ref(2, 1, 5, 2), 2));
+            Assert.Equal("3", UserDefinedFunctions.Vlookup_Min(Ref(2, 1, 2, 1), Ref(2, 1, 5, 2), 2));
+            Assert.Equal("#N/A", UserDefinedFunctions.Vlookup_Max("z", Ref(2, 1, 5, 2), 2));
+            Assert.Equal("7", UserDefinedFunctions.Hlookup_Max("value", Ref(1, 2, 3, 3), 3));
+            Assert.Equal("1", UserDefinedFunctions.Hlookup_Min("weight", Ref(1, 2, 2, 3), 2));
+        }
+
+        [Fact]
+        public void Arithmetic_ZeroOrMissingArgumentGivesNotAvailable()
+        {
+            Assert.Equal(FormatHelper.AsPercentageValue(0.0678.ToString(CultureInfo.CurrentCulture)), UserDefinedFunctions.CAGR(130, 100, 4));
+            Assert.Equal("#N/A", UserDefinedFunctions.CAGR(130, 0, 4));
+            Assert.Equal("#N/A", UserDefinedFunctions.CAGR(130, 100, 0));
+            Assert.Equal(FormatHelper.AsPercentageValue(0.2.ToString(CultureInfo.CurrentCulture)), UserDefinedFunctions.Percent_Change(Ref(2, 2, 2, 2), 3.6));
+            Assert.Equal("#N/A", UserDefinedFunctions.Percent_Change(ExcelMissing.Value, 120.0));
+            Assert.Equal(FormatHelper.AsPercentageValue(6.ToString(CultureInfo.CurrentCulture)), UserDefinedFunctions.Weighted_Average(Ref(2, 2, 3, 2), Ref(2, 3, 3, 3)));
+            Assert.Equal("#N/A", UserDefinedFunctions.Weighted_Average(Ref(4, 2, 5, 2), Ref(4, 3, 5, 3)));
+            Assert.Equal(5.39.ToString(CultureInfo.CurrentCulture), UserDefinedFunctions.RMS(Ref(2, 2, 3, 2)));
+        }
+    }
+}
