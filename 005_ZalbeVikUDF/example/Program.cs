@@ -7,6 +7,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 using ExcelDna.Integration;
 using Microsoft.Office.Interop.Excel;
@@ -45,6 +46,11 @@ namespace UdfHost
             {
                 // ExcelDna does not call a function whose argument cannot be converted.
                 Console.WriteLine("#VALUE!");
+                return 0;
+            }
+            catch (COMException)
+            {
+                Console.WriteLine("#REF!");
                 return 0;
             }
             object result = function.Invoke(null, values);
@@ -139,22 +145,9 @@ namespace UdfHost
             {
                 return null;
             }
-            string sheetName = match.Groups[1].Success ? match.Groups[1].Value : (string)application.ActiveSheet.Name;
-            int rowFirst = int.Parse(match.Groups[3].Value) - 1;
-            int columnFirst = ColumnNumber(match.Groups[2].Value) - 1;
-            int rowLast = match.Groups[5].Success ? int.Parse(match.Groups[5].Value) - 1 : rowFirst;
-            int columnLast = match.Groups[4].Success ? ColumnNumber(match.Groups[4].Value) - 1 : columnFirst;
-            return new ExcelReference(rowFirst, rowLast, columnFirst, columnLast, sheetName);
-        }
-
-        private static int ColumnNumber(string letters)
-        {
-            int number = 0;
-            foreach (char letter in letters.ToUpperInvariant())
-            {
-                number = number * 26 + (letter - 'A' + 1);
-            }
-            return number;
+            // A sheet that the workbook lacks makes Excel refuse the formula, as #REF!.
+            Worksheet sheet = match.Groups[1].Success ? application.ActiveWorkbook.Worksheets[match.Groups[1].Value] : application.ActiveSheet;
+            return new ExcelReference(sheet.Range[text.Substring(text.IndexOf('!') + 1)]);
         }
 
         /// <summary>

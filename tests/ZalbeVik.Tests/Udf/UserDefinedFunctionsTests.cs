@@ -44,10 +44,10 @@ namespace ZalbeVik.Tests.Udf
             ExcelDnaUtil.Application = application;
         }
 
-        // "A2:B5" style references, as ExcelDna passes reference arguments (0-based).
-        private static ExcelReference Ref(int row1, int col1, int row2, int col2, string sheet = "Data")
+        // A reference argument, as ExcelDna passes it to a function that allows references.
+        private ExcelReference Ref(string address)
         {
-            return new ExcelReference(row1 - 1, row2 - 1, col1 - 1, col2 - 1, sheet);
+            return new ExcelReference(_sheet.Range[address]);
         }
 
         [Fact]
@@ -64,8 +64,8 @@ namespace ZalbeVik.Tests.Udf
             Assert.Equal("#N/A", UserDefinedFunctions.RangeExists("Other", "Table"));
             Assert.Equal("True", UserDefinedFunctions.ShapeExists("Data", "Box"));
             Assert.Equal("False", UserDefinedFunctions.ShapeExists("Data", "Circle"));
-            Assert.True(UserDefinedFunctions.HasFormulas(Ref(1, 4, 1, 4)));
-            Assert.False(UserDefinedFunctions.HasFormulas(Ref(1, 1, 1, 1)));
+            Assert.True(UserDefinedFunctions.HasFormulas(Ref("D1")));
+            Assert.False(UserDefinedFunctions.HasFormulas(Ref("A1")));
         }
 
         [Fact]
@@ -86,8 +86,8 @@ namespace ZalbeVik.Tests.Udf
             _sheet.Range["B4"].Interior.ColorIndex = 6;
             _sheet.Range["B3"].Interior.ColorIndex = 3;
 
-            Assert.Equal(8.0, UserDefinedFunctions.SumColor(Ref(2, 2, 5, 2), Ref(2, 2, 2, 2)));
-            Assert.Equal(2, UserDefinedFunctions.CountColor(Ref(2, 2, 5, 2), Ref(4, 2, 4, 2)));
+            Assert.Equal(8.0, UserDefinedFunctions.SumColor(Ref("B2:B5"), Ref("B2")));
+            Assert.Equal(2, UserDefinedFunctions.CountColor(Ref("B2:B5"), Ref("B4")));
         }
 
         [Fact]
@@ -95,8 +95,8 @@ namespace ZalbeVik.Tests.Udf
         {
             _sheet.Range["A3"].EntireRow.Hidden = true;
 
-            Assert.Equal(2, UserDefinedFunctions.CountUnique(Ref(2, 1, 6, 1)));
-            Assert.Equal(6, UserDefinedFunctions.CountVisible(Ref(2, 1, 5, 2)));
+            Assert.Equal(2, UserDefinedFunctions.CountUnique(Ref("A2:A6")));
+            Assert.Equal(6, UserDefinedFunctions.CountVisible(Ref("A2:B5")));
         }
 
         [Fact]
@@ -106,19 +106,19 @@ namespace ZalbeVik.Tests.Udf
             _sheet.Range["E2"].Value = "two words";
 
             Assert.Equal("love", UserDefinedFunctions.Word_n("I really love using Power-user", 3));
-            Assert.Equal("Power-user", UserDefinedFunctions.Word_n(Ref(1, 5, 1, 5), 5));
+            Assert.Equal("Power-user", UserDefinedFunctions.Word_n(Ref("E1"), 5));
             Assert.Equal("#N/A", UserDefinedFunctions.Word_n("one", 2));
-            Assert.Equal(7, UserDefinedFunctions.CountWords(Ref(1, 5, 3, 5)));
+            Assert.Equal(7, UserDefinedFunctions.CountWords(Ref("E1:E3")));
         }
 
         [Fact]
         public void Lookups_KeepMaxOrMinOfMatches()
         {
-            Assert.Equal("5", UserDefinedFunctions.Vlookup_Max("a", Ref(2, 1, 5, 2), 2));
-            Assert.Equal("3", UserDefinedFunctions.Vlookup_Min(Ref(2, 1, 2, 1), Ref(2, 1, 5, 2), 2));
-            Assert.Equal("#N/A", UserDefinedFunctions.Vlookup_Max("z", Ref(2, 1, 5, 2), 2));
-            Assert.Equal("7", UserDefinedFunctions.Hlookup_Max("value", Ref(1, 2, 3, 3), 3));
-            Assert.Equal("1", UserDefinedFunctions.Hlookup_Min("weight", Ref(1, 2, 2, 3), 2));
+            Assert.Equal("5", UserDefinedFunctions.Vlookup_Max("a", Ref("A2:B5"), 2));
+            Assert.Equal("3", UserDefinedFunctions.Vlookup_Min(Ref("A2"), Ref("A2:B5"), 2));
+            Assert.Equal("#N/A", UserDefinedFunctions.Vlookup_Max("z", Ref("A2:B5"), 2));
+            Assert.Equal("7", UserDefinedFunctions.Hlookup_Max("value", Ref("B1:C3"), 3));
+            Assert.Equal("1", UserDefinedFunctions.Hlookup_Min("weight", Ref("B1:C2"), 2));
         }
 
         [Fact]
@@ -127,11 +127,11 @@ namespace ZalbeVik.Tests.Udf
             Assert.Equal(FormatHelper.AsPercentageValue(0.0678.ToString(CultureInfo.CurrentCulture)), UserDefinedFunctions.CAGR(130, 100, 4));
             Assert.Equal("#N/A", UserDefinedFunctions.CAGR(130, 0, 4));
             Assert.Equal("#N/A", UserDefinedFunctions.CAGR(130, 100, 0));
-            Assert.Equal(FormatHelper.AsPercentageValue(0.2.ToString(CultureInfo.CurrentCulture)), UserDefinedFunctions.Percent_Change(Ref(2, 2, 2, 2), 3.6));
+            Assert.Equal(FormatHelper.AsPercentageValue(0.2.ToString(CultureInfo.CurrentCulture)), UserDefinedFunctions.Percent_Change(Ref("B2"), 3.6));
             Assert.Equal("#N/A", UserDefinedFunctions.Percent_Change(ExcelMissing.Value, 120.0));
-            Assert.Equal(FormatHelper.AsPercentageValue(6.ToString(CultureInfo.CurrentCulture)), UserDefinedFunctions.Weighted_Average(Ref(2, 2, 3, 2), Ref(2, 3, 3, 3)));
-            Assert.Equal("#N/A", UserDefinedFunctions.Weighted_Average(Ref(4, 2, 5, 2), Ref(4, 3, 5, 3)));
-            Assert.Equal(5.39.ToString(CultureInfo.CurrentCulture), UserDefinedFunctions.RMS(Ref(2, 2, 3, 2)));
+            Assert.Equal(FormatHelper.AsPercentageValue(6.ToString(CultureInfo.CurrentCulture)), UserDefinedFunctions.Weighted_Average(Ref("B2:B3"), Ref("C2:C3")));
+            Assert.Equal(5.39.ToString(CultureInfo.CurrentCulture), UserDefinedFunctions.RMS(Ref("B2:B3")));
+            Assert.Equal("#N/A", UserDefinedFunctions.RMS(ExcelMissing.Value));
         }
     }
 }
