@@ -53,7 +53,16 @@ namespace UdfHost
                 Console.WriteLine("#REF!");
                 return 0;
             }
-            object result = function.Invoke(null, values);
+            object result;
+            try
+            {
+                result = function.Invoke(null, values);
+            }
+            catch (TargetInvocationException)
+            {
+                // ExcelDna shows a function's unhandled exception as #VALUE!.
+                result = "#VALUE!";
+            }
             Console.WriteLine(Convert.ToString(result, CultureInfo.CurrentCulture));
             return 0;
         }
