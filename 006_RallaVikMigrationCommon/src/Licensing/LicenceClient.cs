@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -18,6 +19,15 @@ namespace RallaVik.Migration.Common.Licensing
     internal static class LicenceClient
     {
         private static readonly ILog s_log = LogManager.GetLogger(MethodInfo.GetCurrentMethod().DeclaringType);
+
+        /// <summary>
+        /// The licence server's address: the environment variable RALLAVIK_LICENCE_SERVER first,
+        /// then the program's app.config setting "LicenceServerUrl".
+        /// </summary>
+        internal static string LicenceServerUrl =>
+            Environment.GetEnvironmentVariable("RALLAVIK_LICENCE_SERVER")
+            ?? ConfigurationManager.AppSettings["LicenceServerUrl"]
+            ?? "https://licensing.vendor.example/";
         
         internal static string RequestLicence(string serverPath)
         {
@@ -35,7 +45,7 @@ namespace RallaVik.Migration.Common.Licensing
 
                 using (HttpClient client = new HttpClient(handler))
                 {
-                    client.BaseAddress = new Uri("https://licensing.vendor.example/");
+                    client.BaseAddress = new Uri(LicenceServerUrl);
                     client.DefaultRequestHeaders.Accept.Clear();
                     client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                     // A 15-second limit keeps an unreachable server from blocking licence checks

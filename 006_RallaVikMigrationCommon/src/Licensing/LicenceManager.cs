@@ -96,7 +96,8 @@ namespace RallaVik.Migration.Common.Licensing
             try
             {
                 string localFilePath = GetLocalFilePath(serverPath);
-                XmlDocument licenceXml = new XmlDocument();
+                // Whitespace is kept because the signature covers the text nodes.
+                XmlDocument licenceXml = new XmlDocument { PreserveWhitespace = true };
                 licenceXml.Load(localFilePath);
                 return GetLicenceFromXml(serverPath, licenceXml);
             }
@@ -138,7 +139,7 @@ namespace RallaVik.Migration.Common.Licensing
                 string licenceXmlValue = LicenceClient.RequestLicence(serverPath);
                 if (!string.IsNullOrEmpty(licenceXmlValue))
                 {
-                    licenceXml = new XmlDocument();
+                    licenceXml = new XmlDocument { PreserveWhitespace = true };
                     licenceXml.LoadXml(licenceXmlValue);
                 }
                 if (licenceXml == null)

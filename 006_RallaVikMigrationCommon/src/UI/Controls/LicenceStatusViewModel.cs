@@ -82,7 +82,7 @@ namespace RallaVik.Migration.Common.UI.Controls
 
             var serverPath = serverUri.GetComponents(UriComponents.SchemeAndServer, UriFormat.SafeUnescaped);
 
-            Process.Start(string.Format("https://licensing.vendor.example/account/login/?loginaction=activatetenant&tenantid={0}&tenanturl={1}", this.TenantId, serverPath));
+            Process.Start(string.Format("{0}account/login/?loginaction=activatetenant&tenantid={1}&tenanturl={2}", Licensing.LicenceClient.LicenceServerUrl, this.TenantId, serverPath));
         }
 
         #endregion
@@ -308,7 +308,7 @@ namespace RallaVik.Migration.Common.UI.Controls
 
                 using (var client = new HttpClient(httpHandler))
                 {
-                    client.BaseAddress = new Uri("https://licensing.vendor.example/");
+                    client.BaseAddress = new Uri(Licensing.LicenceClient.LicenceServerUrl);
 
                     client.DefaultRequestHeaders.Accept.Clear();
                     client.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
