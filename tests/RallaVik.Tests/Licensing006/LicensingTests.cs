@@ -1,0 +1,186 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Security.Cryptography.Xml;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Xml;
+using System.Xml.Linq;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Microsoft.EntityFrameworkCore.Storage;
+using RallaVik.Migration.Common;
+using RallaVik.Migration.Common.Licensing;
+using RallaVik.Migration.Common.Migrations;
+using RallaVik.Migration.Common.Model;
+using RallaVik.Migration.Common.SharePoint;
+using RallaVik.Migration.Common.SharePoint.Utilities;
+using RallaVik.Tests.SharePoint;
+using Xunit;
+
+namespace RallaVik.Tests.Licensing006
+{
+    public class LicensingTests
+    {
+        private static readonly Lazy<(LicenceServer.LicenceServer Server, string Url)> s_licenceServer = new Lazy<(LicenceServer.LicenceServer, string)>(() =>
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return (new LicenceServer.LicenceServer(port), $"http://127.0.0.1:{port}/");
+        });
+
+        static LicensingTests()
+        {
+            // The database and the licence store live in the application-data folder: a folder of this test's own.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "lic006-appdata-" + Guid.NewGuid().ToString("N")));
+            using (var context = new MigrationContext())
+            {
+                var commands = context.GetService<IMigrationsSqlGenerator>().Generate(new InitialCreate().UpOperations, context.Model);
+                context.GetService<IMigrationCommandExecutor>().ExecuteNonQuery(commands, context.GetService<IRelationalConnection>());
+            }
+        }
+
+        /// <summary>Points the licence client at the stand-in (other test classes point the same setting at theirs) and returns the requests it has answered so far.</summary>
+        private static int UseLicenceServer()
+        {
+            Environment.SetEnvironmentVariable("RALLAVIK_LICENCE_SERVER", s_licenceServer.Value.Url);
+            return s_licenceServer.Value.Server.Requests.Count;
+        }
+
+        private static string[] AskedSince(int count) => s_licenceServer.Value.Server.Requests.Skip(count).ToArray();
+
+        [Fact]
+        public void GetLicence_TheServerRefuses_GivesNoLicence()
+        {
+            var site = SharePointStandIn.NewSiteCollection("Licence");
+            var asked = UseLicenceServer();
+
+            Assert.Null(LicenceManager.GetLicence(site, true));
+            Assert.Equal(new[] { "/api/licences" }, AskedSince(asked));
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void GetLicence_ACachedLicenceThatDoesNotVerify_IsNotUsed(bool signed)
+        {
+            var site = SharePointStandIn.NewSiteCollection("Cached");
+            // A licence for this tenant, valid for a year, unsigned or signed with a key made here and thrown away.
+            var xml = new XmlDocument();
+            xml.LoadXml($"<rallavikproductdetails farmid=\"{SPOUtility.GetTenantId(site)}\"><product code=\"Migration\" name=\"Migrator\" expirydate=\"{DateTime.UtcNow.AddYears(1):yyyy-MM-ddTHH:mm:ssZ}\" /></rallavikproductdetails>");
+            if (signed)
+            {
+                using (var key = new RSACryptoServiceProvider(2048))
+                {
+                    var signedXml = new SignedXml(xml) { SigningKey = key };
+                    var reference = new Reference("");
+                    reference.AddTransform(new XmlDsigEnvelopedSignatureTransform());
+                    signedXml.AddReference(reference);
+                    signedXml.ComputeSignature();
+                    xml.DocumentElement.AppendChild(xml.ImportNode(signedXml.GetXml(), true));
+                }
+            }
+            xml.Save(Path.Combine(LicenceManager.GetLocalLicenceDirectory(), "LICENCE_" + new Uri(site).GetComponents(UriComponents.SchemeAndServer, UriFormat.SafeUnescaped).Replace("://", "_").Replace(":", "$") + ".xml"));
+            var asked = UseLicenceServer();
+
+            Assert.Null(LicenceManager.GetLicence(site, false));
+            Assert.Equal(new[] { "/api/licences" }, AskedSince(asked));
+        }
+
+        [Theory]
+        [InlineData(-1.0, true, true)]
+        [InlineData(5.0, false, true)]
+        [InlineData(30.0, false, false)]
+        [InlineData(null, true, true)]
+        public void Product_ReadsExpiry_AndReportsExpiredAndExpiring(double? days, bool expired, bool expiring)
+        {
+            var expiry = days.HasValue ? DateTime.UtcNow.AddDays(days.Value) : (DateTime?)null;
+            var element = new XElement("product", new XAttribute("code", "Migration"), new XAttribute("name", "Migrator"));
+            if (expiry.HasValue)
+            {
+                element.Add(new XAttribute("expirydate", expiry.Value.ToString("yyyy-MM-ddTHH:mm:ssZ")));
+            }
+            var licence = new Licence(new XDocument(new XElement("rallavikproductdetails", new XAttribute("farmid", Guid.NewGuid()), element)));
+            var product = licence.Products.Single();
+
+            Assert.Equal(expiry?.ToString("s") ?? DateTime.MinValue.ToString("s"), product.ExpiryDate.ToString("s"));
+            Assert.Equal(expired, product.IsExpired);
+            Assert.Equal(expiring, product.IsExpiring);
+            Assert.Equal(!expired, licence.GetValidProducts(LicenceManager.ProductCodes).Any());
+            Assert.Equal(!expiring, licence.GetValidProducts(LicenceManager.ProductCodes, false).Any());
+        }
+
+        [Fact]
+        public async Task Run_WithoutALicence_StopsAfterTheItemLimit()
+        {
+            var source = Path.Combine(Path.GetTempPath(), "lic006-source-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(source);
+            for (var i = 0; i < 1003; i++)
+            {
+                File.WriteAllText(Path.Combine(source, $"{i:D4}.txt"), "x");
+            }
+            var package = new Package
+            {
+                Id = Guid.NewGuid(),
+                Name = "Unlicensed",
+                CreatedOn = DateTime.Now,
+                SourcePath = source,
+                SourceType = MigrationSourceType.FileSystem,
+                DestinationPath = SharePointStandIn.NewSiteCollection("Unlicensed")
+            };
+            using (var context = new MigrationContext())
+            {
+                context.Add(package);
+                context.SaveChanges();
+            }
+            var operation = new MigrationPackageOperation(package.Id);
+            var target = new CountingTarget();
+            typeof(Package).GetField("_target", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(operation.Package, target);
+            var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            var asked = UseLicenceServer();
+
+            // The licence check of the run, up to where it sets the unlicensed limits (its dialogs are WPF's).
+            Assert.False((bool)typeof(MigrationPackageOperation).GetMethod("HasValidMigratorLicense", flags).Invoke(operation, null));
+            Assert.Equal(new[] { "/api/licences" }, AskedSince(asked));
+            var limit = (int)typeof(MigrationPackageOperation).GetField("UnlicensedItemLimit", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            typeof(MigrationPackageOperation).GetField("_itemLimit", flags).SetValue(operation, (ulong)limit);
+            using (var context = new MigrationContext())
+            {
+                typeof(MigrationPackageOperation).GetMethod("CreateOrReuseRunLog", flags).Invoke(operation, new object[] { context });
+            }
+
+            await (Task)typeof(MigrationPackageOperation).GetMethod("ProcessItemsAsync", flags).Invoke(operation, new object[] { operation.Package.Source.RootItem });
+
+            Assert.Equal(1000, limit);
+            Assert.Equal(limit, target.Count);
+            Assert.True(operation.CancellationToken.IsCancellationRequested);
+        }
+
+        /// <summary>Takes the place of the SharePoint target, whose workflow runtime does not run here.</summary>
+        private class CountingTarget : IMigrationTarget
+        {
+            public int Count;
+
+            public string RootPath => null;
+            public string TokenCachePath => null;
+            public MigrationSettings Settings => null;
+
+            public Task<MigrationActivityResult> MigrateItemAsync(ISourceItem item, CancellationToken cancellationToken)
+            {
+                Interlocked.Increment(ref Count);
+                return Task.FromResult(new MigrationActivityResult { SourceName = item.Name, SourcePath = item.Path, IsFile = item.IsFile, IsMigrated = true });
+            }
+
+            public void ImportState(IMigrationTargetState state) { }
+            public string GetTargetUrl(MigrationActivity activity) => null;
+            public SPTargetObject GetParentTargetObject(MigrationActivity activity, ref string targetUrl) => null;
+        }
+    }
+}
