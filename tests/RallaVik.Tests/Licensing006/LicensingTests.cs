@@ -20,6 +20,8 @@ using RallaVik.Migration.Common.Migrations;
 using RallaVik.Migration.Common.Model;
 using RallaVik.Migration.Common.SharePoint;
 using RallaVik.Migration.Common.SharePoint.Utilities;
+using RallaVik.Migration.Common.UI.Controls;
+using RallaVik.SharePoint.WebServices.Licensing;
 using RallaVik.Tests.SharePoint;
 using Xunit;
 
@@ -92,6 +94,22 @@ namespace RallaVik.Tests.Licensing006
 
             Assert.Null(LicenceManager.GetLicence(site, false));
             Assert.Equal(new[] { "/api/licences" }, AskedSince(asked));
+        }
+
+        [Fact]
+        public void LicencePanel_ATenantTheServerDoesNotKnow_IsUnlicensed()
+        {
+            var site = SharePointStandIn.NewSiteCollection("Panel");
+            var asked = UseLicenceServer();
+            var viewModel = new LicenceStatusViewModel();
+
+            viewModel.ServerPath = site;
+            Assert.True(SpinWait.SpinUntil(() => !viewModel.IsLoading, TimeSpan.FromSeconds(30)));
+
+            Assert.Equal(TenantStatus.NotFound, viewModel.TenantStatus);
+            Assert.Equal(LicenceStatus.Unlicensed, viewModel.Status);
+            Assert.Equal(SPOUtility.GetTenantId(site), viewModel.TenantId);
+            Assert.Equal(new[] { $"/api/tenants/{viewModel.TenantId}/status" }, AskedSince(asked));
         }
 
         [Theory]
