@@ -21,6 +21,7 @@ using Microsoft.CodeAnalysis.VisualBasic;
 using Microsoft.CodeAnalysis.VisualBasic.Syntax;
 using Microsoft.VisualStudio.Threading;
 using RallaVik.Migration.Common.Utilities;
+using CredentialProviderUtility = RallaVik.Solutions.Provisioning.Auth.Domain.CredentialProviderUtility;
 using Microsoft.CodeAnalysis.Completion;
 using ICSharpCode.AvalonEdit.Editing;
 
