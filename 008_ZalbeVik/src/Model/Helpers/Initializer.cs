@@ -1,13 +1,9 @@
-using Microsoft.Office.Tools.Ribbon;
-using Microsoft.VisualStudio.Tools.Applications.Runtime;
 using PowerUser.Model;
 using PowerUser.Model.Managers;
 using PowerUser.Model.TaskPane;
 using PowerUser.Properties;
 using ZalbeVik.Model;
 using ZalbeVik.Model.Helpers;
-using ZalbeVik.ViewModels.Library;
-using ZalbeVik.Views;
 using System;
 using System.Windows.Controls;
 using System.Windows.Forms;
