@@ -480,6 +480,9 @@ namespace Microsoft.Office.Interop.Excel
             set => Sheet.Workbook.Names.Add((string)value, this);
         }
 
+        /// <summary>The stand-in evaluates no formulas, so there is nothing to recalculate.</summary>
+        public object Calculate() => true;
+
         public object Select()
         {
             Sheet.Activate();
