@@ -1,9 +1,7 @@
 using Excel = Microsoft.Office.Interop.Excel;
-using ZaltaVan.Implementation;
-using ZaltaVan.Model.Helpers;
+using PowerUser.Model.Helpers;
 using ZalbeVik.Model.Helpers;
 using ZalbeVik.Model.Interfaces;
-using ZalbeVik.ViewModels;
 
 namespace ZalbeVik.Model.Helpers
 {

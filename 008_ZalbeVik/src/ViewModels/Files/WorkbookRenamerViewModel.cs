@@ -1,8 +1,7 @@
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Excel;
-using ZaltaVan.Model;
-using ZaltaVan.Model.Feeds;
-using ZaltaVan.Model.TabExplorer;
+using PowerUser.Model;
+using PowerUser.Model.TabExplorer;
 using ZalbeVik.Model.Helpers;
 using PuCommon.Model;
 using PuCommon.Model.Helpers;

@@ -1,11 +1,12 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Microsoft.Office.Interop.Excel;
-using ZaltaVan.Model.Helpers;
-using ZaltaVan.Model.Maps;
-using ZaltaVan.ViewModels.Interfaces;
-using ZaltaVan.ViewModels.Interfaces.Colors;
-using ZaltaVan.ViewModels.Library.Maps;
+using PowerUser.Model;
+using PowerUser.Model.Helpers;
+using PowerUser.Model.Maps;
+using PowerUser.ViewModels.Interfaces;
+using PowerUser.ViewModels.Interfaces.Colors;
+using PowerUser.ViewModels.Library.Maps;
 using ZalbeVik.Model;
 using ZalbeVik.Model.Helpers;
 using PuCommon.ViewModels.Common;
@@ -30,6 +31,8 @@ namespace ZalbeVik.ViewModels.Maps
     public class TaskPaneMapsViewModel : MainViewModel, IButtonColorPalette, IButtonColorPalette2, ISupportHelpButton
     {
         #region Properties
+
+        private OfficeShape _officeShape;
 
         private bool _isTaskPaneInitialized;
         public bool IsTaskPaneInitialized
@@ -409,7 +412,7 @@ namespace ZalbeVik.ViewModels.Maps
 
             // Only a shape with this exact name is treated as a data map; any other shape leaves
             // the pane uninitialized.
-            if (_officeShape.Name != "ZALTAVAN_DATA_MAP")
+            if (_officeShape.Name != PuMapHelper.MAP_SHAPE_NAME)
             {
                 LogHelper.Warning("Could not edit the map with the shape " + _officeShape.Name + ".");
                 return;

@@ -1,0 +1,13 @@
+namespace PowerUser.Model.TaskPane
+{
+    public enum TaskPaneEnum
+    {
+        Library,
+        TabExplorer,
+        Mekko,
+        Sankey,
+        Waterfall,
+        Tornado,
+        Maps
+    }
+}
