@@ -1,26 +1,18 @@
+using System.Collections.Generic;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Excel;
+using PowerUser.Model;
 using PuCommon.Model.Helpers;
+using PuCommon.Model.Notifications;
+using PuCommon.Properties;
 using Xunit;
+using ZalbeVik.Model.Charts;
 
 namespace ZalbeVik.Tests.PuCommon
 {
+    [Collection("PuCommon files")]
     public class SerializationTests
     {
-        // Shaped as the chart group that 008 keeps in a chart's alternative text: the data range's
-        // name, given at creation, and the version that made the chart.
-        public class ChartGroup
-        {
-            public ChartGroup(string rangeName)
-            {
-                RangeName = rangeName;
-            }
-
-            public string RangeName { get; set; }
-
-            public string Version { get; set; } = "1.6.469";
-        }
-
         private static Shape NewShape()
         {
             Workbook workbook = new Application().Workbooks.Add();
@@ -33,22 +25,37 @@ namespace ZalbeVik.Tests.PuCommon
         {
             var shape = NewShape();
 
-            shape.AlternativeText = new ChartGroup("POWER_USER_MEKKO_DATA_1").Serialize();
-            var group = shape.AlternativeText.Deserialize<ChartGroup>();
+            // As the chart managers keep it on a chart's group shape.
+            shape.AlternativeText = new ChartShapeGroup("POWER_USER_MEKKO_DATA_1").Serialize();
+            var group = shape.AlternativeText.Deserialize<ChartShapeGroup>();
 
             Assert.Equal("POWER_USER_MEKKO_DATA_1", group.RangeName);
-            Assert.Equal("1.6.469", group.Version);
+            Assert.Equal(ChartShapeGroup.CURRENT_VERSION, group.Version);
         }
 
         [Theory]
         [InlineData("")]
         [InlineData("Mekko chart")]
-        public void TextOfAnOlderChartGivesNoGroup(string alternativeText)
+        public void TextOfAnOlderChartGivesNoRangeAndTellsTheUser(string alternativeText)
         {
             var shape = NewShape();
             shape.AlternativeText = alternativeText;
+            var received = new List<Notification>();
+            void OnAdded(object sender, Notification notification) => received.Add(notification);
+            NotificationManager.NotificationAdded += OnAdded;
+            try
+            {
+                var range = ChartManagerExcel.GetHistoricalRange<ChartShapeGroup>(new ExcelShape(shape), out var sheetName);
 
-            Assert.Null(shape.AlternativeText.Deserialize<ChartGroup>());
+                Assert.Null(range);
+                Assert.Equal(string.Empty, sheetName);
+                var notification = Assert.Single(received);
+                Assert.Equal(Translations.NOTIFICATION_TITLE_THIS_CHART_WAS_CREATED_WITH_AN_OLDER_VERSION_OF_POWER_USER_AND_CANNOT_BE_DYNAMICALLY_REFRESHED_RE_CREATE_IT_WITH_YOUR_CURRENT_VERSION_TO_ENABLE_THE_REFRESH, notification.Title);
+            }
+            finally
+            {
+                NotificationManager.NotificationAdded -= OnAdded;
+            }
         }
     }
 }
