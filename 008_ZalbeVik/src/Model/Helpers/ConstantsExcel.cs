@@ -1,9 +1,7 @@
 using Excel = Microsoft.Office.Interop.Excel;
-using PowerUser.Implementation;
 using PowerUser.Model.Helpers;
 using ZalbeVik.Model.Helpers;
 using ZalbeVik.Model.Interfaces;
-using ZalbeVik.ViewModels;
 
 namespace ZalbeVik.Model.Helpers
 {
