@@ -33,7 +33,14 @@ namespace ZalbeVik
         public void OnGalleryButtonClicked(IRibbonControl control, string selectedId, int selectedIndex) =>
             ActionManager.OnGalleryButtonClicked(selectedId);
 
-        public bool GetVisible(IRibbonControl control) => ActionManager.GetVisible(control.Id);
+        /// <summary>
+        /// A control that decides its own visibility (the context-menu entries) is asked itself.
+        /// </summary>
+        public bool GetVisible(IRibbonControl control)
+        {
+            var getVisible = CustomUiConstants.GetCustomUiControl(control.Id).GetVisible;
+            return getVisible?.Invoke() ?? ActionManager.GetVisible(control.Id);
+        }
 
         public bool GetEnabled(IRibbonControl control) => ActionManager.GetEnabled(control.Id);
 
