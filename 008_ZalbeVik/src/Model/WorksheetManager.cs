@@ -53,8 +53,9 @@ namespace ZalbeVik.Model
 
         public OfficeShape GroupShapes(List<OfficeShape> shapes)
         {
+            // By position, not by name: a chart's shapes share names.
             var sheet = (Worksheet)((ExcelShape)shapes[0]).Shape.Parent;
-            return new ExcelShape(sheet.Shapes.Range[shapes.Select(s => s.Name).ToArray()].Group());
+            return new ExcelShape(sheet.Shapes.Range[shapes.Select(s => (object)((ExcelShape)s).Shape.ZOrderPosition).ToArray()].Group());
         }
 
         public OfficeShape GroupShapes(params OfficeShape[] shapes)
@@ -221,7 +222,7 @@ namespace ZalbeVik.Model
             var range = SelectedRange;
             if (range == null) return;
             var visibleCells = range.SpecialCells(XlCellType.xlCellTypeVisible);
-            var destination = SelectRange(Translations.SELECT_RANGE_TEXT_SELECT_THE_DESTINATION_RANGE, Translations.SELECT_RANGE_TITLE_SELECT_THE_DESTINATION_RANGE, " ");
+            var destination = SelectRange(Translations.SELECT_RANGE_TEXT_SELECT_THE_DESTINATION_RANGE, Translations.SELECT_RANGE_TITLE_SELECT_THE_DESTINATION_RANGE);
             if (destination == null) return;
             var row = destination.Range.Row;
             foreach (Range area in visibleCells.Areas)
@@ -327,17 +328,23 @@ namespace ZalbeVik.Model
             var range = SelectedRange;
             if (range == null) return;
             foreach (var border in borders)
+            {
+                // Excel refuses inside lines on a single row or column.
+                if ((border == XlBordersIndex.xlInsideVertical && range.Columns.Count == 1) || (border == XlBordersIndex.xlInsideHorizontal && range.Rows.Count == 1))
+                    continue;
                 range.Borders[border].LineStyle = XlLineStyle.xlContinuous;
+            }
         }
 
         /// <summary>
-        /// Formats the selection as dates; the pattern's "/" becomes the culture's date separator.
+        /// Formats the selection as dates, in the pattern the ribbon built with the culture's
+        /// separator.
         /// </summary>
         public void FormatDate(string format)
         {
             var range = SelectedRange;
             if (range == null) return;
-            range.NumberFormat = format.Replace("/", CultureInfo.CurrentCulture.DateTimeFormat.DateSeparator);
+            range.NumberFormat = format;
         }
 
         /// <summary>
@@ -348,7 +355,7 @@ namespace ZalbeVik.Model
         {
             var range = SelectedRange;
             if (range == null) return;
-            var destination = SelectRange(Translations.SELECT_RANGE_TEXT_SELECT_THE_DESTINATION_RANGE, Translations.SELECT_RANGE_TITLE_SELECT_THE_DESTINATION_RANGE, " ");
+            var destination = SelectRange(Translations.SELECT_RANGE_TEXT_SELECT_THE_DESTINATION_RANGE, Translations.SELECT_RANGE_TITLE_SELECT_THE_DESTINATION_RANGE);
             if (destination == null) return;
             foreach (Range cell in range)
                 ((Range)destination.Range.Cells[cell.Row - range.Row + 1, cell.Column - range.Column + 1]).Formula = cell.Formula;
