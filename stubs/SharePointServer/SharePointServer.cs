@@ -157,11 +157,6 @@ namespace SharePointServer
             var path = StubStore.DirOf(objectUrl);
             var isFolder = Directory.Exists(path);
             var isFile = System.IO.File.Exists(path) && !StubStore.IsMeta(Path.GetFileName(path));
-            if (!isFolder && !isFile)
-            {
-                Write(response, 500, "text/xml; charset=utf-8", Soap(new XElement("Fault", new XElement("faultstring", "The object does not exist."))).ToString());
-                return;
-            }
             var objectId = new XElement(sp + "ObjectId", new XAttribute("IsFolder", isFolder), new XAttribute("IsFile", isFile));
             var listDir = StubStore.ListDirOf(isFolder ? path : Path.GetDirectoryName(path));
             if (listDir != null)

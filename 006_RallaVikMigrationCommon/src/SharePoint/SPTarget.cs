@@ -3,7 +3,6 @@ using System.Activities;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using RallaVik.Migration.Common.Model;
@@ -208,15 +207,7 @@ namespace RallaVik.Migration.Common.SharePoint
             {
                 if (!_targetObjectMap.TryGetValue(url.TrimEnd('/'), out var targetObject))
                 {
-                    try
-                    {
-                        targetObject = SPObjectUtility.GetTargetObject(url);
-                    }
-                    catch (WebException) when (activity.ProvisionObject?.CanReparent == true)
-                    {
-                        // The server faults for a URL where nothing is.
-                        targetObject = SPTargetObject.EmptyObject;
-                    }
+                    targetObject = SPObjectUtility.GetTargetObject(url);
                     if (!ReferenceEquals(targetObject, SPTargetObject.EmptyObject))
                     {
                         _targetObjectMap.TryAddToTargetObjectMap(url, targetObject);

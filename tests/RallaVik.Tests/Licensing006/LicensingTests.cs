@@ -1,11 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Security.Cryptography;
-using System.Security.Cryptography.Xml;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml;
@@ -23,21 +19,13 @@ using RallaVik.Migration.Common.SharePoint.Utilities;
 using RallaVik.Migration.Common.UI.Controls;
 using RallaVik.SharePoint.WebServices.Licensing;
 using RallaVik.Tests.SharePoint;
+using static RallaVik.Tests.SharePoint.SharePointStandIn;
 using Xunit;
 
 namespace RallaVik.Tests.Licensing006
 {
     public class LicensingTests
     {
-        private static readonly Lazy<(LicenceServer.LicenceServer Server, string Url)> s_licenceServer = new Lazy<(LicenceServer.LicenceServer, string)>(() =>
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return (new LicenceServer.LicenceServer(port), $"http://127.0.0.1:{port}/");
-        });
-
         static LicensingTests()
         {
             // The database and the licence store live in the application-data folder: a folder of this test's own.
@@ -49,23 +37,14 @@ namespace RallaVik.Tests.Licensing006
             }
         }
 
-        /// <summary>Points the licence client at the stand-in (other test classes point the same setting at theirs) and returns the requests it has answered so far.</summary>
-        private static int UseLicenceServer()
-        {
-            Environment.SetEnvironmentVariable("RALLAVIK_LICENCE_SERVER", s_licenceServer.Value.Url);
-            return s_licenceServer.Value.Server.Requests.Count;
-        }
-
-        private static string[] AskedSince(int count) => s_licenceServer.Value.Server.Requests.Skip(count).ToArray();
-
         [Fact]
         public void GetLicence_TheServerRefuses_GivesNoLicence()
         {
             var site = SharePointStandIn.NewSiteCollection("Licence");
-            var asked = UseLicenceServer();
+            var asked = LicenceRequestCount;
 
             Assert.Null(LicenceManager.GetLicence(site, true));
-            Assert.Equal(new[] { "/api/licences" }, AskedSince(asked));
+            Assert.Equal(new[] { "/api/licences" }, LicenceRequestsSince(asked));
         }
 
         [Theory]
@@ -79,28 +58,20 @@ namespace RallaVik.Tests.Licensing006
             xml.LoadXml($"<rallavikproductdetails farmid=\"{SPOUtility.GetTenantId(site)}\"><product code=\"Migration\" name=\"Migrator\" expirydate=\"{DateTime.UtcNow.AddYears(1):yyyy-MM-ddTHH:mm:ssZ}\" /></rallavikproductdetails>");
             if (signed)
             {
-                using (var key = new RSACryptoServiceProvider(2048))
-                {
-                    var signedXml = new SignedXml(xml) { SigningKey = key };
-                    var reference = new Reference("");
-                    reference.AddTransform(new XmlDsigEnvelopedSignatureTransform());
-                    signedXml.AddReference(reference);
-                    signedXml.ComputeSignature();
-                    xml.DocumentElement.AppendChild(xml.ImportNode(signedXml.GetXml(), true));
-                }
+                SignWithThrowAwayKey(xml);
             }
             xml.Save(Path.Combine(LicenceManager.GetLocalLicenceDirectory(), "LICENCE_" + new Uri(site).GetComponents(UriComponents.SchemeAndServer, UriFormat.SafeUnescaped).Replace("://", "_").Replace(":", "$") + ".xml"));
-            var asked = UseLicenceServer();
+            var asked = LicenceRequestCount;
 
             Assert.Null(LicenceManager.GetLicence(site, false));
-            Assert.Equal(new[] { "/api/licences" }, AskedSince(asked));
+            Assert.Equal(new[] { "/api/licences" }, LicenceRequestsSince(asked));
         }
 
         [Fact]
         public void LicencePanel_ATenantTheServerDoesNotKnow_IsUnlicensed()
         {
             var site = SharePointStandIn.NewSiteCollection("Panel");
-            var asked = UseLicenceServer();
+            var asked = LicenceRequestCount;
             var viewModel = new LicenceStatusViewModel();
 
             viewModel.ServerPath = site;
@@ -109,7 +80,7 @@ namespace RallaVik.Tests.Licensing006
             Assert.Equal(TenantStatus.NotFound, viewModel.TenantStatus);
             Assert.Equal(LicenceStatus.Unlicensed, viewModel.Status);
             Assert.Equal(SPOUtility.GetTenantId(site), viewModel.TenantId);
-            Assert.Equal(new[] { $"/api/tenants/{viewModel.TenantId}/status" }, AskedSince(asked));
+            Assert.Equal(new[] { $"/api/tenants/{viewModel.TenantId}/status" }, LicenceRequestsSince(asked));
         }
 
         [Theory]
@@ -162,11 +133,11 @@ namespace RallaVik.Tests.Licensing006
             var target = new CountingTarget();
             typeof(Package).GetField("_target", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(operation.Package, target);
             var flags = BindingFlags.NonPublic | BindingFlags.Instance;
-            var asked = UseLicenceServer();
+            var asked = LicenceRequestCount;
 
             // The licence check of the run, up to where it sets the unlicensed limits (its dialogs are WPF's).
             Assert.False((bool)typeof(MigrationPackageOperation).GetMethod("HasValidMigratorLicense", flags).Invoke(operation, null));
-            Assert.Equal(new[] { "/api/licences" }, AskedSince(asked));
+            Assert.Equal(new[] { "/api/licences" }, LicenceRequestsSince(asked));
             var limit = (int)typeof(MigrationPackageOperation).GetField("UnlicensedItemLimit", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             typeof(MigrationPackageOperation).GetField("_itemLimit", flags).SetValue(operation, (ulong)limit);
             using (var context = new MigrationContext())

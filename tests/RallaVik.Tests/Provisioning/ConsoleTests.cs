@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using RallaVik.Tests.SharePoint;
 using Xunit;
 
 namespace RallaVik.Tests.Provisioning
@@ -33,7 +34,8 @@ namespace RallaVik.Tests.Provisioning
             }
         }
 
-        private (int ExitCode, string Output) Run( params string[] args )
+        /// <summary>Runs the console with its application data in <paramref name="home"/>, the stand-ins' settings given.</summary>
+        internal static (int ExitCode, string Output) Run( string home, params string[] args )
         {
             // The test assemblies may run from a shadow copy, so the exe is taken from the build folder.
             var exe = Path.Combine( AppDomain.CurrentDomain.BaseDirectory, typeof( RallaVik.Solutions.Provisioning.Console.Program ).Assembly.GetName().Name + ".exe" );
@@ -42,7 +44,9 @@ namespace RallaVik.Tests.Provisioning
                 UseShellExecute = false,
                 RedirectStandardOutput = true
             };
-            info.EnvironmentVariables["XDG_CONFIG_HOME"] = _home;
+            info.EnvironmentVariables["XDG_CONFIG_HOME"] = home;
+            info.EnvironmentVariables["SHAREPOINT_STUB_ROOT"] = Microsoft.SharePoint.Client.StubStore.Root;
+            info.EnvironmentVariables["RALLAVIK_LICENCE_SERVER"] = SharePointStandIn.LicenceServerUrl;
             using( var process = Process.Start( info ) )
             {
                 var output = process.StandardOutput.ReadToEnd();
@@ -69,12 +73,12 @@ namespace RallaVik.Tests.Provisioning
             Directory.CreateDirectory( Store );
             File.WriteAllText( Path.Combine( Store, "Configuration.xml" ), Configuration );
 
-            var overview = Run( "/?" );
+            var overview = Run( _home, "/?" );
             Assert.Equal( 0, overview.ExitCode );
             Assert.Contains( "To view Timezones: /? /timezones", overview.Output );
             Assert.DoesNotContain( "\t1033\tEnglish", overview.Output );
 
-            var lists = Run( "/?", "/languages", "/SiteTemplates", "/timezones" );
+            var lists = Run( _home, "/?", "/languages", "/SiteTemplates", "/timezones" );
             Assert.Equal( 0, lists.ExitCode );
             Assert.Contains( "\t1033\tEnglish", lists.Output );
             Assert.Contains( "\tSTS#3\tModern Team Site", lists.Output );
@@ -87,7 +91,7 @@ namespace RallaVik.Tests.Provisioning
         [InlineData( "-operation" )]
         public void UnknownArgument_IsRefusedWithHelpHint( params string[] args )
         {
-            var result = Run( args );
+            var result = Run( _home, args );
             Assert.Equal( 1, result.ExitCode );
             Assert.Contains( "Invalid command line arguments.", result.Output );
             Assert.Contains( "Enter /? for help.", result.Output );
@@ -96,12 +100,12 @@ namespace RallaVik.Tests.Provisioning
         [Fact]
         public void DeployConfig_FillsTheStore_AndCheckConfigPrintsTheSolution()
         {
-            var deploy = Run( "-operation", "DeployConfig", "-filepath", WriteZip() );
+            var deploy = Run( _home, "-operation", "DeployConfig", "-filepath", WriteZip() );
             Assert.Equal( 0, deploy.ExitCode );
             Assert.Contains( "Successfully deployed the configuration files", deploy.Output );
             Assert.True( File.Exists( Path.Combine( Store, "Configuration.xml" ) ) );
 
-            var check = Run( "-operation", "checkconfig" );
+            var check = Run( _home, "-operation", "checkconfig" );
             Assert.Equal( 0, check.ExitCode );
             Assert.Contains( "Solution: Test Solution", check.Output );
             Assert.Contains( "Version: 2.1", check.Output );
@@ -115,7 +119,7 @@ namespace RallaVik.Tests.Provisioning
             Directory.CreateDirectory( _home );
             File.WriteAllText( Path.Combine( _home, "config.txt" ), Configuration );
 
-            var result = Run( "-operation", "DeployConfig", "-filepath", Path.Combine( _home, fileName ) );
+            var result = Run( _home, "-operation", "DeployConfig", "-filepath", Path.Combine( _home, fileName ) );
             Assert.Equal( 1, result.ExitCode );
             Assert.Contains( message, result.Output );
         }
@@ -123,7 +127,7 @@ namespace RallaVik.Tests.Provisioning
         [Fact]
         public void CheckConfig_WithoutADeployedStore_Fails()
         {
-            var result = Run( "-operation", "CheckConfig" );
+            var result = Run( _home, "-operation", "CheckConfig" );
             Assert.Equal( 1, result.ExitCode );
             Assert.Contains( "No configuration is deployed", result.Output );
         }
@@ -135,7 +139,7 @@ namespace RallaVik.Tests.Provisioning
         {
             Directory.CreateDirectory( Path.Combine( TokenCache, "msal" ) );
             File.WriteAllText( Path.Combine( TokenCache, "token.bin" ), "cached" );
-            Run( "-operation", "DeployConfig", "-filepath", WriteZip(), "-sessionEnabled", sessionEnabled );
+            Run( _home, "-operation", "DeployConfig", "-filepath", WriteZip(), "-sessionEnabled", sessionEnabled );
 
             Assert.Equal( kept, File.Exists( Path.Combine( TokenCache, "token.bin" ) ) );
             Assert.Equal( kept, Directory.Exists( Path.Combine( TokenCache, "msal" ) ) );

@@ -1,9 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Microsoft.SharePoint.Client;
 using File = System.IO.File;
 using RallaVik.Solutions.Provisioning.Auth;
@@ -21,43 +18,12 @@ namespace RallaVik.Tests.Provisioning
     public class LicenceTests : IDisposable
     {
         private readonly string _home = Path.Combine( Path.GetTempPath(), "prov-lic-" + Guid.NewGuid().ToString( "N" ) );
-        private readonly int _port;
-        private readonly LicenceServer.LicenceServer _licenceServer;
-
-        public LicenceTests()
-        {
-            var probe = new TcpListener( IPAddress.Loopback, 0 );
-            probe.Start();
-            _port = ( (IPEndPoint)probe.LocalEndpoint ).Port;
-            probe.Stop();
-            _licenceServer = new LicenceServer.LicenceServer( _port );
-        }
 
         public void Dispose()
         {
-            _licenceServer.Dispose();
             if( Directory.Exists( _home ) )
             {
                 Directory.Delete( _home, true );
-            }
-        }
-
-        private (int ExitCode, string Output) Run( params string[] args )
-        {
-            var exe = Path.Combine( AppDomain.CurrentDomain.BaseDirectory, typeof( RallaVik.Solutions.Provisioning.Console.Program ).Assembly.GetName().Name + ".exe" );
-            var info = new ProcessStartInfo( "mono", string.Join( " ", new[] { exe }.Concat( args ).Select( a => "\"" + a + "\"" ) ) )
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true
-            };
-            info.EnvironmentVariables["XDG_CONFIG_HOME"] = _home;
-            info.EnvironmentVariables["SHAREPOINT_STUB_ROOT"] = StubStore.Root;
-            info.EnvironmentVariables["RALLAVIK_LICENCE_SERVER"] = $"http://127.0.0.1:{_port}/";
-            using( var process = Process.Start( info ) )
-            {
-                var output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                return (process.ExitCode, output);
             }
         }
 
@@ -68,7 +34,7 @@ namespace RallaVik.Tests.Provisioning
         public void CreateSite_IsUnlicensed_AndExitsOne()
         {
             var site = SharePointStandIn.NewSiteCollection( "Clients" );
-            var result = Run( CreateSite( site + "/site1" ) );
+            var result = ConsoleTests.Run( _home, CreateSite( site + "/site1" ) );
 
             Assert.Equal( 1, result.ExitCode );
             Assert.Contains( $"Unlicensed;CreateSite;{site}/site1;", result.Output );
@@ -83,7 +49,7 @@ namespace RallaVik.Tests.Provisioning
             var batch = Path.Combine( _home, "batch.txt" );
             File.WriteAllLines( batch, new[] { "site1", "site2", "site3" }.Select( s => string.Join( " ", CreateSite( site + "/" + s ).Select( a => "\"" + a + "\"" ) ) ) );
 
-            var result = Run( "-operation", "BatchFile", "-filepath", batch );
+            var result = ConsoleTests.Run( _home, "-operation", "BatchFile", "-filepath", batch );
 
             Assert.Equal( 1, result.ExitCode );
             var csv = File.ReadAllLines( Directory.GetFiles( Path.Combine( _home, "MIVEREN", "BatchResults" ), "Batch_File_Result_*.csv" ).Single() );
@@ -98,7 +64,7 @@ namespace RallaVik.Tests.Provisioning
             var site = SharePointStandIn.NewSiteCollection( "Clients" );
             var tokenCache = Path.Combine( _home, "TokenCache" );
             var client = new ProvisioningClient( new ClientContextFactory( tokenCache ), new HttpClientFactory( tokenCache ), null );
-            Environment.SetEnvironmentVariable( "RALLAVIK_LICENCE_SERVER", $"http://127.0.0.1:{_port}/" );
+            Environment.SetEnvironmentVariable( "RALLAVIK_LICENCE_SERVER", SharePointStandIn.LicenceServerUrl );
 
             Assert.Equal( LicenceStatus.None, client.CheckLicence( site ).LicenceStatus );
             Assert.Throws<UnlicensedException>( () => client.CreateLibrary( site + "/Library1", "MV_DMF", "MV_DMF_Create_Library", "Library 1", null ) );

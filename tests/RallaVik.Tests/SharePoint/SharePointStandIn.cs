@@ -1,7 +1,11 @@
 using System;
 using System.IO;
 using System.Net;
+using System.Linq;
 using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Security.Cryptography.Xml;
+using System.Xml;
 using Microsoft.SharePoint.Client;
 
 namespace RallaVik.Tests.SharePoint
@@ -31,12 +35,53 @@ namespace RallaVik.Tests.SharePoint
                 Environment.SetEnvironmentVariable("SHAREPOINT_STUB_ROOT", Path.Combine(Path.GetTempPath(), "rallavik-tests-" + Guid.NewGuid().ToString("N")));
             }
 
+            var port = FreePort();
+            new global::SharePointServer.SharePointServer(port);
+            return port;
+        }
+
+        public static int FreePort()
+        {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             var port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            new global::SharePointServer.SharePointServer(port);
             return port;
+        }
+
+        private static readonly Lazy<(LicenceServer.LicenceServer Server, string Url)> s_licence = new Lazy<(LicenceServer.LicenceServer, string)>(() =>
+        {
+            var port = FreePort();
+            return (new LicenceServer.LicenceServer(port), $"http://127.0.0.1:{port}/");
+        });
+
+        /// <summary>One refusing licence-server stand-in for the test run.</summary>
+        public static string LicenceServerUrl => s_licence.Value.Url;
+
+        /// <summary>Points RALLAVIK_LICENCE_SERVER at the stand-in and gives the requests it has answered so far.</summary>
+        public static int LicenceRequestCount
+        {
+            get
+            {
+                Environment.SetEnvironmentVariable("RALLAVIK_LICENCE_SERVER", s_licence.Value.Url);
+                return s_licence.Value.Server.Requests.Count;
+            }
+        }
+
+        public static string[] LicenceRequestsSince(int count) => s_licence.Value.Server.Requests.Skip(count).ToArray();
+
+        /// <summary>Signs the licence with a key made here and thrown away.</summary>
+        public static void SignWithThrowAwayKey(XmlDocument xml)
+        {
+            using (var key = new RSACryptoServiceProvider(2048))
+            {
+                var signedXml = new SignedXml(xml) { SigningKey = key };
+                var reference = new Reference("");
+                reference.AddTransform(new XmlDsigEnvelopedSignatureTransform());
+                signedXml.AddReference(reference);
+                signedXml.ComputeSignature();
+                xml.DocumentElement.AppendChild(xml.ImportNode(signedXml.GetXml(), true));
+            }
         }
     }
 }

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.SharePoint.Client;
@@ -172,21 +170,15 @@ namespace RallaVik.Tests.Target
             Assert.Equal(SPObjectType.File, SPObjectUtility.GetTargetObject(_site + "/Files/a.txt").ObjectType);
             // A file in no library is no object that the migration can use.
             Assert.Same(SPTargetObject.EmptyObject, SPObjectUtility.GetTargetObject(_site + "/outside.txt"));
+            Assert.Same(SPTargetObject.EmptyObject, SPObjectUtility.GetTargetObject(_site + "/Files/none"));
         }
 
         // The Provisioner's engine, found and created as its console does, against the refusing
         // licence-server stand-in.
         private static async Task<Exception> RefusedByTheProvisioner(Func<Task> migrate)
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            using (new LicenceServer.LicenceServer(port))
-            {
-                Environment.SetEnvironmentVariable("RALLAVIK_LICENCE_SERVER", $"http://127.0.0.1:{port}/");
-                return await Assert.ThrowsAnyAsync<Exception>(migrate);
-            }
+            Environment.SetEnvironmentVariable("RALLAVIK_LICENCE_SERVER", SharePointStandIn.LicenceServerUrl);
+            return await Assert.ThrowsAnyAsync<Exception>(migrate);
         }
 
         [Fact]
