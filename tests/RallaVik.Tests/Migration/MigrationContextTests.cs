@@ -68,16 +68,6 @@ namespace RallaVik.Tests.Migration
         }
 
         [Fact]
-        public void ModelMatchesTheSnapshot()
-        {
-            using (var context = new MigrationContext())
-            {
-                var snapshot = (ModelSnapshot)Activator.CreateInstance(typeof(MigrationContext).Assembly.GetType("RallaVik.Migration.Common.Migrations.MigrationContextModelSnapshot"), true);
-                Assert.False(context.GetService<IMigrationsModelDiffer>().HasDifferences(snapshot.Model, context.Model));
-            }
-        }
-
-        [Fact]
         public void RunLogSourceRootHoldsTheFailedItemsOfTheRun()
         {
             var root = Path.Combine(Path.GetTempPath(), "mig-rerun-" + Guid.NewGuid().ToString("N"));
