@@ -208,13 +208,13 @@ namespace RallaVik.Migration.Common.SharePoint
                 if (!_targetObjectMap.TryGetValue(url.TrimEnd('/'), out var targetObject))
                 {
                     targetObject = SPObjectUtility.GetTargetObject(url);
-                    if (!ReferenceEquals(targetObject, SPTargetObject.EmptyObject))
+                    if (!targetObject.IsEmptyObject())
                     {
                         _targetObjectMap.TryAddToTargetObjectMap(url, targetObject);
                     }
                 }
 
-                if (!ReferenceEquals(targetObject, SPTargetObject.EmptyObject))
+                if (!targetObject.IsEmptyObject())
                 {
                     targetUrl = url;
                     return targetObject;
