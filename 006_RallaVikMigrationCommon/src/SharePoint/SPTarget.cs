@@ -3,7 +3,6 @@ using System.Activities;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using RallaVik.Migration.Common.Model;
@@ -208,22 +207,14 @@ namespace RallaVik.Migration.Common.SharePoint
             {
                 if (!_targetObjectMap.TryGetValue(url.TrimEnd('/'), out var targetObject))
                 {
-                    try
-                    {
-                        targetObject = SPObjectUtility.GetTargetObject(url);
-                    }
-                    catch (WebException) when (activity.ProvisionObject?.CanReparent == true)
-                    {
-                        // The server faults for a URL where nothing is.
-                        targetObject = SPTargetObject.EmptyObject;
-                    }
-                    if (!ReferenceEquals(targetObject, SPTargetObject.EmptyObject))
+                    targetObject = SPObjectUtility.GetTargetObject(url);
+                    if (!targetObject.IsEmptyObject())
                     {
                         _targetObjectMap.TryAddToTargetObjectMap(url, targetObject);
                     }
                 }
 
-                if (!ReferenceEquals(targetObject, SPTargetObject.EmptyObject))
+                if (!targetObject.IsEmptyObject())
                 {
                     targetUrl = url;
                     return targetObject;
