@@ -9,9 +9,13 @@ using PowerUser.Model.Charts.Mekko;
 using PowerUser.Model.Charts.Sankey;
 using PowerUser.Model.Charts.Tornado;
 using PowerUser.Model.Charts.Waterfall;
+using PowerUser.Model.CustomUI.Artefacts;
 using Xunit;
 using ZalbeVik.Model;
 using ZalbeVik.Model.Charts;
+using ZalbeVik.Model.CustomUI.ContextMenus;
+using ZalbeVik.Model.CustomUI.Ribbon;
+using ZalbeVik.Model.Helpers;
 using ZalbeVik.Model.Mekko;
 using ZalbeVik.Model.Sankey;
 using ZalbeVik.Model.Tornado;
@@ -81,15 +85,19 @@ namespace ZalbeVik.Tests.Charts
         public void WaterfallSettingsAreReadBack() => AssertReadBack<WaterfallChartSettings>(WaterfallManagerExcel.Instance);
 
         [Fact]
-        public void SelectDataSelectsOnlyTheDataShapesOfTheSelectedChart()
+        public void TheChartsContextMenuShowsOverItAndSelectsItsDataShapes()
         {
-            var chart = (ExcelShape)Draw(MekkoManagerExcel.Instance, new MekkoChartSettings { ExcelChartTitle = "Sales" });
-            chart.Select();
+            _ = new RibbonConstantsExcel().Dicts;
+            _ = new ContextMenusConstantsExcel().Dicts;
+            var menu = CustomUiConstants.GetCustomUiControl("CONTEXT_MENU_BTN_MEKKO_CHARTS_SELECT_CHART_SHAPES_MENU");
+            Draw(MekkoManagerExcel.Instance, new MekkoChartSettings { ExcelChartTitle = "Sales" });
+            Assert.True(menu.GetVisible()); // the manager leaves the new chart selected
 
             MekkoManagerExcel.Instance.SelectData();
 
-            var selected = ((DrawingObjects)ZalbeVik.Model.Helpers.ConstantsExcel.Instance.Application.Selection).ShapeRange.Cast<Shape>().Select(s => s.Name).Distinct();
+            var selected = ((DrawingObjects)ConstantsExcel.Instance.Application.Selection).ShapeRange.Cast<Shape>().Select(s => s.Name).Distinct();
             Assert.Equal(new[] { "POWER_USER_MEKKO_CHART_DATA_SHAPE" }, selected);
+            Assert.False(menu.GetVisible());
         }
     }
 }

@@ -9,6 +9,7 @@ using PowerUser.Model.CustomUI.Artefacts.Ribbon.Controls;
 using PowerUser.Model.CustomUI.Interfaces;
 using Xunit;
 using ZalbeVik.Model.CustomUI.Backstage;
+using ZalbeVik.Model.CustomUI.ContextMenus;
 using ZalbeVik.Model.CustomUI.Ribbon;
 
 namespace ZalbeVik.Tests.PowerUser
@@ -27,7 +28,7 @@ namespace ZalbeVik.Tests.PowerUser
             var ribbonConstants = new RibbonConstantsExcel();
             _ = ribbonConstants.Dicts;
             _ = new BackstageConstantsExcel().Dicts;
-            _ = (contextMenus ?? new TestContextMenusConstants()).Dicts;
+            _ = (contextMenus ?? new ContextMenusConstantsExcel()).Dicts;
 
             var customUi = new CustomUi();
             customUi.AddChildren(new RibbonCreatorExcel().GetArtefact(PuArtefactsManager.RibbonArtefact));
@@ -96,58 +97,30 @@ namespace ZalbeVik.Tests.PowerUser
         }
 
         [Fact]
-        public void IconStyleGalleriesHoldOneItemPerStyleAndRunTheirOwnVisibility()
+        public void ContextMenusXmlHoldsEveryExcelContextMenuControlWithItsCallbacks()
         {
-            var contextMenus = new TestContextMenusConstants();
+            var contextMenus = new ContextMenusConstantsExcel();
             BuildRibbon(contextMenus);
-            var root = new TestContextMenusCreator().GetArtefact(PuArtefactsManager.ContextMenusArtefact);
             var customUi = new CustomUi();
-            customUi.AddChildren(root);
+            customUi.AddChildren(new ContextMenusCreatorExcel().GetArtefact(PuArtefactsManager.ContextMenusArtefact));
             var xml = XDocument.Parse(customUi.ToString());
+            var elements = xml.Descendants().Where(e => e.Attribute("id") != null || e.Attribute("idMso") != null).ToDictionary(e => (string)(e.Attribute("id") ?? e.Attribute("idMso")));
 
-            var contextMenu = xml.Descendants(Ns + "contextMenu").Single();
-            Assert.Equal("ContextMenuShape", (string)contextMenu.Attribute("idMso"));
-            Assert.Null(contextMenu.Attribute("getVisible"));
-            var gallery = contextMenu.Element(Ns + "gallery");
-            Assert.Equal("CONTEXT_MENU_SHAPE_UPDATE_ICON_STYLE", (string)gallery.Attribute("id"));
+            Assert.Equal(new[] { "ContextMenuCell", "ContextMenuShape", "ContextMenuObjectsGroup", "ContextMenuShapeFreeform" },
+                xml.Descendants(Ns + "contextMenu").Select(e => (string)e.Attribute("idMso")));
+            foreach (var control in contextMenus.Dicts.SelectMany(d => d.Values).Where(c => c.Id != "contextMenus"))
+            {
+                Assert.True(elements.ContainsKey(control.Id), control.Id);
+                Assert.Equal(control.OnAction, (string)elements[control.Id].Attribute("onAction"));
+            }
+            Assert.Equal(new[] { "CONTEXT_MENU_BTN_MEKKO_CHARTS_SELECT_CHART_SHAPES_DATAS", "CONTEXT_MENU_BTN_MEKKO_CHARTS_SELECT_CHART_SHAPES_DATA_LABELS", "CONTEXT_MENU_BTN_MEKKO_CHARTS_SELECT_CHART_SHAPES_CATEGORIES", "CONTEXT_MENU_BTN_MEKKO_CHARTS_SELECT_CHART_SHAPES_LEGEND" },
+                elements["CONTEXT_MENU_BTN_MEKKO_CHARTS_SELECT_CHART_SHAPES_MENU"].Elements().Select(e => (string)e.Attribute("id")));
+            Assert.Equal("GetVisible", (string)elements["CONTEXT_MENU_BTN_MEKKO_CHARTS_SELECT_CHART_SHAPES_MENU"].Attribute("getVisible"));
+
+            var gallery = elements["CONTEXT_MENU_SHAPE_UPDATE_ICON_STYLE"];
             Assert.Equal("OnGalleryButtonClicked", (string)gallery.Attribute("onAction"));
             Assert.Equal(Enumerable.Range(1, 7).Select(i => "CONTEXT_MENU_SHAPE_ICON_STYLE_ITEM_" + i), gallery.Elements(Ns + "item").Select(e => (string)e.Attribute("id")));
             Assert.Equal("Style 3", (string)gallery.Elements(Ns + "item").ElementAt(2).Attribute("label"));
-
-            // The gallery's visibility is the application's, and each item can be looked up by the id
-            // Office reports on a click.
-            contextMenus.HasShapeIcon = true;
-            Assert.True(CustomUiConstants.GetCustomUiControl("CONTEXT_MENU_SHAPE_UPDATE_ICON_STYLE").GetVisible());
-            Assert.IsType<ContextMenuGalleryItem>(CustomUiConstants.GetCustomUiControl("CONTEXT_MENU_FREE_FORM_ICON_STYLE_ITEM_7"));
-        }
-
-        private class TestContextMenusConstants : ContextMenusConstants
-        {
-            public bool HasShapeIcon { get; set; }
-
-            protected override ContextMenuGallery ShapeUpdateIconStyle => GetUpdateIconStyle("CONTEXT_MENU_SHAPE_UPDATE_ICON_STYLE", () => HasShapeIcon);
-
-            protected override void InitializeDicts()
-            {
-                var shape = new Dictionary<string, ControlBase> { { "ContextMenuShape", InitializeProperties(new ContextMenuObject { Id = "ContextMenuShape", IsIdMso = true }) } };
-                InitializeIconsStyleContextMenuShape(shape);
-                Dicts.Add(shape);
-                var freeForm = new Dictionary<string, ControlBase>();
-                InitializeIconsStyleContextMenuFreeForm(freeForm);
-                Dicts.Add(freeForm);
-            }
-        }
-
-        private class TestContextMenusCreator : ContextMenusCreator, IArtefact
-        {
-            public IControlContainer GetArtefact(PuArtefact artefact)
-            {
-                var root = GetControlBase<ContextMenusObject>("contextMenus");
-                var shape = GetControlBase<ContextMenuObject>("ContextMenuShape");
-                CreateGalleryIconStyle(shape);
-                root.AddChildren(shape);
-                return root;
-            }
         }
     }
 }
