@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Excel;
@@ -8,46 +7,34 @@ using PowerUser.Model.Library.Icons;
 using PuCommon.Model;
 using PuCommon.Model.Helpers;
 using Xunit;
+using ZalbeVik.Model.CustomUI.ContextMenus;
+using ZalbeVik.Model.CustomUI.Ribbon;
+using ZalbeVik.Model.Helpers;
+using ZalbeVik.Model.Library.Icons;
+using ZalbeVik.Tests.Model008;
 
 namespace ZalbeVik.Tests.Charts
 {
+    [Collection("Excel008")]
     public class ShapeIconsTests
     {
-        /// <summary>
-        /// The icons of a sheet of the Excel stand-in, with its shapes and its selection.
-        /// </summary>
-        class SheetShapeIconsManager : ShapeIconsManagerBase
-        {
-            readonly Worksheet _sheet;
-            public SheetShapeIconsManager(Worksheet sheet) { _sheet = sheet; }
-
-            static Shape Of(OfficeShape shape) => ((ExcelShape)shape).Shape;
-            protected override OfficeShape CreateOfficeShape(MsoAutoShapeType type, float left, float top, float width, float height) => new ExcelShape(_sheet.Shapes.AddShape(type, left, top, width, height));
-            protected override void UnSelectShapes() => _sheet.Range["A1"].Select();
-            protected override OfficeShape GroupShapes(List<OfficeShape> shapes) => GroupShapes(shapes.ToArray());
-            protected override OfficeShape GroupShapes(params OfficeShape[] shapes) =>
-                new ExcelShape(_sheet.Shapes.Range[shapes.Select(s => (object)Of(s).ZOrderPosition).ToArray()].Group());
-            protected override List<OfficeShape> UnGroupShape(OfficeShape shape) => Of(shape).Ungroup().Cast<Shape>().Select(s => (OfficeShape)new ExcelShape(s)).ToList();
-            protected override OfficeShape GetShape(int shapeId) => new ExcelShape(_sheet.Shapes.Cast<Shape>().First(s => s.ID == shapeId));
-
-            public override List<OfficeShape> GetSelectedShapes() =>
-                ((DrawingObjects)_sheet.Application.Selection).ShapeRange.Cast<Shape>().Select(s => (OfficeShape)new ExcelShape(s)).ToList();
-        }
-
         [Fact]
         public void AStyleGivesTheSelectedIconsTheirBackgroundAndAnotherStyleReplacesIt()
         {
-            var sheet = (Worksheet)new Application().Workbooks.Add().ActiveSheet;
+            _ = new RibbonConstantsExcel().Dicts;
+            _ = new ContextMenusConstantsExcel().Dicts;
+            var actions = new OfficeActionManagerExcel();
+            var sheet = new ExcelFixture().ActiveSheet;
             var red = new PuColor("#C00000");
             var icon = new ExcelShape(sheet.Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 100, 100, 40, 20)) { FillForeColor = red };
             icon.AlternativeText = new PuKeyValue(ShapeIconsManagerBase.ICON_KEY, "1").Serialize();
             var other = new ExcelShape(sheet.Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 0, 0, 10, 10));
             icon.Select();
             other.Select(false);
-            var manager = new SheetShapeIconsManager(sheet);
+            var manager = ShapeIconsManager.Instance;
 
             // Filled circle, icon in white; the shape that is no icon is left out.
-            manager.UpdateStyle(ShapeIconStyle.Style2);
+            actions.OnGalleryButtonClicked("CONTEXT_MENU_SHAPE_ICON_STYLE_ITEM_2");
             var styled = manager.GetSelectedShapeIcons().Single();
             var background = styled.GroupItems.Single(s => s.Name == "POWER_USER_ICON_BACKGROUND");
             Assert.Equal(MsoAutoShapeType.msoShapeOval, ((ExcelShape)background).Shape.AutoShapeType);
@@ -56,7 +43,7 @@ namespace ZalbeVik.Tests.Charts
             Assert.Equal(ColorHelper.WHITE_COLOR.HexaColor, styled.GroupItems.Single(s => s.Name != "POWER_USER_ICON_BACKGROUND").FillForeColor.HexaColor);
 
             // Outlined square in the icon's colour, in place of the circle.
-            manager.UpdateStyle(ShapeIconStyle.Style7);
+            actions.OnGalleryButtonClicked("CONTEXT_MENU_SHAPE_ICON_STYLE_ITEM_7");
             styled = manager.GetSelectedShapeIcons().Single();
             background = styled.GroupItems.Single(s => s.Name == "POWER_USER_ICON_BACKGROUND");
             Assert.Equal(MsoAutoShapeType.msoShapeRectangle, ((ExcelShape)background).Shape.AutoShapeType);
@@ -64,7 +51,7 @@ namespace ZalbeVik.Tests.Charts
             Assert.Equal(red.HexaColor, background.LineForeColor.HexaColor);
 
             // The icon alone again, in its colour, and no background left on the sheet.
-            manager.UpdateStyle(ShapeIconStyle.Style1);
+            actions.OnGalleryButtonClicked("CONTEXT_MENU_SHAPE_ICON_STYLE_ITEM_1");
             var alone = manager.GetSelectedShapeIcons().Single();
             Assert.Equal(red.HexaColor, alone.FillForeColor.HexaColor);
             Assert.DoesNotContain(sheet.Shapes.Cast<Shape>(), s => s.Name == "POWER_USER_ICON_BACKGROUND");
