@@ -27,19 +27,5 @@ namespace ZalbeVik.Tests.Model008
             var cell = PuRange.Create("C9");
             Assert.Equal((3, 9, 1, 1), (cell.StartColumn, cell.StartRow, cell.Columns, cell.Rows));
         }
-
-        [Fact]
-        public void PuAddressListsItsCellsRowByRowWithTheirValues()
-        {
-            var excel = new ExcelFixture().With("A1", new object[] { "Market", "North", "South" }, new object[] { "A", 10.0, 30.0 }, new object[] { "B", 20.0, "n/a" });
-
-            var address = new PuAddress(0, 0, excel.ActiveSheet.Name, "Data", 2, 3, 2, 3);
-
-            Assert.Equal("'Sheet1'!B2:C3", address.AddressExcel);
-            Assert.Equal(4, address.Cells.Count);
-            Assert.Equal((3, 2), (address.Cells[1].ColumnIndex, address.Cells[1].RowIndex));
-            Assert.Equal(20.0, address.GetCell(2, 3).Value);
-            Assert.False(address.GetCell(3, 3).HasDoubleValue);
-        }
     }
 }

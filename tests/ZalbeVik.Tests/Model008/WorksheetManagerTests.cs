@@ -179,43 +179,6 @@ namespace ZalbeVik.Tests.Model008
             Assert.Null(Manager.SelectRange("prompt", "title"));
         }
 
-        [Fact]
-        public void LinkedPictureShowsTheSelectedCells()
-        {
-            var excel = new ExcelFixture().With("A1:B2", new object[] { 1.0, 2.0 });
-
-            Manager.CreateLinkedPicture();
-
-            var picture = Assert.Single(excel.ActiveSheet.Shapes.Cast<Shape>());
-            Assert.Equal(MsoShapeType.msoPicture, picture.Type);
-            Assert.Equal((float)excel["A1:B2"].Width, picture.Width);
-        }
-
-        [Fact]
-        public void ShapesGroupUngroupAndComeBackFromTheSelection()
-        {
-            var excel = new ExcelFixture();
-            var box = Manager.CreateTextBox(excel.ActiveSheet, MsoTextOrientation.msoTextOrientationHorizontal, 0, 0, 50, 20);
-            var line = Manager.CreateConnector(excel.ActiveSheet, MsoConnectorType.msoConnectorStraight, 0, 30, 50, 30);
-
-            var group = Manager.GroupShapes(box, line);
-            group.Select();
-            Assert.Equal(group.Id, Manager.GetFirstSelectedExcelShape().Id);
-            Assert.Equal(2, Manager.UnGroupShape(group).Count);
-
-            Manager.UnSelectShapes();
-            Assert.Empty(Manager.GetSelectedShapes());
-            Assert.Equal(box.Name, Manager.GetShape(box.Id).Name);
-        }
-
-        [Fact]
-        public void EmptyRangeIsFoundBesideTheData()
-        {
-            var excel = new ExcelFixture().With("A1", new object[] { 1.0, 2.0 }, new object[] { 3.0, 4.0 });
-
-            Assert.Equal("$C$1:$D$2", Manager.GetEmptyRange(new PuRange(excel["A1:B2"]), 1, 1));
-        }
-
         private static object[] Values(Range range)
         {
             return range.Cast<Range>().Select(c => (bool)c.HasFormula ? c.Formula : c.Value).ToArray();

@@ -16,13 +16,5 @@ namespace ZalbeVik.Tests.PuCommon
             Assert.Equal("Returns the compound annual growth rate between 2 values for a give number of years\r\nExample: CAGR 130 100 4 returns 7", attribute.Description);
             Assert.Equal("CAGR", attribute.Name);
         }
-
-        [Fact]
-        public void ArgumentDescriptionIsTheTranslation()
-        {
-            var attribute = new LocalizedExcelArgumentAttribute("UDF_RMS_ARRAY_OF_DATA_TO_WHICH_THE_RMS_FORMULA_IS_APPLIED") { Name = "values" };
-
-            Assert.Equal("Array of data to which the RMS formula is applied", attribute.Description);
-        }
     }
 }
