@@ -2,6 +2,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Excel;
 using PowerUser.Model;
 using PowerUser.Model.Charts;
@@ -9,7 +10,7 @@ using PowerUser.Model.Charts.Mekko;
 using PowerUser.Model.Charts.Sankey;
 using PowerUser.Model.Charts.Tornado;
 using PowerUser.Model.Charts.Waterfall;
-using PowerUser.Model.CustomUI.Artefacts;
+using PuCommon.Properties;
 using Xunit;
 using ZalbeVik.Model;
 using ZalbeVik.Model.Charts;
@@ -84,20 +85,32 @@ namespace ZalbeVik.Tests.Charts
         [Fact]
         public void WaterfallSettingsAreReadBack() => AssertReadBack<WaterfallChartSettings>(WaterfallManagerExcel.Instance);
 
+        /// <summary>
+        /// The chart's context menu as Office asks the add-in's Ribbon about it.
+        /// </summary>
         [Fact]
         public void TheChartsContextMenuShowsOverItAndSelectsItsDataShapes()
         {
             _ = new RibbonConstantsExcel().Dicts;
             _ = new ContextMenusConstantsExcel().Dicts;
-            var menu = CustomUiConstants.GetCustomUiControl("CONTEXT_MENU_BTN_MEKKO_CHARTS_SELECT_CHART_SHAPES_MENU");
+            var ribbon = new Ribbon();
+            var menu = new Control { Id = "CONTEXT_MENU_BTN_MEKKO_CHARTS_SELECT_CHART_SHAPES_MENU" };
             Draw(MekkoManagerExcel.Instance, new MekkoChartSettings { ExcelChartTitle = "Sales" });
-            Assert.True(menu.GetVisible()); // the manager leaves the new chart selected
+            Assert.Equal(Translations.SELECT_MEKKO_SHAPES, ribbon.GetLabel(menu));
+            Assert.True(ribbon.GetVisible(menu)); // the manager leaves the new chart selected
 
             MekkoManagerExcel.Instance.SelectData();
 
             var selected = ((DrawingObjects)ConstantsExcel.Instance.Application.Selection).ShapeRange.Cast<Shape>().Select(s => s.Name).Distinct();
             Assert.Equal(new[] { "POWER_USER_MEKKO_CHART_DATA_SHAPE" }, selected);
-            Assert.False(menu.GetVisible());
+            Assert.False(ribbon.GetVisible(menu));
+        }
+
+        private class Control : IRibbonControl
+        {
+            public string Id { get; set; }
+            public object Context => null;
+            public string Tag => null;
         }
     }
 }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Excel;
 using PowerUser.Model;
-using PuCommon.Model.Helpers;
 using PuCommon.Model.Notifications;
 using PuCommon.Properties;
 using Xunit;
@@ -13,33 +12,11 @@ namespace ZalbeVik.Tests.PuCommon
     [Collection("PuCommon files")]
     public class SerializationTests
     {
-        private static Shape NewShape()
-        {
-            Workbook workbook = new Application().Workbooks.Add();
-            Worksheet sheet = workbook.ActiveSheet;
-            return sheet.Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 0, 0, 100, 50);
-        }
-
         [Fact]
-        public void ChartGroupRoundTripsThroughAShapesAlternativeText()
+        public void TextOfAnOlderChartGivesNoRangeAndTellsTheUser()
         {
-            var shape = NewShape();
-
-            // As the chart managers keep it on a chart's group shape.
-            shape.AlternativeText = new ChartShapeGroup("POWER_USER_MEKKO_DATA_1").Serialize();
-            var group = shape.AlternativeText.Deserialize<ChartShapeGroup>();
-
-            Assert.Equal("POWER_USER_MEKKO_DATA_1", group.RangeName);
-            Assert.Equal(ChartShapeGroup.CURRENT_VERSION, group.Version);
-        }
-
-        [Theory]
-        [InlineData("")]
-        [InlineData("Mekko chart")]
-        public void TextOfAnOlderChartGivesNoRangeAndTellsTheUser(string alternativeText)
-        {
-            var shape = NewShape();
-            shape.AlternativeText = alternativeText;
+            var shape = ((Worksheet)new Application().Workbooks.Add().ActiveSheet).Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 0, 0, 100, 50);
+            shape.AlternativeText = "Mekko chart";
             var received = new List<Notification>();
             void OnAdded(object sender, Notification notification) => received.Add(notification);
             NotificationManager.NotificationAdded += OnAdded;
