@@ -84,6 +84,7 @@ namespace Microsoft.Office.Interop.Excel
         public Names Names { get; }
         public SlicerCaches SlicerCaches { get; }
         public Windows Windows { get; }
+        public Microsoft.Office.Core.OfficeTheme Theme { get; } = new Microsoft.Office.Core.OfficeTheme();
         public dynamic ActiveSheet { get; internal set; }
         public Chart ActiveChart => ActiveSheet as Chart ?? Application.SelectedChart((Workbook)this);
 

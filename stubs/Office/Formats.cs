@@ -14,6 +14,25 @@ namespace Microsoft.Office.Core
         public MsoColorType Type { get; set; } = MsoColorType.msoColorTypeRGB;
     }
 
+    /// <summary>A document's theme; a new workbook carries the Office theme's colour scheme.</summary>
+    public partial class OfficeTheme
+    {
+        public ThemeColorScheme ThemeColorScheme { get; } = new ThemeColorScheme();
+    }
+
+    public partial class ThemeColorScheme
+    {
+        // Office theme colours by MsoThemeColorSchemeIndex, RGB with red in the low byte as Office holds it.
+        readonly ThemeColor[] _colors = Array.ConvertAll(new[] { 0x000000, 0xFFFFFF, 0x6A5444, 0xE7E6E6, 0xC47244, 0x317DED, 0xA5A5A5, 0x00C0FF, 0xD59B5B, 0x47AD70, 0xC16305, 0x724F95 }, rgb => new ThemeColor { RGB = rgb });
+
+        public ThemeColor Colors(MsoThemeColorSchemeIndex Index) => _colors[(int)Index - 1];
+    }
+
+    public partial class ThemeColor
+    {
+        public int RGB { get; set; }
+    }
+
     public partial class FillFormat
     {
         public MsoTriState Visible { get; set; } = MsoTriState.msoTrue;

@@ -10,9 +10,14 @@ namespace ZalbeVik.Model.Helpers
     public class OfficeColorHelperExcel : ColorHelper
     {
         /// <summary>
-        /// The first accent colour of the Office theme, the colour Excel gives a new chart's first series.
+        /// The first accent colour of the active workbook's theme, the colour Excel gives a new chart's first series.
         /// </summary>
-        public PuColor ThemeColorAccent1 => new PuColor("#4472C4");
+        public PuColor ThemeColorAccent1 => GetColor(ConstantsExcel.Instance.Application.ActiveWorkbook.Theme.ThemeColorScheme.Colors(Microsoft.Office.Core.MsoThemeColorSchemeIndex.msoThemeAccent1).RGB);
+
+        private static PuColor GetColor(int rgb)
+        {
+            return new PuColor(System.Drawing.Color.FromArgb(rgb & 0xFF, (rgb >> 8) & 0xFF, (rgb >> 16) & 0xFF));
+        }
 
         public void SetColor(ColorFormat colorFormat, PuColor puColor)
         {
