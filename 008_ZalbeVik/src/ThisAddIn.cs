@@ -1,7 +1,10 @@
 using System;
+using System.Windows.Forms;
 using Microsoft.Office.Core;
 using Microsoft.Office.Tools;
 using PowerUser.Model.Helpers;
+using PowerUser.Model.Notifications;
+using PuCommon.Model.Notifications;
 using ZalbeVik.Model;
 using ZalbeVik.Model.Helpers;
 using Excel = Microsoft.Office.Interop.Excel;
@@ -26,17 +29,33 @@ namespace ZalbeVik
 
         private void ThisAddIn_Startup(object sender, EventArgs e)
         {
+            NotificationManager.NotificationAdded += ShowNotification;
             OfficeGlobals.Instance.PuOfficeApplication = new ApplicationExcel { Application_Excel = Application };
             TaskPaneManagerExcel.Instance.CustomTaskPanes = CustomTaskPanes;
             Initializer.Initialize();
             UdfHelper.TryLoad();
             WorkbookManager.DisableShortcuts();
             EventsExcel.Instance.Hook(Application);
+
+            var tip = OfficeGlobals.Instance.PuOfficeApplication.GetNextNotification();
+            if (tip != null)
+                NotificationManager.AddNotification(tip);
+        }
+
+        /// <summary>
+        /// Shows a notification to the user; a tip's action runs when the user confirms it.
+        /// </summary>
+        private static void ShowNotification(object sender, Notification notification)
+        {
+            var action = (notification as NotificationImpl)?.Action;
+            if (MessageBox.Show(notification.Message, notification.Title, action == null ? MessageBoxButtons.OK : MessageBoxButtons.OKCancel) == DialogResult.OK)
+                action?.Execute();
         }
 
         private void ThisAddIn_Shutdown(object sender, EventArgs e)
         {
             EventsExcel.Instance.Unhook(Application);
+            NotificationManager.NotificationAdded -= ShowNotification;
         }
 
         protected override IRibbonExtensibility CreateRibbonExtensibilityObject() => new Ribbon();
