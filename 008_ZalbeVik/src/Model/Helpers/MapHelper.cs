@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Office.Interop.Excel;
 using PowerUser.Model;
+using PowerUser.Model.Maps;
 using PowerUser.Model.TaskPane;
 using PuCommon.Model.Helpers;
 using ZalbeVik.Model.TaskPanes;
@@ -10,16 +11,12 @@ using ZalbeVik.Model.TaskPanes;
 namespace ZalbeVik.Model.Helpers
 {
     /// <summary>
-    /// The data maps of the active sheet: a group named POWER_USER_DATA_MAP whose alternative text
+    /// The data maps of the active sheet: a group named PuMapHelper.MAP_SHAPE_NAME whose alternative text
     /// names the data range (area names in its first column, values in its second), one shape per
     /// area named as the area, and optional legend shapes.
     /// </summary>
     internal partial class MapHelper
     {
-        internal const string MAP_SHAPE_NAME = "POWER_USER_DATA_MAP";
-        internal const string LEGEND_SHAPE_NAME = "POWER_USER_DATA_MAP_LEGEND";
-        internal const string COLOR_LEGEND_SHAPE_NAME = "POWER_USER_DATA_MAP_COLOR_LEGEND";
-
         public static MapHelper Instance { get; } = new MapHelper();
 
         private MapHelper()
@@ -28,7 +25,7 @@ namespace ZalbeVik.Model.Helpers
 
         private static List<Shape> GetMaps()
         {
-            return ConstantsExcel.Instance.ActiveSheet.Shapes.Cast<Shape>().Where(s => s.Name == MAP_SHAPE_NAME && s.AlternativeText != "").ToList();
+            return ConstantsExcel.Instance.ActiveSheet.Shapes.Cast<Shape>().Where(s => s.Name == PuMapHelper.MAP_SHAPE_NAME && s.AlternativeText != "").ToList();
         }
 
         /// <summary>
@@ -40,7 +37,7 @@ namespace ZalbeVik.Model.Helpers
             if (selection == null || selection is Range)
                 return null;
             ShapeRange shapeRange = selection.ShapeRange;
-            return shapeRange.Count == 1 && shapeRange.Name == MAP_SHAPE_NAME ? shapeRange.Item(1) : null;
+            return shapeRange.Count == 1 && shapeRange.Name == PuMapHelper.MAP_SHAPE_NAME ? shapeRange.Item(1) : null;
         }
 
         private static Shape GetMapItem(string name)
@@ -55,22 +52,22 @@ namespace ZalbeVik.Model.Helpers
 
         public bool HasLegend()
         {
-            return GetMapItem(LEGEND_SHAPE_NAME) != null;
+            return GetMapItem(PuMapHelper.LEGEND_SHAPE_NAME) != null;
         }
 
         public bool HasColorLegend()
         {
-            return GetMapItem(COLOR_LEGEND_SHAPE_NAME) != null;
+            return GetMapItem(PuMapHelper.COLOR_LEGEND_SHAPE_NAME) != null;
         }
 
         public void SelectLegend()
         {
-            GetMapItem(LEGEND_SHAPE_NAME)?.Select();
+            GetMapItem(PuMapHelper.LEGEND_SHAPE_NAME)?.Select();
         }
 
         public void SelectColorLegend()
         {
-            GetMapItem(COLOR_LEGEND_SHAPE_NAME)?.Select();
+            GetMapItem(PuMapHelper.COLOR_LEGEND_SHAPE_NAME)?.Select();
         }
 
         /// <summary>
