@@ -22,16 +22,30 @@ namespace ZalbeVik
 
         public void OnRibbonLoad(IRibbonUI ribbonUi) => _ribbonUi = ribbonUi;
 
-        public void OnButtonClicked(IRibbonControl control) => ActionManager.OnButtonClick(control.Id);
+        /// <summary>
+        /// After each action Office is told to ask again for the states it may have changed (a
+        /// pane's pressed state, the controls that a licence shows).
+        /// </summary>
+        public void OnButtonClicked(IRibbonControl control)
+        {
+            ActionManager.OnButtonClick(control.Id);
+            _ribbonUi?.Invalidate();
+        }
 
-        public void OnToggleButtonClicked(IRibbonControl control, bool isPressed) =>
+        public void OnToggleButtonClicked(IRibbonControl control, bool isPressed)
+        {
             ActionManager.OnToggleButtonClicked(control.Id, isPressed);
+            _ribbonUi?.Invalidate();
+        }
 
         /// <summary>
         /// The chosen item's id is the one the action manager knows.
         /// </summary>
-        public void OnGalleryButtonClicked(IRibbonControl control, string selectedId, int selectedIndex) =>
+        public void OnGalleryButtonClicked(IRibbonControl control, string selectedId, int selectedIndex)
+        {
             ActionManager.OnGalleryButtonClicked(selectedId);
+            _ribbonUi?.Invalidate();
+        }
 
         /// <summary>
         /// A control that decides its own visibility (the context-menu entries) is asked itself.
