@@ -15,7 +15,7 @@ namespace ZalbeVik.Tests.Model008
         /// </summary>
         private class TestSettings : UserSettingsManagerExcel
         {
-            private readonly string _name = "xl18-test-" + Guid.NewGuid().ToString("N");
+            private readonly string _name = "settings-test-" + Guid.NewGuid().ToString("N");
             protected override string SettingsName => _name;
         }
 

@@ -15,7 +15,7 @@ namespace ZalbeVik.Tests.Views008
     {
         private class TestSettings : UserSettingsManagerExcel
         {
-            private readonly string _name = "xl19-test-" + Guid.NewGuid().ToString("N");
+            private readonly string _name = "settings-test-" + Guid.NewGuid().ToString("N");
             protected override string SettingsName => _name;
         }
 
