@@ -1,29 +1,20 @@
 using System;
-using System.Configuration;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Reflection;
 using System.Threading.Tasks;
 using RallaVik.Solutions.Provisioning.Auth.Domain;
+using RallaVik.SharePoint.WebServices.Licensing;
 
 namespace RallaVik.Solutions.Provisioning.LicenceCheck.Helpers
 {
     /// <summary>
-    /// Asks the online licence server for the licence of a web application's tenant. The server's
-    /// address is the setting "LicenceServerUrl": the environment variable RALLAVIK_LICENCE_SERVER
-    /// first, then the program's app.config.
+    /// Asks the online licence server (at LicenceServerSetting.Url) for the licence of a web
+    /// application's tenant.
     /// </summary>
     public static class WebRequestHelper
     {
-        public const string LicenceServerSetting = "LicenceServerUrl";
-        public const string LicenceServerVariable = "RALLAVIK_LICENCE_SERVER";
-
-        private static string LicenceServerUrl =>
-            Environment.GetEnvironmentVariable(LicenceServerVariable)
-            ?? ConfigurationManager.AppSettings[LicenceServerSetting]
-            ?? "https://licensing.vendor.example/";
-
         /// <summary>
         /// Returns the licence XML string from the server's JSON reply, or null on any failure or blank reply.
         /// </summary>
@@ -41,7 +32,7 @@ namespace RallaVik.Solutions.Provisioning.LicenceCheck.Helpers
 
                 using (HttpClient client = new HttpClient(handler))
                 {
-                    client.BaseAddress = new Uri(LicenceServerUrl);
+                    client.BaseAddress = new Uri(LicenceServerSetting.Url);
                     client.DefaultRequestHeaders.Accept.Clear();
                     client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                     client.Timeout = TimeSpan.FromSeconds(15);

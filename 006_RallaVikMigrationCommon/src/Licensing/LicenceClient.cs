@@ -1,5 +1,4 @@
 using System;
-using System.Configuration;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -8,6 +7,7 @@ using System.Threading.Tasks;
 using log4net;
 using RallaVik.Migration.Common.SharePoint.Utilities;
 using RallaVik.SharePoint.WebServices.Core;
+using RallaVik.SharePoint.WebServices.Licensing;
 using Microsoft.SharePoint.Client;
 
 namespace RallaVik.Migration.Common.Licensing
@@ -19,15 +19,6 @@ namespace RallaVik.Migration.Common.Licensing
     internal static class LicenceClient
     {
         private static readonly ILog s_log = LogManager.GetLogger(MethodInfo.GetCurrentMethod().DeclaringType);
-
-        /// <summary>
-        /// The licence server's address: the environment variable RALLAVIK_LICENCE_SERVER first,
-        /// then the program's app.config setting "LicenceServerUrl".
-        /// </summary>
-        internal static string LicenceServerUrl =>
-            Environment.GetEnvironmentVariable("RALLAVIK_LICENCE_SERVER")
-            ?? ConfigurationManager.AppSettings["LicenceServerUrl"]
-            ?? "https://licensing.vendor.example/";
         
         internal static string RequestLicence(string serverPath)
         {
@@ -45,7 +36,7 @@ namespace RallaVik.Migration.Common.Licensing
 
                 using (HttpClient client = new HttpClient(handler))
                 {
-                    client.BaseAddress = new Uri(LicenceServerUrl);
+                    client.BaseAddress = new Uri(LicenceServerSetting.Url);
                     client.DefaultRequestHeaders.Accept.Clear();
                     client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                     // A 15-second limit keeps an unreachable server from blocking licence checks

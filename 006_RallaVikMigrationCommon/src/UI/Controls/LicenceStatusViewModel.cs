@@ -82,7 +82,7 @@ namespace RallaVik.Migration.Common.UI.Controls
 
             var serverPath = serverUri.GetComponents(UriComponents.SchemeAndServer, UriFormat.SafeUnescaped);
 
-            Process.Start(string.Format("{0}account/login/?loginaction=activatetenant&tenantid={1}&tenanturl={2}", Licensing.LicenceClient.LicenceServerUrl, this.TenantId, serverPath));
+            Process.Start(string.Format("{0}account/login/?loginaction=activatetenant&tenantid={1}&tenanturl={2}", LicenceServerSetting.Url, this.TenantId, serverPath));
         }
 
         #endregion
@@ -308,7 +308,7 @@ namespace RallaVik.Migration.Common.UI.Controls
 
                 using (var client = new HttpClient(httpHandler))
                 {
-                    client.BaseAddress = new Uri(Licensing.LicenceClient.LicenceServerUrl);
+                    client.BaseAddress = new Uri(LicenceServerSetting.Url);
 
                     client.DefaultRequestHeaders.Accept.Clear();
                     client.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
