@@ -13,7 +13,8 @@ namespace ZalbeVik
 {
     /// <summary>
     /// The class Excel loads: it puts Excel behind the add-in's model, sets the add-in going and hands
-    /// Excel the ribbon.
+    /// Excel the ribbon. Excel asks for the ribbon and its XML before Startup, so the application
+    /// object is registered as soon as the add-in is created.
     /// </summary>
     public sealed class ThisAddIn : AddInBase
     {
@@ -23,6 +24,7 @@ namespace ZalbeVik
         public ThisAddIn(Excel.Application application)
         {
             Application = application;
+            OfficeGlobals.Instance.PuOfficeApplication = new ApplicationExcel { Application_Excel = Application };
             Startup += ThisAddIn_Startup;
             Shutdown += ThisAddIn_Shutdown;
         }
@@ -30,7 +32,6 @@ namespace ZalbeVik
         private void ThisAddIn_Startup(object sender, EventArgs e)
         {
             NotificationManager.NotificationAdded += ShowNotification;
-            OfficeGlobals.Instance.PuOfficeApplication = new ApplicationExcel { Application_Excel = Application };
             TaskPaneManagerExcel.Instance.CustomTaskPanes = CustomTaskPanes;
             Initializer.Initialize();
             UdfHelper.TryLoad();
