@@ -4,6 +4,8 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using PowerUser.Model.CustomUI;
+using PowerUser.Model.CustomUI.Artefacts.Ribbon;
+using PowerUser.Model.CustomUI.Artefacts.Ribbon.Controls;
 using PowerUser.Model.Helpers;
 using PuCommon.ViewModels.Common;
 using PuCommon.Views.Helpers;
@@ -31,22 +33,45 @@ namespace PowerUser.ViewModels
             set => SetProperty(() => Results, ref _results, value);
         }
 
+        private ActionManager _actionManager;
+
         private ICommand _executeCommand;
         public ICommand ExecuteCommand => _executeCommand ?? (_executeCommand = new CustomRelayCommand<FindResult>(result =>
         {
             Close?.Invoke();
-            result.Control.ExecuteAction();
+            Run(result.Control);
         }, result => result != null));
 
         /// <summary>
-        /// Loads the ribbon's controls that run a feature, once per control.
+        /// Loads the application's ribbon controls; its action manager runs the one chosen.
         /// </summary>
         public void Initialize()
         {
-            _controls = OfficeGlobals.Instance.PuOfficeApplication.RibbonConstants.Dicts
+            var application = OfficeGlobals.Instance.PuOfficeApplication;
+            Initialize(application.RibbonConstants, application.ActionManager);
+        }
+
+        /// <summary>
+        /// Loads the ribbon's clickable controls (those with an onAction), once per control.
+        /// </summary>
+        public void Initialize(RibbonConstants ribbonConstants, ActionManager actionManager)
+        {
+            _actionManager = actionManager;
+            _controls = ribbonConstants.Dicts
                 .SelectMany(d => d.Values)
-                .Where(c => c.ExecuteAction != null && !IsADuplicate(c))
+                .Where(c => c.OnAction != null && !IsADuplicate(c))
                 .ToList();
+        }
+
+        /// <summary>
+        /// Runs the control as the ribbon runs its click; a toggle button turns to the other state.
+        /// </summary>
+        private void Run(ControlBase control)
+        {
+            if (control is RibbonToggleButton)
+                _actionManager.OnToggleButtonClicked(control.Id, !_actionManager.IsPressed(control.Id));
+            else
+                _actionManager.OnButtonClick(control.Id);
         }
 
         public void Find()

@@ -6,6 +6,8 @@ using Microsoft.Office.Interop.Excel;
 using PuCommon.Properties;
 using Xunit;
 using ZalbeVik.Model;
+using ZalbeVik.Model.CustomUI.Ribbon;
+using ZalbeVik.Model.Helpers;
 using ZalbeVik.Tests.Model008;
 using ZalbeVik.ViewModels;
 using ZalbeVik.ViewModels.Contextual;
@@ -123,6 +125,39 @@ namespace ZalbeVik.Tests.Views008
             viewModel.DateCell = "2026-04-01";
 
             Assert.Equal("2026-04-01", excel["A1"].Formula);
+        }
+
+        /// <summary>
+        /// Find over 008's ribbon, with the action manager that ApplicationExcel would hand it.
+        /// </summary>
+        private static ExcelFindViewModel Find(string text)
+        {
+            var viewModel = new ExcelFindViewModel { SearchText = text };
+            viewModel.Initialize(new RibbonConstantsExcel(), new OfficeActionManagerExcel());
+            viewModel.Find();
+            return viewModel;
+        }
+
+        [Fact]
+        public void FindListsTheRibbonsFeaturesLessTheDuplicates()
+        {
+            Assert.Equal(new[] { "btnTranspose" }, Find("transpose").Results.Select(r => r.Control.Id));
+            Assert.Empty(Find("find a feature").Results);
+            Assert.Empty(Find(" ").Results);
+        }
+
+        [Fact]
+        public void AFoundFeatureRunsAsARibbonClick()
+        {
+            var excel = new ExcelFixture().With("A1", new object[] { "north" });
+            var viewModel = Find("upper case");
+            var closed = false;
+            viewModel.Close = () => closed = true;
+
+            viewModel.ExecuteCommand.Execute(viewModel.Results.Single(r => r.Control.Id == "btnCaseUpper"));
+
+            Assert.Equal("NORTH", excel["A1"].Value);
+            Assert.True(closed);
         }
     }
 }
