@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Office.Interop.Excel;
 using Microsoft.Office.Tools;
+using PowerUser.Model.Helpers;
 using PowerUser.Model.TaskPane;
+using PowerUser.ViewModels.TaskPane;
+using PowerUser.Views.TaskPane;
 using PowerUser.Views.Interfaces;
 using PuCommon.Model.Helpers;
 using ZalbeVik.Model.TaskPanes;
@@ -33,7 +36,7 @@ namespace ZalbeVik.Model.Helpers
         public Dictionary<Workbook, Dictionary<TaskPaneEnum, TaskPaneObjectExcel>> TaskPaneStorage { get; } = new Dictionary<Workbook, Dictionary<TaskPaneEnum, TaskPaneObjectExcel>>();
 
         /// <summary>
-        /// The title and the view of each kind of pane. The tab explorer has no view in the add-in.
+        /// The title and the view of each kind of pane.
         /// </summary>
         public Dictionary<TaskPaneEnum, Tuple<Func<string>, Func<System.Windows.Controls.UserControl>>> Views { get; } = new Dictionary<TaskPaneEnum, Tuple<Func<string>, Func<System.Windows.Controls.UserControl>>>
         {
@@ -42,6 +45,7 @@ namespace ZalbeVik.Model.Helpers
             { TaskPaneEnum.Waterfall, Tuple.Create<Func<string>, Func<System.Windows.Controls.UserControl>>(() => WaterfallManagerExcel.TaskPaneTitle, () => new TaskPaneWaterfallView()) },
             { TaskPaneEnum.Tornado, Tuple.Create<Func<string>, Func<System.Windows.Controls.UserControl>>(() => TornadoManagerExcel.TaskPaneTitle, () => new TaskPaneTornadoView()) },
             { TaskPaneEnum.Maps, Tuple.Create<Func<string>, Func<System.Windows.Controls.UserControl>>(() => PuCommon.Properties.Translations.EDIT_MAP_DESIGN, () => new Views.Maps.TaskPaneMapsView()) },
+            { TaskPaneEnum.TabExplorer, Tuple.Create<Func<string>, Func<System.Windows.Controls.UserControl>>(() => TaskPaneTabExplorerViewModel.TaskPaneTitle, () => new TaskPaneTabExplorerView(() => new TaskPaneTabExplorerViewModel(ConstantsExcel.Instance.Application, OfficeGlobals.Instance.PuOfficeApplication.FeatureUsageKeys, ActionsExcel.RenameWorkbook))) },
             { TaskPaneEnum.Library, Tuple.Create<Func<string>, Func<System.Windows.Controls.UserControl>>(() => PuCommon.Properties.Translations.TEMPLATES_PROPER_CASE, () => new Views.Library.TaskPaneLibraryView()) }
         };
 

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace PowerUser.Model.TabExplorer
 {
     /// <summary>
@@ -6,5 +8,6 @@ namespace PowerUser.Model.TabExplorer
     public class PuWorkbook
     {
         public string Name { get; set; }
+        public List<PuSheet> Sheets { get; } = new List<PuSheet>();
     }
 }
