@@ -82,11 +82,13 @@ namespace RallaVik.Solutions.Provisioning.Shared
         }
 
         /// <summary>
-        /// The licence of the server of the path, through the licence check library.
+        /// The licence of the web application of the path (its scheme, host and port), through the
+        /// licence check library.
         /// </summary>
         public ILicenceCheckResult CheckLicence( string path )
         {
-            var licence = new MiverenLicensing( _clientContextFactory, path, FilePaths.StandaloneLicenceLocation ).GetLicence( ProductCodes );
+            var webApplicationUrl = new Uri( path ).GetLeftPart( UriPartial.Authority );
+            var licence = new MiverenLicensing( _clientContextFactory, webApplicationUrl, FilePaths.StandaloneLicenceLocation ).GetLicence( ProductCodes );
             var result = new LicenceCheckResult { LicenceStatus = LicenceStatus.Valid, ExpiryDate = licence?.ExpiryDate ?? DateTime.MinValue };
             if( licence == null )
             {

@@ -149,7 +149,8 @@ namespace RallaVik.Solutions.Provisioning.Shared
         }
 
         /// <summary>
-        /// A Microsoft 365 group with the given nickname, then its team.
+        /// A Microsoft 365 group with the given nickname, then its team; the group's site
+        /// (/sites/{mail nickname}) joins the hub site where one is given.
         /// </summary>
         public IResult CreateTeam( string url, string packageKey, string optionKey, string displayName, string mailNickName, string description, string visibility, bool mailEnabled, bool securityEnabled, string hubSiteUrl, string owners, string members )
         {
@@ -175,6 +176,10 @@ namespace RallaVik.Solutions.Provisioning.Shared
                 AddUsers( group, "members@odata.bind", members );
                 var groupId = (string)Send( client, HttpMethod.Post, "groups", group )["id"];
                 Send( client, HttpMethod.Put, $"groups/{groupId}/team", new JObject { ["memberSettings"] = new JObject { ["allowCreateUpdateChannels"] = true } } );
+                if( !string.IsNullOrEmpty( hubSiteUrl ) )
+                {
+                    JoinHubSite( $"{new Uri( url ).GetLeftPart( UriPartial.Authority )}/sites/{mailNickName}", hubSiteUrl );
+                }
                 var id = Guid.Parse( groupId );
                 return new Result
                 {
@@ -274,6 +279,26 @@ namespace RallaVik.Solutions.Provisioning.Shared
                 context.Load( item );
                 context.ExecuteQueryRetry();
                 return NewResult( ProvisionedComponentType.DocumentSet, (Guid)item["UniqueId"] );
+            }
+        }
+
+        /// <summary>
+        /// Joins the site collection at the URL to the hub site collection at hubSiteUrl, by the hub's site id.
+        /// </summary>
+        private void JoinHubSite( string url, string hubSiteUrl )
+        {
+            Guid hubSiteId;
+            using( var context = _clientContextFactory.CreateClient( hubSiteUrl ) )
+            {
+                var hub = context.Site;
+                context.Load( hub );
+                context.ExecuteQueryRetry();
+                hubSiteId = hub.Id;
+            }
+            using( var context = _clientContextFactory.CreateClient( url ) )
+            {
+                context.Site.JoinHubSite( hubSiteId );
+                context.ExecuteQueryRetry();
             }
         }
 

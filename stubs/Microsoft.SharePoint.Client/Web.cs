@@ -96,6 +96,15 @@ namespace Microsoft.SharePoint.Client
         public Guid Id => Get<Guid>("Id");
         public string Url => Context.UrlOf(Locate());
         public Web RootWeb => new Web(Context, Locate);
+
+        /// <summary>The site id of the hub that this site collection is joined to, or empty.</summary>
+        public Guid HubSiteId => Get<Guid>("HubSiteId");
+
+        public void JoinHubSite(Guid hubSiteId)
+        {
+            Set("HubSiteId", hubSiteId);
+            QueueUpdate();
+        }
     }
 
     /// <summary>The signed-in user, kept in the tenant folder (by default the local account).</summary>

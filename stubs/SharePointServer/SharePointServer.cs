@@ -120,7 +120,7 @@ namespace SharePointServer
 
         /// <summary>
         /// SPSiteManager/status?url='...' and SPSiteManager/create (POST {request:{Url, Title, Lcid,
-        /// WebTemplate}}): SiteStatus 2 is a ready site collection, 0 none.
+        /// WebTemplate, HubSiteUrl}}; the new site joins the hub): SiteStatus 2 is a ready site collection, 0 none.
         /// </summary>
         private static void SiteManager(HttpListenerRequest request, HttpListenerResponse response)
         {
@@ -133,6 +133,12 @@ namespace SharePointServer
                 url = (string)input["Url"];
                 StubStore.EnsureSiteCollection(url, input["Title"] as string, input["WebTemplate"] as string ?? "STS#3",
                     input.TryGetValue("Lcid", out var lcid) ? Convert.ToInt32(lcid) : 1033);
+                if (input.TryGetValue("HubSiteUrl", out var hub) && hub is string hubSiteUrl)
+                    using (var context = new ClientContext(url))
+                    {
+                        context.Site.JoinHubSite(new ClientContext(hubSiteUrl).Site.Id);
+                        context.ExecuteQuery();
+                    }
                 operation = "Create";
             }
             else
@@ -176,8 +182,8 @@ namespace SharePointServer
         }
 
         /// <summary>
-        /// Groups (POST, GET by id or $filter), a group's team (PUT), teams (POST, GET) and their
-        /// channels (POST, GET with $filter).
+        /// Groups (POST, which also makes the group's site; GET by id or $filter), a group's team
+        /// (PUT), teams (POST, GET) and their channels (POST, GET with $filter).
         /// </summary>
         private static void Graph(HttpListenerRequest request, HttpListenerResponse response, string path)
         {
@@ -200,6 +206,8 @@ namespace SharePointServer
                     GraphError(response, 400, "Request_BadRequest", "Another object with the same value for property mailNickname already exists.");
                     return;
                 }
+                // A Microsoft 365 group gets its site at /sites/{mail nickname}.
+                StubStore.EnsureSiteCollection($"{request.Url.GetLeftPart(UriPartial.Authority)}/sites/{input["mailNickname"]}", input["displayName"] as string, "GROUP#0");
                 Write(response, 201, "application/json", Json.Serialize(Create(Path.Combine(root, "groups"), input)));
             }
             else if (segments[0] == "groups" && segments.Length == 1)

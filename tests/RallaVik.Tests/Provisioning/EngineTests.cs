@@ -36,6 +36,18 @@ namespace RallaVik.Tests.Provisioning
 
         private static OperationArguments Arguments( params string[] args ) => OperationArgumentHelper.GetArguments( args );
 
+        /// <summary>The id of the site collection at the URL and the id of the hub it is joined to.</summary>
+        private static (Guid Id, Guid HubSiteId) SiteIds( string url )
+        {
+            using( var context = Open( url ) )
+            {
+                var site = context.Site;
+                context.Load( site );
+                context.ExecuteQuery();
+                return (site.Id, site.HubSiteId);
+            }
+        }
+
         private static string[] CreateLibraryArgs( string url, string name ) =>
             new[] { "-operation", "CreateLibrary", "-url", url, "-packageKey", "MV_DMF", "-optionKey", "MV_DMF_Create_Library", "-name", name };
 
@@ -106,11 +118,13 @@ namespace RallaVik.Tests.Provisioning
         }
 
         [Fact]
-        public void CreateTeam_ThenCreateChannel_AreReadBackFromGraph_AndARepeatedChannelIsAlreadyExists()
+        public void CreateTeam_JoinsItsSiteToTheHub_ThenCreateChannel_AreReadBackFromGraph_AndARepeatedChannelIsAlreadyExists()
         {
             var nickname = "team" + Guid.NewGuid().ToString( "N" ).Substring( 0, 8 );
+            var hub = SharePointStandIn.NewSiteCollection( "Hub" );
             var team = OperationHelper.ProcessOperation( _client, Arguments( "-operation", "CreateTeam", "-url", SharePointStandIn.BaseUrl, "-packageKey", "MV", "-optionKey", "MV_Create_Team",
-                "-displayName", "Team 1", "-mailNickName", nickname, "-visibility", "Private" ) );
+                "-displayName", "Team 1", "-mailNickName", nickname, "-visibility", "Private", "-hubSiteUrl", hub ) );
+            Assert.Equal( SiteIds( hub ).Id, SiteIds( SharePointStandIn.BaseUrl + "/sites/" + nickname ).HubSiteId );
             var channelArgs = Arguments( "-operation", "CreateChannel", "-url", SharePointStandIn.BaseUrl + "/sites/" + nickname, "-packageKey", "MV", "-optionKey", "MV_Create_Channel", "-displayName", "Channel 1" );
             var channel = OperationHelper.ProcessOperation( _client, channelArgs );
 
@@ -128,11 +142,12 @@ namespace RallaVik.Tests.Provisioning
         }
 
         [Fact]
-        public void CreateSiteCollection_ThroughTheSiteManager_AndASecondIsAlreadyExists()
+        public void CreateSiteCollection_ThroughTheSiteManager_JoinsTheHub_AndASecondIsAlreadyExists()
         {
             var url = $"{SharePointStandIn.BaseUrl}/sites/{Guid.NewGuid():N}";
+            var hub = SharePointStandIn.NewSiteCollection( "Hub" );
             var args = Arguments( "-operation", "CreateSiteCollection", "-url", url, "-packageKey", "MV", "-optionKey", "MV_Create_Site", "-siteTemplate", "STS#3",
-                "-title", "A B C", "-languageId", "1036", "-timezoneId", "76", "-storage", "1" );
+                "-title", "A B C", "-languageId", "1036", "-timezoneId", "76", "-storage", "1", "-hubSiteUrl", hub );
             var result = OperationHelper.ProcessOperation( _client, args );
 
             using( var context = Open( url ) )
@@ -143,6 +158,7 @@ namespace RallaVik.Tests.Provisioning
                 Assert.Equal( site.Id, result.ResultComponents.Single().ProvisionedComponents.Single().Id );
                 Assert.Equal( "A B C", site.RootWeb.Title );
                 Assert.Contains( site.RootWeb.Lists, l => l.Title == "Matters" );
+                Assert.Equal( SiteIds( hub ).Id, site.HubSiteId );
             }
             Assert.Throws<AlreadyExistsException>( () => OperationHelper.ProcessOperation( _client, args ) );
         }

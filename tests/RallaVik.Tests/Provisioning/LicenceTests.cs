@@ -69,5 +69,20 @@ namespace RallaVik.Tests.Provisioning
             Assert.Equal( LicenceStatus.None, client.CheckLicence( site ).LicenceStatus );
             Assert.Throws<UnlicensedException>( () => client.CreateLibrary( site + "/Library1", "MV_DMF", "MV_DMF_Create_Library", "Library 1", null ) );
         }
+
+        /// <summary>
+        /// The licence-server stand-in also plays the farm's web application: it is asked for the
+        /// farm's licence at the web application's address, not under the new site collection's URL.
+        /// </summary>
+        [Fact]
+        public void CreateSiteCollection_AsksTheFarmAtTheWebApplicationsAddress_AndIsUnlicensed()
+        {
+            var tokenCache = Path.Combine( _home, "TokenCache" );
+            var client = new ProvisioningClient( new ClientContextFactory( tokenCache ), new HttpClientFactory( tokenCache ), null );
+            var asked = SharePointStandIn.LicenceRequestCount;
+
+            Assert.Throws<UnlicensedException>( () => client.CreateSiteCollection( SharePointStandIn.LicenceServerUrl + "sites/new", "MV", "MV_Create_Site", "STS#3", "New", 1033, 76, 1, null, null, false ) );
+            Assert.Equal( new[] { "/_vti_bin/rallavikdmfservice.asmx" }, SharePointStandIn.LicenceRequestsSince( asked ) );
+        }
     }
 }
