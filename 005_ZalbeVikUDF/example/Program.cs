@@ -42,7 +42,7 @@ namespace UdfHost
                     values[i] = ConvertArgument(parameters[i], i + 2 < args.Length ? args[i + 2] : null, application);
                 }
             }
-            catch (FormatException)
+            catch (Exception ex) when (ex is FormatException || ex is InvalidCastException)
             {
                 // ExcelDna does not call a function whose argument cannot be converted.
                 Console.WriteLine("#VALUE!");
@@ -108,6 +108,13 @@ namespace UdfHost
                 return parameter.ParameterType == typeof(string) ? string.Empty : Activator.CreateInstance(parameter.ParameterType);
             }
             Type type = parameter.ParameterType;
+            // A reference given for a string, number or bool passes its cell's value.
+            ExcelReference valueReference = type != typeof(object) && !text.StartsWith("\"") ? ToReference(text, application) : null;
+            if (valueReference != null)
+            {
+                object value = valueReference.GetValue();
+                return value == null ? (type == typeof(string) ? string.Empty : Activator.CreateInstance(type)) : Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+            }
             if (type == typeof(string))
             {
                 return text.Trim('"');

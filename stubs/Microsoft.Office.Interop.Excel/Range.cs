@@ -80,7 +80,7 @@ namespace Microsoft.Office.Interop.Excel
         public Range Rows => new Range(Sheet, Boxes, RangeMode.Rows);
         public Range Columns => new Range(Sheet, Boxes, RangeMode.Columns);
         public Range EntireRow => new Range(Sheet, Boxes.Select(a => new Area(a.R1, 1, a.R2, A1.MaxColumns)).ToList());
-        public Range EntireColumn => new Range(Sheet, Boxes.Select(a => new Area(1, a.C1, A1.MaxRows, a.C2)).ToList());
+        public Range EntireColumn => new Range(Sheet, Boxes.Select(a => new Area(1, a.C1, A1.MaxRows, a.C2)).ToList(), RangeMode.Columns);
         public Areas Areas => new Areas(this);
         public Range CurrentRegion => Sheet.UsedRange;
 
@@ -419,7 +419,7 @@ namespace Microsoft.Office.Interop.Excel
         {
             get
             {
-                if (First.WholeRows) return Enumerable.Range(First.R1, First.Rows).All(Sheet.HiddenRows.Contains);
+                if (First.WholeRows && Mode != RangeMode.Columns) return Enumerable.Range(First.R1, First.Rows).All(Sheet.HiddenRows.Contains);
                 if (First.WholeColumns) return Enumerable.Range(First.C1, First.Columns).All(Sheet.HiddenColumns.Contains);
                 throw new COMException("Unable to get the Hidden property of the Range class");
             }
@@ -427,8 +427,10 @@ namespace Microsoft.Office.Interop.Excel
             {
                 foreach (var a in Boxes)
                 {
-                    HashSet<int> set = a.WholeRows ? Sheet.HiddenRows : a.WholeColumns ? Sheet.HiddenColumns : throw new COMException("Unable to set the Hidden property of the Range class");
-                    int from = a.WholeRows ? a.R1 : a.C1, to = a.WholeRows ? a.R2 : a.C2;
+                    // The whole sheet is all rows and all columns: EntireColumn (or Columns) means its columns.
+                    bool rows = a.WholeRows && Mode != RangeMode.Columns;
+                    HashSet<int> set = rows ? Sheet.HiddenRows : a.WholeColumns ? Sheet.HiddenColumns : throw new COMException("Unable to set the Hidden property of the Range class");
+                    int from = rows ? a.R1 : a.C1, to = rows ? a.R2 : a.C2;
                     for (int i = from; i <= to; i++) { if ((bool)value) set.Add(i); else set.Remove(i); }
                 }
             }
@@ -668,6 +670,12 @@ namespace Microsoft.Office.Interop.Excel
             }
             var within = Boxes.Count == 1 && First.Count == 1 ? new List<Area> { used } : Boxes.Where(a => a.Intersects(used)).Select(a => a.Intersect(used)).ToList();
             var found = new List<Area>();
+            if (Type == XlCellType.xlCellTypeVisible)
+            {
+                // One area per block of visible rows and columns, band of rows by band of rows, as Excel gives them.
+                found = within.SelectMany(a => Runs(a.R1, a.R2, Sheet.HiddenRows).SelectMany(r => Runs(a.C1, a.C2, Sheet.HiddenColumns).Select(c => new Area(r.First, c.First, r.Last, c.Last)))).ToList();
+                return found.Count > 0 ? new Range(Sheet, found) : throw new COMException("No cells were found.");
+            }
             foreach (var p in new Range(Sheet, within.Count == 0 ? new List<Area> { used } : within).Positions())
             {
                 if (within.Count == 0) break;
@@ -678,7 +686,6 @@ namespace Microsoft.Office.Interop.Excel
                     case XlCellType.xlCellTypeBlanks: take = cell.IsEmpty; break;
                     case XlCellType.xlCellTypeConstants: take = cell.Formula == null && cell.Value != null && MatchesKind(cell.Value, Value); break;
                     case XlCellType.xlCellTypeFormulas: take = cell.Formula != null && MatchesKind(cell.Value, Value); break;
-                    case XlCellType.xlCellTypeVisible: take = !Sheet.HiddenRows.Contains(p.Row) && !Sheet.HiddenColumns.Contains(p.Column); break;
                     case XlCellType.xlCellTypeAllValidation: take = cell.Validation != null; break;
                     default: take = false; break;
                 }
@@ -689,6 +696,18 @@ namespace Microsoft.Office.Interop.Excel
                 throw new COMException("No cells were found.");
             }
             return new Range(Sheet, found);
+        }
+
+        /// <summary>The runs of numbers from first to last that are not hidden.</summary>
+        static IEnumerable<(int First, int Last)> Runs(int first, int last, HashSet<int> hidden)
+        {
+            for (int i = first; i <= last; i++)
+            {
+                if (hidden.Contains(i)) continue;
+                int start = i;
+                while (i < last && !hidden.Contains(i + 1)) i++;
+                yield return (start, i);
+            }
         }
 
         static bool MatchesKind(object value, object kind)

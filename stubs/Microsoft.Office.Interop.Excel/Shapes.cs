@@ -152,7 +152,7 @@ namespace Microsoft.Office.Interop.Excel
             Owner = owner;
             ID = id;
             GroupItems = new GroupShapes(this);
-            ConnectorFormat = new ConnectorFormat();
+            ConnectorFormat = new ConnectorFormat(this);
             TextFrame = new TextFrame(this);
         }
 
@@ -486,6 +486,8 @@ namespace Microsoft.Office.Interop.Excel
 
     public partial class ConnectorFormat
     {
+        readonly Shape _connector;
+        internal ConnectorFormat(Shape connector) { _connector = connector; }
         public MsoConnectorType Type { get; set; } = MsoConnectorType.msoConnectorStraight;
         public Shape BeginConnectedShape { get; private set; }
         public Shape EndConnectedShape { get; private set; }
@@ -493,9 +495,36 @@ namespace Microsoft.Office.Interop.Excel
         public int EndConnectionSite { get; private set; }
         public MsoTriState BeginConnected => BeginConnectedShape != null ? MsoTriState.msoTrue : MsoTriState.msoFalse;
         public MsoTriState EndConnected => EndConnectedShape != null ? MsoTriState.msoTrue : MsoTriState.msoFalse;
-        public void BeginConnect(Shape ConnectedShape, int ConnectionSite) { BeginConnectedShape = ConnectedShape; BeginConnectionSite = ConnectionSite; }
-        public void EndConnect(Shape ConnectedShape, int ConnectionSite) { EndConnectedShape = ConnectedShape; EndConnectionSite = ConnectionSite; }
+        public void BeginConnect(Shape ConnectedShape, int ConnectionSite) { BeginConnectedShape = ConnectedShape; BeginConnectionSite = ConnectionSite; Place(); }
+        public void EndConnect(Shape ConnectedShape, int ConnectionSite) { EndConnectedShape = ConnectedShape; EndConnectionSite = ConnectionSite; Place(); }
         public void BeginDisconnect() => BeginConnectedShape = null;
         public void EndDisconnect() => EndConnectedShape = null;
+
+        /// <summary>A connection site: the middle of a side, counter-clockwise from the top (1 top, 2 left, 3 bottom, 4 right).</summary>
+        static (float X, float Y) Site(Shape shape, int site)
+        {
+            switch (site)
+            {
+                case 1: return (shape.Left + shape.Width / 2, shape.Top);
+                case 2: return (shape.Left, shape.Top + shape.Height / 2);
+                case 3: return (shape.Left + shape.Width / 2, shape.Top + shape.Height);
+                default: return (shape.Left + shape.Width, shape.Top + shape.Height / 2);
+            }
+        }
+
+        /// <summary>Lays the connector from its begin to its end, each at the connected shape's site where it is connected; one that runs left or up is flipped.</summary>
+        void Place()
+        {
+            var c = _connector;
+            bool flipH = c.HorizontalFlip == MsoTriState.msoTrue, flipV = c.VerticalFlip == MsoTriState.msoTrue;
+            (float X, float Y) begin = BeginConnectedShape != null ? Site(BeginConnectedShape, BeginConnectionSite) : (flipH ? c.Left + c.Width : c.Left, flipV ? c.Top + c.Height : c.Top);
+            (float X, float Y) end = EndConnectedShape != null ? Site(EndConnectedShape, EndConnectionSite) : (flipH ? c.Left : c.Left + c.Width, flipV ? c.Top : c.Top + c.Height);
+            c.Left = Math.Min(begin.X, end.X);
+            c.Top = Math.Min(begin.Y, end.Y);
+            c.Width = Math.Abs(end.X - begin.X);
+            c.Height = Math.Abs(end.Y - begin.Y);
+            c.HorizontalFlip = end.X < begin.X ? MsoTriState.msoTrue : MsoTriState.msoFalse;
+            c.VerticalFlip = end.Y < begin.Y ? MsoTriState.msoTrue : MsoTriState.msoFalse;
+        }
     }
 }

@@ -97,12 +97,23 @@ namespace Microsoft.Office.Interop.Excel
 
         public void Save() => Saved = true;
 
-        /// <summary>Takes the new name and folder; the stand-in writes no file.</summary>
+        /// <summary>Takes the new name and folder and writes the workbook there in the stand-in's plain form: a "[Sheet]" line per worksheet, then its used rows as comma-separated formulas or values.</summary>
         public void SaveAs(object Filename = null, object FileFormat = null, object Password = null, object WriteResPassword = null, object ReadOnlyRecommended = null, object CreateBackup = null, object AccessMode = null, object ConflictResolution = null, object AddToMru = null, object TextCodepage = null, object TextVisualLayout = null, object Local = null)
         {
             string file = (string)Filename;
             Name = System.IO.Path.GetFileName(file);
             Path = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(file));
+            var lines = new List<string>();
+            foreach (Worksheet sheet in Worksheets)
+            {
+                lines.Add("[" + sheet.Name + "]");
+                var used = sheet.UsedRange.First;
+                for (int r = 1; r <= used.R2; r++)
+                {
+                    lines.Add(string.Join(",", Enumerable.Range(1, used.C2).Select(c => (string)sheet.Cells.Item(r, c).Formula)));
+                }
+            }
+            File.WriteAllLines(FullName, lines);
             Saved = true;
         }
 

@@ -135,7 +135,8 @@ namespace Microsoft.Office.Interop.Excel
         {
             get
             {
-                var used = CellStore.Where(pair => !pair.Value.IsDefault).Select(pair => pair.Key).ToList();
+                // A merge area is used in full, its empty cells too.
+                var used = CellStore.Where(pair => !pair.Value.IsDefault).Select(pair => pair.Key).Concat(MergeAreas.SelectMany(m => new[] { (m.R1, m.C1), (m.R2, m.C2) })).ToList();
                 if (used.Count == 0)
                 {
                     return new Range(this, new Area(1, 1, 1, 1));

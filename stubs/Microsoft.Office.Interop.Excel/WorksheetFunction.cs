@@ -87,9 +87,10 @@ namespace Microsoft.Office.Interop.Excel
             return total;
         }
 
-        /// <summary>ROUND: half away from zero; negative digits round to tens, hundreds and so on.</summary>
+        /// <summary>ROUND: half away from zero; negative digits round to tens, hundreds and so on. Excel has no infinite or NaN number and raises.</summary>
         public double Round(double Arg1, double Arg2)
         {
+            if (double.IsNaN(Arg1) || double.IsInfinity(Arg1)) throw new COMException("Unable to get the Round property of the WorksheetFunction class");
             int digits = (int)Arg2;
             if (digits >= 0) return Math.Round(Arg1, Math.Min(digits, 15), MidpointRounding.AwayFromZero);
             double factor = Math.Pow(10, -digits);

@@ -224,11 +224,14 @@ namespace ZalbeVik.Model
             var visibleCells = range.SpecialCells(XlCellType.xlCellTypeVisible);
             var destination = SelectRange(Translations.SELECT_RANGE_TEXT_SELECT_THE_DESTINATION_RANGE, Translations.SELECT_RANGE_TITLE_SELECT_THE_DESTINATION_RANGE);
             if (destination == null) return;
-            var row = destination.Range.Row;
-            foreach (Range area in visibleCells.Areas)
+            // Each area goes at its offset from the selection's first cell, counted in visible rows
+            // and columns: below the areas above it, beside those to its left.
+            var areas = visibleCells.Areas.Cast<Range>().ToList();
+            foreach (var area in areas)
             {
-                area.Copy(destination.Range.Worksheet.Cells[row, destination.Range.Column]);
-                row += area.Rows.Count;
+                var rowOffset = areas.Where(a => a.Row < area.Row).GroupBy(a => a.Row).Sum(g => g.First().Rows.Count);
+                var columnOffset = areas.Where(a => a.Column < area.Column).GroupBy(a => a.Column).Sum(g => g.First().Columns.Count);
+                area.Copy(destination.Range.Worksheet.Cells[destination.Range.Row + rowOffset, destination.Range.Column + columnOffset]);
             }
         }
 
