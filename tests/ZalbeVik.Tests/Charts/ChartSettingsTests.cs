@@ -46,7 +46,7 @@ namespace ZalbeVik.Tests.Charts
             return new ExcelShape(excel.ActiveSheet.Shapes.Item(manager.ChartShapeName));
         }
 
-        static void AssertReadBack<T>(ChartManagerExcel manager) where T : ChartSettings, new()
+        static Shape AssertReadBack<T>(ChartManagerExcel manager) where T : ChartSettings, new()
         {
             var settings = new T
             {
@@ -58,11 +58,28 @@ namespace ZalbeVik.Tests.Charts
                 ExcelChartsTotalsCategoryPercentageIsChecked = false, // a waterfall is drawn without it
                 ExcelChartsTotalsLabelsPercentageIsChecked = true
             };
-            var read = manager.GetChartSettings<T>(Draw(manager, settings));
+            var chart = Draw(manager, settings);
+            var read = manager.GetChartSettings<T>(chart);
 
             Assert.Equal("POWER_USER_RANGE", read.RangeAddress);
             Assert.Equal(Options(settings).ToString(), Options(read).ToString());
+            return ((ExcelShape)chart).Shape;
         }
+
+        static Shape[] Parts(Shape chart, string name) => chart.GroupItems.Cast<Shape>().Where(s => s.Name == name).ToArray();
+
+        /// <summary>
+        /// The named parts' sizes keep the proportions of the data they stand for (the range's
+        /// values 1000.5 to 4000.5, or its column totals).
+        /// </summary>
+        static void AssertFollowsData(Shape chart, string name, System.Func<Shape, float> size, params double[] data)
+        {
+            var sizes = Parts(chart, name).Select(size).OrderBy(x => x).ToList();
+            var values = data.OrderBy(x => x).ToList();
+            Assert.Equal(values.Select(v => System.Math.Round(v / values[0], 2)), sizes.Select(x => System.Math.Round(x / sizes[0], 2)));
+        }
+
+        static readonly double[] Values = { 1000.5, 2000.5, 3000.5, 4000.5 };
 
         static object Options(ChartSettings s) => new
         {
@@ -74,16 +91,42 @@ namespace ZalbeVik.Tests.Charts
         };
 
         [Fact]
-        public void MekkoSettingsAreReadBack() => AssertReadBack<MekkoChartSettings>(MekkoManagerExcel.Instance);
+        public void MekkoSettingsAreReadBackAndAColumnsWidthFollowsItsTotal()
+        {
+            var chart = AssertReadBack<MekkoChartSettings>(MekkoManagerExcel.Instance);
+            AssertFollowsData(chart, "POWER_USER_MEKKO_CHART_MARKET_SHAPE", s => s.Width, 4001, 6001);
+        }
 
         [Fact]
-        public void SankeySettingsAreReadBack() => AssertReadBack<SankeyChartSettings>(SankeyManagerExcel.Instance);
+        public void SankeySettingsAreReadBackAndItsConnectorsJoinTheirNodes()
+        {
+            var chart = AssertReadBack<SankeyChartSettings>(SankeyManagerExcel.Instance);
+            AssertFollowsData(chart, "POWER_USER_SANKEY_CHART_SUB_SERIE_SHAPE", s => s.Height, Values);
+            var connectors = Parts(chart, "POWER_USER_SANKEY_CHART_CONNECTOR_SHAPE");
+            Assert.Equal(4, connectors.Length);
+            Assert.All(connectors, c =>
+            {
+                var from = c.ConnectorFormat.BeginConnectedShape;
+                var to = c.ConnectorFormat.EndConnectedShape;
+                Assert.Equal((from.Left + from.Width, from.Top + from.Height / 2), (c.Left, c.VerticalFlip == MsoTriState.msoTrue ? c.Top + c.Height : c.Top));
+                Assert.Equal((to.Left, to.Top + to.Height / 2), (c.Left + c.Width, c.VerticalFlip == MsoTriState.msoTrue ? c.Top : c.Top + c.Height));
+            });
+            Assert.Equal(190f, chart.Left); // the background's margin left of the chart, not a connector's 0,0
+        }
 
         [Fact]
-        public void TornadoSettingsAreReadBack() => AssertReadBack<TornadoChartSettings>(TornadoManagerExcel.Instance);
+        public void TornadoSettingsAreReadBackAndABarsWidthFollowsItsValue()
+        {
+            var chart = AssertReadBack<TornadoChartSettings>(TornadoManagerExcel.Instance);
+            AssertFollowsData(chart, "POWER_USER_TORNADO_CHART_DATA_SHAPE", s => s.Width, Values);
+        }
 
         [Fact]
-        public void WaterfallSettingsAreReadBack() => AssertReadBack<WaterfallChartSettings>(WaterfallManagerExcel.Instance);
+        public void WaterfallSettingsAreReadBackAndABarsHeightFollowsItsValue()
+        {
+            var chart = AssertReadBack<WaterfallChartSettings>(WaterfallManagerExcel.Instance);
+            AssertFollowsData(chart, "POWER_USER_WATER_FALL_CHART_DATA_SHAPE", s => s.Height, Values);
+        }
 
         /// <summary>
         /// The chart's context menu as Office asks the add-in's Ribbon about it.

@@ -141,8 +141,10 @@ namespace ZalbeVik.Tests.Model008
             Manager.Select(SelectType.Visible);
             Assert.Equal(new[] { "$A$1", "$B$1", "$C$1" }, ((Range)excel.Application.Selection).Cast<Range>().Select(c => c.get_Address()));
 
+            excel.ActiveSheet.Columns[2].Hidden = true;
             Manager.ShowAllCells();
             Assert.False((bool)excel.ActiveSheet.Rows[2].Hidden);
+            Assert.False((bool)excel.ActiveSheet.Columns[2].Hidden);
         }
 
         [Fact]
@@ -160,19 +162,26 @@ namespace ZalbeVik.Tests.Model008
         [Fact]
         public void PasteExactFormulaAndVisibleCellsGoWhereTheUserPoints()
         {
-            var excel = new ExcelFixture().With("A1:A3", new object[] { 1.0, 10.0 }, new object[] { 2.0, 20.0 }, new object[] { 3.0, 30.0 });
-            excel["C1"].Formula = "=A1+B1";
-            excel["C1"].Select();
+            var excel = new ExcelFixture().With("A1:A3", new object[] { 1.0, 10.0, 100.0 }, new object[] { 2.0, 20.0, 200.0 }, new object[] { 3.0, 30.0, 300.0 });
+            excel["D1"].Formula = "=A1+B1";
+            excel["D1"].Select();
             excel.Application.InputBoxAnswers.Enqueue("E5");
 
             Manager.PasteExactFormula();
             Assert.Equal("=A1+B1", excel["E5"].Formula);
 
             excel.ActiveSheet.Rows[2].Hidden = true;
-            excel["A1:A3"].Select();
+            excel["A1:B3"].Select();
             excel.Application.InputBoxAnswers.Enqueue("G1");
             Manager.CopyPasteVisibleCells();
-            Assert.Equal(new object[] { 1.0, 3.0, null }, Values(excel["G1:G3"]));
+            Assert.Equal(new object[] { 1.0, 10.0, 3.0, 30.0, null, null }, Values(excel["G1:H3"]));
+
+            excel.ActiveSheet.Rows[2].Hidden = false;
+            excel.ActiveSheet.Columns[2].Hidden = true;
+            excel["A1:C2"].Select();
+            excel.Application.InputBoxAnswers.Enqueue("J1");
+            Manager.CopyPasteVisibleCells();
+            Assert.Equal(new object[] { 1.0, 100.0, null, 2.0, 200.0, null }, Values(excel["J1:L2"]));
 
             // Cancelling the range prompt changes nothing.
             Manager.PasteExactFormula();

@@ -2,6 +2,7 @@ using System.Globalization;
 using ExcelDna.Integration;
 using Microsoft.Office.Interop.Excel;
 using PuCommon.Model.Helpers;
+using PuCommon.Properties;
 using Xunit;
 using ZalbeVik_UDF;
 
@@ -66,21 +67,29 @@ namespace ZalbeVik.Tests.Udf
             Assert.Equal("False", UserDefinedFunctions.ShapeExists("Data", "Circle"));
             Assert.True(UserDefinedFunctions.HasFormulas(Ref("D1")));
             Assert.False(UserDefinedFunctions.HasFormulas(Ref("A1")));
+            _sheet.Range["E1:F1"].Merge();
+            Assert.True(UserDefinedFunctions.IsMerged(Ref("F1")));
+            Assert.False(UserDefinedFunctions.IsMerged(Ref("A1")));
+            Assert.Equal("[" + _workbook.Name + "]Data", UserDefinedFunctions.SheetName(Ref("B2")));
         }
 
         [Fact]
-        public void LastCell_IsBottomRightOfContent()
+        public void LastCellAndUsedRange_AreBottomRightOfContent()
         {
             _sheet.Range["E2"].Value = "far";
+            _sheet.Range["E5"].Formula = "=B5*2";
 
             Assert.Equal("$E$5", UserDefinedFunctions.LastCellAddress("Data"));
             Assert.Equal("5", UserDefinedFunctions.LastRowNumber("Data"));
             Assert.Equal("5", UserDefinedFunctions.LastColumnNumber("Data"));
+            Assert.Equal("=B5*2", UserDefinedFunctions.LastCell("Data"));
             Assert.Equal("#N/A", UserDefinedFunctions.LastCell("Other"));
+            _sheet.Range["F6:G7"].Merge();
+            Assert.Equal("$A$1:$G$7", UserDefinedFunctions.UsedRange(Ref("C3")));
         }
 
         [Fact]
-        public void SumColorAndCountColor_MatchReferenceFill()
+        public void SumColorCountColorAndSumFromAllSheets()
         {
             _sheet.Range["B2"].Interior.ColorIndex = 6;
             _sheet.Range["B4"].Interior.ColorIndex = 6;
@@ -88,6 +97,11 @@ namespace ZalbeVik.Tests.Udf
 
             Assert.Equal(8.0, UserDefinedFunctions.SumColor(Ref("B2:B5"), Ref("B2")));
             Assert.Equal(2, UserDefinedFunctions.CountColor(Ref("B2:B5"), Ref("B4")));
+
+            ((Worksheet)_workbook.Worksheets.Add()).Range["B2"].Value = 10.0;
+            _sheet.Activate();
+            Assert.Equal(13.0, UserDefinedFunctions.SumFromAllSheets(Ref("B2"), true));
+            Assert.Equal(10.0, UserDefinedFunctions.SumFromAllSheets(Ref("B2"), false));
         }
 
         [Fact]
@@ -100,7 +114,7 @@ namespace ZalbeVik.Tests.Udf
         }
 
         [Fact]
-        public void WordFunctions_SplitTextAndCells()
+        public void TextFunctions_WordsConcatenationAndSlicerItems()
         {
             _sheet.Range["E1"].Value = "I really love using Power-user";
             _sheet.Range["E2"].Value = "two words";
@@ -109,6 +123,12 @@ namespace ZalbeVik.Tests.Udf
             Assert.Equal("Power-user", UserDefinedFunctions.Word_n(Ref("E1"), 5));
             Assert.Equal("#N/A", UserDefinedFunctions.Word_n("one", 2));
             Assert.Equal(7, UserDefinedFunctions.CountWords(Ref("E1:E3")));
+            Assert.Equal("3 | 7", UserDefinedFunctions.Concatenate_Range(Ref("B2:B3"), " | "));
+
+            SlicerCache slicer = _workbook.SlicerCaches.Add2(_sheet.Range["A1:B5"], "value", "Slicer_value");
+            Assert.Equal(Translations.UDF_SLICER_ITEMS_ALL_ITEMS, UserDefinedFunctions.SlicerItems("Slicer_value"));
+            slicer.SlicerItems["7"].Selected = false;
+            Assert.Equal("3 / 5 / 2", UserDefinedFunctions.SlicerItems("Slicer_value"));
         }
 
         [Fact]
@@ -129,6 +149,7 @@ namespace ZalbeVik.Tests.Udf
             Assert.Equal("#N/A", UserDefinedFunctions.CAGR(130, 100, 0));
             Assert.Equal(FormatHelper.AsPercentageValue(0.2.ToString(CultureInfo.CurrentCulture)), UserDefinedFunctions.Percent_Change(Ref("B2"), 3.6));
             Assert.Equal("#N/A", UserDefinedFunctions.Percent_Change(ExcelMissing.Value, 120.0));
+            Assert.Equal("#N/A", UserDefinedFunctions.Percent_Change(0.0, 5.0));
             Assert.Equal(FormatHelper.AsPercentageValue(6.ToString(CultureInfo.CurrentCulture)), UserDefinedFunctions.Weighted_Average(Ref("B2:B3"), Ref("C2:C3")));
             Assert.Equal(5.39.ToString(CultureInfo.CurrentCulture), UserDefinedFunctions.RMS(Ref("B2:B3")));
             Assert.Equal("#N/A", UserDefinedFunctions.RMS(ExcelMissing.Value));

@@ -90,7 +90,6 @@ namespace ZalbeVik.Tests.Views008
             {
                 var excel = new ExcelFixture();
                 var oldFile = Path.Combine(folder, "Budget.xlsm");
-                File.WriteAllText(oldFile, "");
                 excel.Application.ActiveWorkbook.SaveAs(oldFile);
                 var closed = false;
                 var viewModel = new WorkbookRenamerViewModel { Close = () => closed = true };
@@ -101,6 +100,7 @@ namespace ZalbeVik.Tests.Views008
                 viewModel.EditCommand.Execute(null);
 
                 Assert.Equal(Path.Combine(folder, "Budget 2026.xlsm"), excel.Application.ActiveWorkbook.FullName);
+                Assert.True(File.Exists(Path.Combine(folder, "Budget 2026.xlsm")));
                 Assert.False(File.Exists(oldFile));
                 Assert.True(closed);
             }
