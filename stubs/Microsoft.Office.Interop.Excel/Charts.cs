@@ -1,5 +1,5 @@
 // Stand-in for Microsoft.Office.Interop.Excel: charts held in memory: embedded chart objects (a chart shape on a
-// worksheet) and chart sheets, with their chart and plot areas. Pasting a copied picture places it on the chart;
+// worksheet) and chart sheets, with their source range and their chart and plot areas. Pasting a copied picture places it on the chart;
 // Export writes an image of the chart's size.
 using System;
 using System.Collections;
@@ -70,6 +70,11 @@ namespace Microsoft.Office.Interop.Excel
         public XlChartType ChartType { get; set; } = XlChartType.xlColumnClustered;
         public bool HasTitle { get; set; }
         public bool HasLegend { get; set; } = true;
+
+        /// <summary>The range the chart shows (null while it shows none).</summary>
+        internal Range SourceData;
+
+        public void SetSourceData(Range Source, object PlotBy = null) => SourceData = Source;
 
         /// <summary>The picture last pasted onto the chart (null while there is none).</summary>
         internal object Picture;

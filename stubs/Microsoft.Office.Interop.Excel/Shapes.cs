@@ -105,6 +105,15 @@ namespace Microsoft.Office.Interop.Excel
             return shape;
         }
 
+        /// <summary>A freeform through the points, an array of (x, y) rows.</summary>
+        public Shape AddPolyline(object SafeArrayOfPoints)
+        {
+            var points = (float[,])SafeArrayOfPoints;
+            var xs = Enumerable.Range(0, points.GetLength(0)).Select(i => points[i, 0]).ToList();
+            var ys = Enumerable.Range(0, points.GetLength(0)).Select(i => points[i, 1]).ToList();
+            return AddNew(MsoShapeType.msoFreeform, "Freeform", xs.Min(), ys.Min(), xs.Max() - xs.Min(), ys.Max() - ys.Min());
+        }
+
         public Shape AddChart2(object Style = null, object XlChartType = null, object Left = null, object Top = null, object Width = null, object Height = null, object NewLayout = null)
         {
             float ToF(object o, float d) => A1.IsMissing(o) ? d : Convert.ToSingle(o);

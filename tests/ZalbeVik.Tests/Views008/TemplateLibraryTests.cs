@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using PowerUser.Model.Interfaces;
 using PowerUser.Model.Library.Templates;
+using PowerUser.Model.SharedLibraries;
 using PowerUser.ViewModels;
 using Xunit;
 using ZalbeVik.Model.Helpers;
@@ -20,11 +23,15 @@ namespace ZalbeVik.Tests.Views008
         }
 
         [Fact]
-        public void LibraryListsTheConfiguredTemplateFilesAndTakesOneOut()
+        public void LibraryListsTheConfiguredTemplateFilesBesideTheSharedOnesAndTakesOneOut()
         {
             var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             var settings = new TestSettings();
+            // Shared templates already fetched, with their previews, so nothing is downloaded.
+            var shared = new[] { "Sales", "Costs" }.Select(n => new PuSharedExcelTemplate { Name = n, Url = new Uri(Path.Combine(PuSharedExcelTemplate.TemplatesFolder, n + Guid.NewGuid().ToString("N") + ".xlsx")).AbsoluteUri }).ToList();
+            Directory.CreateDirectory(PuSharedExcelTemplate.TemplatesFolder);
+            shared.ForEach(t => { File.WriteAllText(t.LocalPath, ""); File.WriteAllText(t.PreviewLocalPath, ""); });
             try
             {
                 var budget = Path.Combine(folder, "Budget.xlsx");
@@ -33,17 +40,19 @@ namespace ZalbeVik.Tests.Views008
                 settings.ConfiguredTemplatesLibraries = new[] { budget, Path.Combine(folder, "Gone.xlsx"), Path.Combine(folder, "Notes.txt") }
                     .Select(f => new ConfiguredTemplates(f)).ToList();
                 var viewModel = new InsertExcelTemplatesViewModel();
+                var failed = new List<ISharedLibraryWithPreview>();
+                Assert.True(viewModel.PuTemplates.Initialize("pu", shared, ref failed));
 
                 viewModel.Initialize();
 
-                var image = Assert.IsType<PuImageViewModel>(Assert.Single(viewModel.Images));
-                Assert.Equal("Budget", image.Name);
+                Assert.Equal(new[] { "Budget", "Sales", "Costs" }, viewModel.Images.Cast<PuImageViewModel>().Select(i => i.Name));
+                var image = (PuImageViewModel)viewModel.Images[0];
                 Assert.Equal(folder, image.PuImage.FolderPath);
                 Assert.Equal(3, viewModel.ConfiguredTemplatesLibraries.Count);
 
                 viewModel.ConfiguredTemplatesLibraries[0].RemoveCommand.Execute(null);
 
-                Assert.Empty(viewModel.Images);
+                Assert.Equal(2, viewModel.Images.Count);
                 Assert.Equal(2, settings.ConfiguredTemplatesLibraries.Count);
                 Assert.Equal(2, viewModel.ConfiguredTemplatesLibraries.Count);
             }
@@ -51,6 +60,7 @@ namespace ZalbeVik.Tests.Views008
             {
                 Directory.Delete(folder, true);
                 File.Delete(settings.FilePath);
+                shared.ForEach(t => { File.Delete(t.LocalPath); File.Delete(t.PreviewLocalPath); });
             }
         }
     }

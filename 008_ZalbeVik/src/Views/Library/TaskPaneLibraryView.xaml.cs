@@ -1,11 +1,14 @@
 using System.Windows.Controls;
+using PowerUser.Model.Enums;
 using PowerUser.Views.Interfaces;
+using ZalbeVik.ViewModels.Library;
 using ZalbeVik.ViewModels.Library.Templates;
 
 namespace ZalbeVik.Views.Library
 {
     /// <summary>
-    /// The library pane: the Excel templates.
+    /// The library pane, on the library its ribbon button chose: the Excel templates, or the items
+    /// of the icons, pictures, charts or maps extensions.
     /// </summary>
     public partial class TaskPaneLibraryView : UserControl, ITaskPane
     {
@@ -16,9 +19,19 @@ namespace ZalbeVik.Views.Library
 
         public void Initialize()
         {
-            var viewModel = new InsertExcelTemplatesViewModel();
-            viewModel.Initialize();
-            DataContext = viewModel;
+            var library = PuExcelInserter.Instance.StartupLibrary;
+            if (library == LibraryType.ExcelTemplates)
+            {
+                var viewModel = new InsertExcelTemplatesViewModel();
+                viewModel.Initialize();
+                DataContext = viewModel;
+            }
+            else
+            {
+                var viewModel = new InsertLibraryItemsViewModel();
+                viewModel.Initialize(library);
+                DataContext = viewModel;
+            }
         }
     }
 }

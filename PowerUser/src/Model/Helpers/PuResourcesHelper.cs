@@ -31,14 +31,12 @@ namespace PowerUser.Model.Helpers
         }
 
         /// <summary>
-        /// One image per item: its preview and content files in the extension's folders.
+        /// One image per item, which keeps its extension for its preview and content.
         /// </summary>
         public static List<PuImageBaseViewModel> GetPuImages(IPuLibraryExtension extension, ResourceManager resourceManager)
         {
             return GetPuResources(extension, resourceManager)
-                .Select(r => (PuImageBaseViewModel)new PuLibraryImageViewModel(r.Id,
-                    extension.PreviewsFolder + r.Id + extension.PreviewFilesExtension,
-                    extension.ContentFolder + r.Id + extension.ContentFilesExtension))
+                .Select(r => (PuImageBaseViewModel)new PuLibraryImageViewModel(extension, r.Id))
                 .ToList();
         }
     }

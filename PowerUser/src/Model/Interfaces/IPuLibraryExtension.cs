@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using PowerUser.Model.Enums;
 using PowerUser.Model.Library.Filters;
+using PuCommon.Model;
 
 namespace PowerUser.Model.Interfaces
 {
@@ -30,5 +31,6 @@ namespace PowerUser.Model.Interfaces
         List<Header> Filters { get; }
         Assembly GetAssembly();
         void Initialize();
+        List<PuImageBaseViewModel> GetPuImages(ExtensionType extensionType);
     }
 }

@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Newtonsoft.Json.Linq;
 using PowerUser.Model.Enums;
+using PowerUser.Model.Interfaces;
 using PowerUser.Model.Library.Filters;
 using PuCommon.Model.Helpers;
 
@@ -67,6 +69,33 @@ namespace PowerUser.Model.Managers
                 }
             }
             throw new ArgumentException($"The extension {extensionNamespace} is of no known type.");
+        }
+
+        /// <summary>
+        /// The library extensions of this kind in the Extensions folder: each assembly's extension
+        /// classes, initialized, in their order. An assembly that cannot be loaded is left out.
+        /// </summary>
+        public static List<IPuLibraryExtension> LoadExtensions(ExtensionType extensionType)
+        {
+            var extensions = new List<IPuLibraryExtension>();
+            var files = Directory.Exists(ExtensionsFolder) ? Directory.GetFiles(ExtensionsFolder, "*.dll") : new string[0];
+            foreach (var file in files)
+            {
+                try
+                {
+                    var loaded = Assembly.LoadFrom(file).GetTypes()
+                        .Where(t => typeof(IPuLibraryExtension).IsAssignableFrom(t) && !t.IsAbstract)
+                        .Select(t => (IPuLibraryExtension)Activator.CreateInstance(t))
+                        .Where(e => GetExtensionType(e.Namespace) == extensionType).ToList();
+                    loaded.ForEach(e => e.Initialize());
+                    extensions.AddRange(loaded);
+                }
+                catch (Exception e)
+                {
+                    LogHelper.Warning($"The extension {Path.GetFileName(file)} could not be loaded: {e.Message}");
+                }
+            }
+            return extensions.OrderBy(e => e.Order).ToList();
         }
 
         /// <summary>

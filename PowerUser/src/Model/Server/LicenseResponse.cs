@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using PowerUser.Model.SharedLibraries;
 using PuCommon.Model.Notifications;
 
 namespace PowerUser.Model.Server
@@ -17,8 +18,14 @@ namespace PowerUser.Model.Server
         public Notification Notification { get; set; }
 
         /// <summary>
-        /// The company's shared Excel template libraries that come with the licence.
+        /// The company's shared Excel template libraries that come with the licence, each a list of
+        /// templates under its key.
         /// </summary>
-        public List<string> SharedExcelTemplatesLibraries { get; set; }
+        public Dictionary<string, List<PuSharedExcelTemplate>> SharedExcelTemplatesLibraries { get; set; }
+
+        /// <summary>
+        /// The add-in's own template libraries that come with the licence, in the same form.
+        /// </summary>
+        public Dictionary<string, List<PuSharedExcelTemplate>> PuExcelTemplatesLibraries { get; set; }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using PowerUser.Model.SharedLibraries;
 using PuCommon.Model.Helpers.Services;
 using PuCommon.Model.Parameters;
 
@@ -22,11 +23,13 @@ namespace PowerUser.Model.Server
             ?? ConfigurationManager.AppSettings[LicenceServerSetting];
 
         /// <summary>
-        /// Whether the licence service's last answer named company template libraries.
+        /// Whether the licence service's last answer named template libraries.
         /// </summary>
-        public bool HasSharedExcelTemplatesLibraries => SharedExcelTemplatesLibraries.Count > 0;
+        public bool HasSharedExcelTemplatesLibraries => SharedExcelTemplatesLibraries.Count > 0 || PuExcelTemplatesLibraries.Count > 0;
 
-        public List<string> SharedExcelTemplatesLibraries { get; private set; } = new List<string>();
+        public Dictionary<string, List<PuSharedExcelTemplate>> SharedExcelTemplatesLibraries { get; private set; } = new Dictionary<string, List<PuSharedExcelTemplate>>();
+
+        public Dictionary<string, List<PuSharedExcelTemplate>> PuExcelTemplatesLibraries { get; private set; } = new Dictionary<string, List<PuSharedExcelTemplate>>();
 
         public LicenseResponse ActivateLicense(LicenseParameters parameters)
         {
@@ -48,7 +51,8 @@ namespace PowerUser.Model.Server
             var response = WebServiceHelper.Post<LicenseResponse>(new Uri(new Uri(ServerUrl), path).ToString(), parameters)
                 ?? new LicenseResponse();
             response.IsManaged = true;
-            Instance.SharedExcelTemplatesLibraries = response.SharedExcelTemplatesLibraries ?? new List<string>();
+            Instance.SharedExcelTemplatesLibraries = response.SharedExcelTemplatesLibraries ?? new Dictionary<string, List<PuSharedExcelTemplate>>();
+            Instance.PuExcelTemplatesLibraries = response.PuExcelTemplatesLibraries ?? new Dictionary<string, List<PuSharedExcelTemplate>>();
             return response;
         }
     }

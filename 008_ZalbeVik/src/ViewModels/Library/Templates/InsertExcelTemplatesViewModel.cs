@@ -1,6 +1,9 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
+using PowerUser.Model.Interfaces;
+using PowerUser.Model.Server;
 using PowerUser.ViewModels;
 using PowerUser.ViewModels.Library.Templates;
 using PuCommon.Model;
@@ -11,13 +14,16 @@ using ZalbeVik.Model.Helpers;
 namespace ZalbeVik.ViewModels.Library.Templates
 {
     /// <summary>
-    /// The library pane's templates: the template files the user added, each inserted as a new
-    /// workbook from its preview; files are added to and taken out of the list here.
+    /// The library pane's templates: the template files the user added, then the company's and the
+    /// add-in's templates that come with the licence, each inserted as a new workbook from its
+    /// preview; files are added to and taken out of the user's list here.
     /// </summary>
     public class InsertExcelTemplatesViewModel : MainViewModel
     {
         private InsertConfiguredTemplates _configuredTemplates;
         private readonly InsertConfigureExcelTemplatesLibraries _configureLibraries = new InsertConfigureExcelTemplatesLibraries();
+        internal InsertExcelCompanyTemplates CompanyTemplates { get; } = new InsertExcelCompanyTemplates();
+        internal InsertPuExcelTemplates PuTemplates { get; } = new InsertPuExcelTemplates();
 
         private ObservableCollection<PuImageBaseViewModel> _images = new ObservableCollection<PuImageBaseViewModel>();
         public ObservableCollection<PuImageBaseViewModel> Images
@@ -35,7 +41,7 @@ namespace ZalbeVik.ViewModels.Library.Templates
 
         private ICommand _insertTemplateCommand;
         public ICommand InsertTemplateCommand => _insertTemplateCommand ?? (_insertTemplateCommand = new CustomRelayCommand<PuImageViewModel>(
-            image => _configuredTemplates.TryInsertTemplateImpl(image.PuImage), image => image != null));
+            image => new InsertExcelTemplatesImpl[] { _configuredTemplates, CompanyTemplates, PuTemplates }.First(t => t.Images.Contains(image)).TryInsertTemplateImpl(image.PuImage), image => image != null));
 
         private ICommand _addLibraryCommand;
         public ICommand AddLibraryCommand => _addLibraryCommand ?? (_addLibraryCommand = new CustomRelayCommand(() =>
@@ -46,6 +52,11 @@ namespace ZalbeVik.ViewModels.Library.Templates
 
         public void Initialize()
         {
+            var failed = new List<ISharedLibraryWithPreview>();
+            foreach (var library in ServerManager.Instance.SharedExcelTemplatesLibraries)
+                CompanyTemplates.Initialize(library.Key, library.Value, ref failed);
+            foreach (var library in ServerManager.Instance.PuExcelTemplatesLibraries)
+                PuTemplates.Initialize(library.Key, library.Value, ref failed);
             _configureLibraries.ConfiguredTemplatesUpdated += (sender, e) => Load();
             Load();
         }
@@ -53,7 +64,9 @@ namespace ZalbeVik.ViewModels.Library.Templates
         private void Load()
         {
             _configuredTemplates = new InsertConfiguredTemplates();
-            Images = new ObservableCollection<PuImageBaseViewModel>(_configuredTemplates.Images);
+            Images = new ObservableCollection<PuImageBaseViewModel>(_configuredTemplates.Images
+                .Concat(CompanyTemplates.HasExcelTemplates ? CompanyTemplates.Images : new List<PuImageBaseViewModel>())
+                .Concat(PuTemplates.HasExcelTemplates ? PuTemplates.Images : new List<PuImageBaseViewModel>()));
             ConfiguredTemplatesLibraries = new ObservableCollection<PuConfiguredTemplateBaseViewModel>(ConstantsExcel.Instance.UserSettingsManager.ConfiguredTemplatesLibraries
                 .Select(c => new PuConfiguredTemplateViewModel(c, (sender, e) => Load())));
         }
