@@ -581,7 +581,9 @@ namespace RallaVik.Migration.Common
 
         private bool IsRootItemAndShouldProcess(ISourceItem sourceItem)
         {
-            return Package.IncludeSourceLocation && sourceItem.IsRoot && !CancellationToken.IsCancellationRequested;
+            // Only the source's own root: the top folders inside a zip are roots too, and they are
+            // already processed as items of the zip.
+            return Package.IncludeSourceLocation && sourceItem.IsRoot && sourceItem == Package.Source.RootItem && !CancellationToken.IsCancellationRequested;
         }
 
         private async Task ProcessItemAsync(ISourceItem item)

@@ -18,6 +18,7 @@ using RallaVik.Migration.Common.SharePoint;
 using RallaVik.Migration.Common.SharePoint.Utilities;
 using RallaVik.Migration.Common.UI.Controls;
 using RallaVik.SharePoint.WebServices.Licensing;
+using RallaVik.Tests.Migration;
 using RallaVik.Tests.SharePoint;
 using static RallaVik.Tests.SharePoint.SharePointStandIn;
 using Xunit;
@@ -130,8 +131,6 @@ namespace RallaVik.Tests.Licensing006
                 context.SaveChanges();
             }
             var operation = new MigrationPackageOperation(package.Id);
-            var target = new CountingTarget();
-            typeof(Package).GetField("_target", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(operation.Package, target);
             var flags = BindingFlags.NonPublic | BindingFlags.Instance;
             var asked = LicenceRequestCount;
 
@@ -140,36 +139,12 @@ namespace RallaVik.Tests.Licensing006
             Assert.Equal(new[] { "/api/licences" }, LicenceRequestsSince(asked));
             var limit = (int)typeof(MigrationPackageOperation).GetField("UnlicensedItemLimit", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             typeof(MigrationPackageOperation).GetField("_itemLimit", flags).SetValue(operation, (ulong)limit);
-            using (var context = new MigrationContext())
-            {
-                typeof(MigrationPackageOperation).GetMethod("CreateOrReuseRunLog", flags).Invoke(operation, new object[] { context });
-            }
 
-            await (Task)typeof(MigrationPackageOperation).GetMethod("ProcessItemsAsync", flags).Invoke(operation, new object[] { operation.Package.Source.RootItem });
+            var target = await CountingTarget.ProcessAsync(operation);
 
             Assert.Equal(1000, limit);
             Assert.Equal(limit, target.Count);
             Assert.True(operation.CancellationToken.IsCancellationRequested);
-        }
-
-        /// <summary>Takes the place of the SharePoint target, whose workflow runtime does not run here.</summary>
-        private class CountingTarget : IMigrationTarget
-        {
-            public int Count;
-
-            public string RootPath => null;
-            public string TokenCachePath => null;
-            public MigrationSettings Settings => null;
-
-            public Task<MigrationActivityResult> MigrateItemAsync(ISourceItem item, CancellationToken cancellationToken)
-            {
-                Interlocked.Increment(ref Count);
-                return Task.FromResult(new MigrationActivityResult { SourceName = item.Name, SourcePath = item.Path, IsFile = item.IsFile, IsMigrated = true });
-            }
-
-            public void ImportState(IMigrationTargetState state) { }
-            public string GetTargetUrl(MigrationActivity activity) => null;
-            public SPTargetObject GetParentTargetObject(MigrationActivity activity, ref string targetUrl) => null;
         }
     }
 }

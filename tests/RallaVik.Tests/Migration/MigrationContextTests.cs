@@ -1,12 +1,13 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
+using Ionic.Zip;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
 using Microsoft.EntityFrameworkCore.Storage;
 using RallaVik.Migration.Common;
-using RallaVik.Migration.Common.FileSystem;
 using RallaVik.Migration.Common.Migrations;
 using RallaVik.Migration.Common.Model;
 using Xunit;
@@ -67,28 +68,64 @@ namespace RallaVik.Tests.Migration
             }
         }
 
+        private static Package SavePackage(string root, bool zip = false)
+        {
+            Directory.CreateDirectory(root);
+            var package = new Package { Id = Guid.NewGuid(), Name = root, CreatedOn = DateTime.Now, SourcePath = root, ExtractZipFiles = zip, IncludeSourceLocation = zip };
+            using (var context = new MigrationContext())
+            {
+                context.Add(package);
+                context.SaveChanges();
+            }
+            return package;
+        }
+
         [Fact]
-        public void RunLogSourceRootHoldsTheFailedItemsOfTheRun()
+        public async Task RerunOfARunLog_ProcessesItsFailedItems_IntoThatLog()
         {
             var root = Path.Combine(Path.GetTempPath(), "mig-rerun-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(root);
+            var package = SavePackage(root);
             File.WriteAllText(Path.Combine(root, "failed.txt"), "f");
+            File.WriteAllText(Path.Combine(root, "done.txt"), "d");
             var runLogId = Guid.NewGuid();
             using (var context = new MigrationContext())
             {
-                context.Add(new RunLog { Id = runLogId, CreatedOn = DateTime.Now });
+                context.Add(new RunLog { Id = runLogId, CreatedOn = DateTime.Now, PackageId = package.Id });
                 context.Add(new RunItemLog { Id = Guid.NewGuid(), RunLogId = runLogId, CreatedOn = DateTime.Now, SourceName = "failed.txt", SourcePath = Path.Combine(root, "failed.txt"), IsFile = true, IsError = true });
                 context.Add(new RunItemLog { Id = Guid.NewGuid(), RunLogId = runLogId, CreatedOn = DateTime.Now.AddSeconds(1), SourceName = "gone.txt", SourcePath = Path.Combine(root, "gone.txt"), IsFile = true, IsError = true });
                 context.Add(new RunItemLog { Id = Guid.NewGuid(), RunLogId = runLogId, CreatedOn = DateTime.Now, SourceName = "done.txt", SourcePath = Path.Combine(root, "done.txt"), IsFile = true, IsMigrated = true });
                 context.SaveChanges();
             }
 
-            var source = new FileSystemSource(new Package { SourcePath = root });
-            var items = new RunLogSourceRoot(source, runLogId).Items.ToList();
+            // As the migrator's re-run joins it: the operation appends to the run log, over a source of its failed items.
+            var operation = new MigrationPackageOperation(package.Id, appendRunLogId: runLogId);
+            operation.Package.Source = new RunLogSource(operation.Package, runLogId);
+            var target = await CountingTarget.ProcessAsync(operation);
 
-            Assert.Equal(new[] { "failed.txt", "gone.txt" }, items.Select(i => i.Name));
-            Assert.IsType<SourceFile>(items[0]);
-            Assert.True(Assert.IsType<NullSourceItem>(items[1]).IsFile);
+            Assert.Equal(runLogId, operation.RunLogId);
+            Assert.Equal(new[] { Path.Combine(root, "failed.txt") }, target.Paths);
+            // The item no longer in the source is logged as failed again, without reaching the target.
+            var logs = CountingTarget.RunItemLogs(operation);
+            Assert.Equal(new[] { "failed.txt:False", "gone.txt:True" }, logs.Select(l => $"{l.SourceName}:{l.IsError}"));
+            Assert.All(logs, l => Assert.Equal(runLogId, l.RunLogId));
+            Directory.Delete(root, true);
+        }
+
+        [Fact]
+        public async Task ZipWithATopFolder_GivesEachItemOnce()
+        {
+            var root = Path.Combine(Path.GetTempPath(), "mig-zip-" + Guid.NewGuid().ToString("N"));
+            var package = SavePackage(root, zip: true);
+            using (var zip = new ZipFile())
+            {
+                zip.AddEntry("x/a.txt", "a");
+                zip.AddEntry("x/y/b.txt", "b");
+                zip.Save(Path.Combine(root, "pack.zip"));
+            }
+
+            var target = await CountingTarget.ProcessAsync(new MigrationPackageOperation(package.Id));
+
+            Assert.Equal(new[] { "", "pack.zip", "x", "x/a.txt", "x/y", "x/y/b.txt" }, target.Paths.Select(p => p.Substring(root.Length).TrimStart('/')));
             Directory.Delete(root, true);
         }
     }
