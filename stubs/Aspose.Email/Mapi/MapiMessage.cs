@@ -137,12 +137,22 @@ namespace Aspose.Email.Mapi
 
         public void Dispose() => _message.Dispose();
 
+        /// <summary>
+        /// The message as MIME, with the Message-ID that it holds and none where it holds none (the
+        /// conversion makes up a new one then).
+        /// </summary>
         internal static MimeMessage MsgToMime(byte[] data)
         {
             var eml = new MemoryStream();
             MsgKit.Converter.ConvertMsgToEml(new MemoryStream(data), eml);
             eml.Position = 0;
-            return MimeMessage.Load(eml);
+            var mime = MimeMessage.Load(eml);
+            using (var message = new Storage.Message(new MemoryStream(data), FileAccess.Read, false))
+            {
+                if (message.Id == null)
+                    mime.Headers.Remove(HeaderId.MessageId);
+            }
+            return mime;
         }
 
         /// <summary>

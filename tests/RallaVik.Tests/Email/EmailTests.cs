@@ -84,6 +84,8 @@ namespace RallaVik.Tests.Email
                 Assert.Equal(SentUtc.ToLocalTime(), fields["SentOn"]);
                 Assert.Equal("2", fields["Importance"]);
                 Assert.Equal("Alice Smith", fields["mvOriginal_x0020_Author"]);
+                // The .msg holds no Message-ID, so it gets none.
+                Assert.Equal(name.EndsWith(".eml") ? "q1@example.com" : null, fields.TryGetValue("MessageID", out var id) ? id : null);
                 Assert.EndsWith(Path.GetExtension(name), fileName);
             }
         }
