@@ -1,5 +1,5 @@
-// Stand-in for the CSOM Web, Site, User and WebCollection (Microsoft.SharePoint.Client), over
-// the on-disk tenant of StubStore.
+// Stand-in for the CSOM Web, WebInformation, Site, User and WebCollection
+// (Microsoft.SharePoint.Client), over the on-disk tenant of StubStore.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,15 +20,15 @@ namespace Microsoft.SharePoint.Client
         public string Url => Context.UrlOf(Locate());
         public string ServerRelativeUrl => Context.ServerRelativeOf(Locate());
 
-        /// <summary>The web above this one, or null for the root web of a site collection.</summary>
-        public Web ParentWeb
+        /// <summary>What the web above this one holds, or null for the root web of a site collection.</summary>
+        public WebInformation ParentWeb
         {
             get
             {
                 var dir = Locate();
                 if (System.IO.File.Exists(Path.Combine(dir, StubStore.SiteFile))) return null;
                 var parent = StubStore.FindUp(Path.GetDirectoryName(dir), Context.HostDir, StubStore.WebFile);
-                return parent == null ? null : new Web(Context, () => parent);
+                return parent == null ? null : new WebInformation(Context, () => parent);
             }
         }
 
@@ -53,6 +53,17 @@ namespace Microsoft.SharePoint.Client
 
         public File GetFileByServerRelativePath(ResourcePath serverRelativePath) =>
             GetFileByServerRelativeUrl(serverRelativePath.DecodedUrl);
+    }
+
+    /// <summary>A web as another web tells of it: its id and server-relative URL, no full URL.</summary>
+    public partial class WebInformation : ClientObject
+    {
+        internal WebInformation(ClientRuntimeContext context, Func<string> locate) : base(context, locate) { }
+
+        internal override string MetaFile => Path.Combine(Locate(), StubStore.WebFile);
+
+        public Guid Id => Get<Guid>("Id");
+        public string ServerRelativeUrl => Context.ServerRelativeOf(Locate());
     }
 
     public partial class WebCollection : ClientObjectCollection<Web>

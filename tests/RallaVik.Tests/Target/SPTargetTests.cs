@@ -159,12 +159,14 @@ namespace RallaVik.Tests.Target
             {
                 var list = context.Web.Lists.Add(new ListCreationInformation { Title = "Files", Url = "Files", TemplateType = (int)ListTemplateType.DocumentLibrary });
                 list.RootFolder.Folders.Add("Sub");
+                context.Web.Webs.Add(new WebCreationInformation { Url = "Team", Title = "Team" });
                 context.ExecuteQuery();
                 list.RootFolder.UploadFile("a.txt", new MemoryStream(new byte[] { 1 }), false);
                 context.Web.GetFolderByServerRelativeUrl(new Uri(_site).AbsolutePath).UploadFile("outside.txt", new MemoryStream(new byte[] { 1 }), false);
             }
 
             Assert.Equal(SPObjectType.Web, SPObjectUtility.GetTargetObject(_site).ObjectType);
+            Assert.Equal(_site, SPObjectUtility.GetTargetObject(_site + "/Team").ParentTargetWeb.ObjectPath);
             Assert.Equal(SPObjectType.DocumentLibrary, SPObjectUtility.GetTargetObject(_site + "/Files").ObjectType);
             Assert.Equal(SPObjectType.Folder, SPObjectUtility.GetTargetObject(_site + "/Files/Sub").ObjectType);
             Assert.Equal(SPObjectType.File, SPObjectUtility.GetTargetObject(_site + "/Files/a.txt").ObjectType);

@@ -95,7 +95,7 @@ namespace RallaVik.Migration.Common.SharePoint.Client
 
         public static SPTargetObject ParentWebToTargetObject(this Web web)
         {
-            return web.ParentWeb.ToTargetObject();
+            return new SPTargetObject(web.Context.MakeFullUrl(web.ParentWeb.ServerRelativeUrl), web.ParentWeb.Id, SPObjectType.Web);
         }
 
         /// <summary>
