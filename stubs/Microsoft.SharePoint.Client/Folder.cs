@@ -185,8 +185,14 @@ namespace Microsoft.SharePoint.Client
         /// <summary>Writes the values without a new version (the stand-in keeps no versions).</summary>
         public void UpdateOverwriteVersion() => QueueUpdate();
 
+        /// <summary>Refuses the whole update, as SharePoint does, when it names a column the list lacks.</summary>
         internal override void WriteAttributes(IEnumerable<KeyValuePair<string, object>> values)
         {
+            var fields = StubStore.Load(Path.Combine(StubStore.ListDirOf(ContentPath), StubStore.ListFile)).Elements("field")
+                .Select(f => (string)f.Attribute("InternalName")).ToList();
+            var unknown = values.FirstOrDefault(v => !fields.Contains(v.Key)).Key;
+            if (unknown != null)
+                throw new ServerException($"Column '{unknown}' does not exist. It may have been deleted by another user.", "System.ArgumentException");
             var item = ItemXml;
             var modifiedSet = false;
             foreach (var value in values)

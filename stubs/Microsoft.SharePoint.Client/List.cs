@@ -10,6 +10,13 @@ namespace Microsoft.SharePoint.Client
 {
     public partial class ListCollection : ClientObjectCollection<List>
     {
+        /// <summary>The columns that every new list has and that items are written through.</summary>
+        private static readonly (string Name, string Title, FieldType Type)[] BuiltInFields =
+        {
+            ("Title", "Title", FieldType.Text), ("ContentTypeId", "Content Type ID", FieldType.ContentTypeId),
+            ("Created", "Created", FieldType.DateTime), ("Modified", "Modified", FieldType.DateTime)
+        };
+
         internal ListCollection(ClientRuntimeContext context, Func<string> locate) : base(context, locate) { }
 
         internal override IEnumerable<List> Items() => StubStore.ListDirs(Locate()).Select(d => new List(Context, () => d));
@@ -41,7 +48,7 @@ namespace Microsoft.SharePoint.Client
                 var list = new XElement("list", new XAttribute("Id", Guid.NewGuid()), new XAttribute("Title", parameters.Title),
                     new XAttribute("Description", parameters.Description ?? ""), new XAttribute("BaseTemplate", parameters.TemplateType),
                     new XAttribute("OnQuickLaunch", parameters.QuickLaunchOption == QuickLaunchOptions.On), new XAttribute("NextId", 1),
-                    new XElement("field", new XAttribute("Id", Guid.NewGuid()), new XAttribute("InternalName", "Title"), new XAttribute("Title", "Title"), new XAttribute("Type", FieldType.Text)),
+                    BuiltInFields.Select(f => new XElement("field", new XAttribute("Id", Guid.NewGuid()), new XAttribute("InternalName", f.Name), new XAttribute("Title", f.Title), new XAttribute("Type", f.Type))),
                     new XElement("contentType", new XAttribute("Id", (isLibrary ? "0x0101" : "0x0100") + "00" + Guid.NewGuid().ToString("N").ToUpperInvariant()), new XAttribute("Name", isLibrary ? "Document" : "Item")),
                     new XElement("contentType", new XAttribute("Id", "0x012000" + Guid.NewGuid().ToString("N").ToUpperInvariant()), new XAttribute("Name", "Folder")));
                 StubStore.Save(list, Path.Combine(Dir(), StubStore.ListFile));
@@ -232,6 +239,6 @@ namespace Microsoft.SharePoint.Client
     {
         Invalid = 0, Integer = 1, Text = 2, Note = 3, DateTime = 4, Counter = 5, Choice = 6, Lookup = 7, Boolean = 8,
         Number = 9, Currency = 10, URL = 11, Computed = 12, Threading = 13, Guid = 14, MultiChoice = 15, GridChoice = 16,
-        Calculated = 17, File = 18, Attachments = 19, User = 20
+        Calculated = 17, File = 18, Attachments = 19, User = 20, ContentTypeId = 25
     }
 }

@@ -152,6 +152,50 @@ namespace RallaVik.Tests.Target
             Assert.Equal(createCopy ? "first" : expectedContent, Content(library.TargetPath + "/a.txt"));
         }
 
+        // The library has two of the columns that the file's and the e-mail's values are meant
+        // for: only those are written, and the stand-in refuses one that the library lacks.
+        [Fact]
+        public async Task FileAndEmailValuesGoOnlyIntoTheLibrarysColumns()
+        {
+            System.IO.File.WriteAllText(Path.Combine(_source, "Projects", "Docs", "Inbound", "b.eml"),
+                "From: Alice <alice@example.com>\r\nSubject: Report\r\nDate: Tue, 05 Mar 2024 10:30:00 +0000\r\n\r\nHello\r\n");
+            var package = NewPackage();
+            var library = await Migrate(new SPTarget(package), Item(package, "Projects"), new ProvisionLibrary("Projects"));
+            using (var context = new ClientContext(_site))
+            {
+                var fields = context.Web.Lists.GetByTitle("Projects").Fields;
+                fields.AddFieldAsXml("<Field Type='DateTime' Name='OriginalModified' />", false, AddFieldOptions.DefaultValue);
+                fields.AddFieldAsXml("<Field Type='DateTime' Name='SentOn' />", false, AddFieldOptions.DefaultValue);
+                context.ExecuteQuery();
+            }
+
+            var files = NewPackage(library.TargetPath);
+            var target = new SPTarget(files);
+            var urls = new List<string>();
+            foreach (var name in new[] { "a.txt", "b.eml" })
+            {
+                var item = Item(files, "Projects", "Docs", "Inbound", name);
+                urls.Add(new Uri((await Migrate(target, item, new ProvisionFile(item, "Document") { CanReparent = true })).TargetPath).AbsolutePath);
+            }
+
+            using (var context = new ClientContext(_site))
+            {
+                var file = context.Web.GetFileByServerRelativeUrl(urls[0]).ListItemAllFields;
+                var email = context.Web.GetFileByServerRelativeUrl(urls[1]).ListItemAllFields;
+                context.Load(file);
+                context.Load(email);
+                context.ExecuteQuery();
+                Assert.Equal(Item(files, "Projects", "Docs", "Inbound", "a.txt").Modified, file["OriginalModified"]);
+                Assert.Equal(new DateTime(2024, 3, 5, 10, 30, 0, DateTimeKind.Utc).ToLocalTime(), email["SentOn"]);
+                Assert.Equal("Report", email["Title"]);
+
+                file["OriginalCreated"] = DateTime.Now;
+                file.Update();
+                var refused = Assert.Throws<ServerException>(() => context.ExecuteQuery());
+                Assert.StartsWith("Column 'OriginalCreated' does not exist.", refused.Message);
+            }
+        }
+
         [Fact]
         public void GetTargetObjectResolvesWebLibraryFolderAndFileUrls()
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Microsoft.SharePoint.Client;
@@ -80,9 +81,17 @@ namespace RallaVik.Migration.Common.SharePoint.Client
             return folder;
         }
 
+        /// <summary>
+        /// Writes the values named by the internal name of a field of the item's list; the others
+        /// are left out, as SharePoint refuses an update that names a column the list lacks.
+        /// </summary>
         public static void SetProperties(this ListItem listItem, IEnumerable<ItemProperty> properties)
         {
-            foreach (var property in properties)
+            var fields = listItem.ParentList.Fields;
+            listItem.Context.Load(fields);
+            listItem.Context.ExecuteQueryRetry();
+            var internalNames = new HashSet<string>(fields.Select(f => f.InternalName));
+            foreach (var property in properties.Where(p => internalNames.Contains(p.Name)))
             {
                 listItem[property.Name] = property.Value;
             }
