@@ -82,15 +82,13 @@ namespace RallaVik.Migration.Common.SharePoint.Client
         }
 
         /// <summary>
-        /// Writes the values named by the internal name of a field of the item's list; the others
-        /// are left out, as SharePoint refuses an update that names a column the list lacks.
+        /// Writes the values named by the internal name of a field of the item's list (its fields
+        /// already loaded); the others are left out, as SharePoint refuses an update that names a
+        /// column the list lacks.
         /// </summary>
-        public static void SetProperties(this ListItem listItem, IEnumerable<ItemProperty> properties)
+        public static void SetProperties(this ListItem listItem, IEnumerable<ItemProperty> properties, List list)
         {
-            var fields = listItem.ParentList.Fields;
-            listItem.Context.Load(fields);
-            listItem.Context.ExecuteQueryRetry();
-            var internalNames = new HashSet<string>(fields.Select(f => f.InternalName));
+            var internalNames = new HashSet<string>(list.Fields.Select(f => f.InternalName));
             foreach (var property in properties.Where(p => internalNames.Contains(p.Name)))
             {
                 listItem[property.Name] = property.Value;

@@ -42,7 +42,7 @@ namespace RallaVik.Migration.Common.SharePoint.Provisioning.Cache
 
             // Runs the update and executes the query, so every queued change on this context is
             // sent here.
-            listItem.SetProperties(properties);
+            listItem.SetProperties(properties, ParentLibrary);
             UpdateItem(listItem);
 
             Context.ExecuteQueryRetry();
