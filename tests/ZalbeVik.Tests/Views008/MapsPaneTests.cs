@@ -1,5 +1,3 @@
-using System.Linq;
-using Microsoft.Office.Core;
 using Xunit;
 using ZalbeVik.Tests.Model008;
 using ZalbeVik.ViewModels.Maps;
@@ -12,17 +10,7 @@ namespace ZalbeVik.Tests.Views008
         [Fact]
         public void PaneEditsTheSelectedMapsTitleAndColoursItsAreasByRange()
         {
-            var excel = new ExcelFixture().With("A1", new object[] { "North", 10.0 }, new object[] { "South", 20.0 }, new object[] { "East", 15.0 });
-            excel.Application.ActiveWorkbook.Names.Add("MapData", "=Sheet1!$A$1:$B$3");
-            var shapes = excel.ActiveSheet.Shapes;
-            var names = new[] { "North", "South", "East", "POWER_USER_DATA_MAP_TITLE" }.Select(name =>
-            {
-                var shape = shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 0, 0, 10, 10);
-                shape.Name = name;
-                return shape.Name;
-            }).ToArray();
-            var map = shapes.Range[names].Group();
-            map.Name = "POWER_USER_DATA_MAP";
+            var map = MapHelperTests.AddMap(out _, "POWER_USER_DATA_MAP_TITLE");
             map.AlternativeText = "{\"RangeName\":\"MapData\"}";
             map.GroupItems.Item("POWER_USER_DATA_MAP_TITLE").TextFrame2.TextRange.Text = "Sales";
             map.Select();

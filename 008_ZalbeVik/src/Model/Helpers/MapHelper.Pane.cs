@@ -41,10 +41,20 @@ namespace ZalbeVik.Model.Helpers
             if (settings.GradientColor != null && !settings.GradientColor.Color.IsEmpty)
                 mapsGroup.GradientColor = settings.GradientColor.HexaColor;
             map.AlternativeText = mapsGroup.Serialize();
+            ColorAreas(map, mapsGroup);
+        }
 
+        /// <summary>
+        /// Colours each area from its value in the map's data range with the colouring the map
+        /// keeps; false when it keeps none (neither ranges nor a gradient colour).
+        /// </summary>
+        private static bool ColorAreas(OfficeShape map, MapsGroup mapsGroup)
+        {
+            if (!mapsGroup.IsRangesColor && mapsGroup.GradientColor == null)
+                return false;
             var values = GetAreaValues(mapsGroup.RangeName);
             if (values.Count == 0)
-                return;
+                return true;
             var min = values.Values.Min();
             var max = values.Values.Max();
             foreach (var area in PuMapHelper.GetAreas(map))
@@ -63,6 +73,7 @@ namespace ZalbeVik.Model.Helpers
                     area.FillForeColor = new PuColor(System.Drawing.ColorTranslator.FromOle(Blend(color, max > min ? (value - min) / (max - min) : 1)));
                 }
             }
+            return true;
         }
 
         private static int ColorTranslatorRgb(string hexaColor)

@@ -71,20 +71,24 @@ namespace ZalbeVik.Model.Helpers
         }
 
         /// <summary>
-        /// Colours each area of each map from its value in the data range, from white for the
-        /// smallest value to the map's colour (its fill colour) for the largest.
+        /// Colours each area of each map from its value in the data range, with the colouring the
+        /// maps pane saved with the map, or else from white for the smallest value to the map's
+        /// colour (its fill colour) for the largest.
         /// </summary>
         public void RefreshMaps()
         {
             foreach (var map in GetMaps())
             {
-                var rangeName = map.AlternativeText.Deserialize<TaskPaneShapeGroup>().RangeName;
+                var mapsGroup = map.AlternativeText.Deserialize<MapsGroup>();
+                var rangeName = mapsGroup.RangeName;
                 var range = ExcelChart.Instance.GetRange(rangeName, out _)?.Range;
                 if (range == null)
                 {
                     LogHelper.Warning($"The data range {rangeName} of a map no longer exists");
                     continue;
                 }
+                if (ColorAreas(new ExcelShape(map), mapsGroup))
+                    continue;
 
                 var values = new Dictionary<string, double>();
                 foreach (Range row in range.Rows)
