@@ -80,34 +80,16 @@ namespace ZalbeVik.Model.Helpers
             foreach (var map in GetMaps())
             {
                 var mapsGroup = map.AlternativeText.Deserialize<MapsGroup>();
-                var rangeName = mapsGroup.RangeName;
-                var range = ExcelChart.Instance.GetRange(rangeName, out _)?.Range;
-                if (range == null)
+                if (ExcelChart.Instance.GetRange(mapsGroup.RangeName, out _)?.Range == null)
                 {
-                    LogHelper.Warning($"The data range {rangeName} of a map no longer exists");
+                    LogHelper.Warning($"The data range {mapsGroup.RangeName} of a map no longer exists");
                     continue;
                 }
-                if (ColorAreas(new ExcelShape(map), mapsGroup))
-                    continue;
-
-                var values = new Dictionary<string, double>();
-                foreach (Range row in range.Rows)
+                var shape = new ExcelShape(map);
+                if (!ColorAreas(shape, mapsGroup))
                 {
-                    if (((Range)row.Cells[1, 2]).Value is double value)
-                        values[Convert.ToString(((Range)row.Cells[1, 1]).Value)] = value;
-                }
-                if (values.Count == 0)
-                    continue;
-
-                var min = values.Values.Min();
-                var max = values.Values.Max();
-                var color = map.Fill.ForeColor.RGB;
-                foreach (Shape area in map.GroupItems)
-                {
-                    if (!values.TryGetValue(area.Name, out var value))
-                        continue;
-                    var ratio = max > min ? (value - min) / (max - min) : 1;
-                    area.Fill.ForeColor.RGB = Blend(color, ratio);
+                    mapsGroup.GradientColor = shape.FillForeColor.HexaColor;
+                    ColorAreas(shape, mapsGroup);
                 }
             }
         }
