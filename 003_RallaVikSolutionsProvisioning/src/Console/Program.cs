@@ -192,10 +192,8 @@ namespace RallaVik.Solutions.Provisioning.Console
 
             // clear out any existing files
             var miverenStoreDirectory = new DirectoryInfo( FilePaths.StandaloneAppDataRoamingMiverenStoreLocation );
-            // The store is emptied before the archive is validated. A missing or non-zip file
-            // therefore still leaves the store empty.
-            ClearDirectory( miverenStoreDirectory );
-
+            // The store is emptied only after the archive is validated. A missing or non-zip file
+            // therefore leaves the store untouched.
             if( !File.Exists( filePath ) )
             {
                 throw new ArgumentException( $"File not found for '{filePath}' file path." );
@@ -205,6 +203,8 @@ namespace RallaVik.Solutions.Provisioning.Console
             {
                 throw new ArgumentException( $"File '{filePath}' is not a zip file." );
             }
+
+            ClearDirectory( miverenStoreDirectory );
 
             try
             {
@@ -498,10 +498,11 @@ namespace RallaVik.Solutions.Provisioning.Console
                 }
                 catch( Exception ex )
                 {
-                    // exitCode takes the result of the most recent failing line, so an earlier
-                    // Failed can be overwritten by a later AlreadyExists. A success never resets
-                    // it.
-                    exitCode = HandleBatchOperationException( ex, lineArguments, statistics, csvHelper, line, url );
+                    // exitCode takes the result of the most recent failing line unless that would
+                    // lower the exit code, so an earlier Failed is kept over a later AlreadyExists.
+                    // A success never resets it.
+                    var lineResult = HandleBatchOperationException( ex, lineArguments, statistics, csvHelper, line, url );
+                    if( GetExitCode( lineResult ) >= GetExitCode( exitCode ) ) exitCode = lineResult;
                     // A licence failure stops the whole batch at once. The remaining lines are
                     // skipped, no statistics are written, and Unlicensed (exit code 1) is
                     // returned.
@@ -646,7 +647,8 @@ namespace RallaVik.Solutions.Provisioning.Console
                 }
                 catch( Exception ex )
                 {
-                    exitCode = HandleExcelOperationException( ex, statistics, csvHelper, dataRow, documentSet, OperationType.CreateDocumentSet );
+                    var rowResult = HandleExcelOperationException( ex, statistics, csvHelper, dataRow, documentSet, OperationType.CreateDocumentSet );
+                    if( GetExitCode( rowResult ) >= GetExitCode( exitCode ) ) exitCode = rowResult;
                     if( exitCode == OperationResultType.Unlicensed )
                     {
                         return exitCode;

@@ -118,10 +118,13 @@ namespace RallaVik.Tests.Provisioning
         {
             Directory.CreateDirectory( _home );
             File.WriteAllText( Path.Combine( _home, "config.txt" ), Configuration );
+            Run( _home, "-operation", "DeployConfig", "-filepath", WriteZip() );
 
             var result = Run( _home, "-operation", "DeployConfig", "-filepath", Path.Combine( _home, fileName ) );
             Assert.Equal( 1, result.ExitCode );
             Assert.Contains( message, result.Output );
+            // The refused file leaves the configuration deployed before it in place.
+            Assert.True( File.Exists( Path.Combine( Store, "Configuration.xml" ) ) );
         }
 
         [Fact]

@@ -203,7 +203,8 @@ namespace RallaVik.Tests.Provisioning
             {
                 string.Join( " ", CreateLibraryArgs( site + "/LibA", "LibA" ) ),
                 "-operation CreateLibrary -url",
-                string.Join( " ", CreateLibraryArgs( site + "/LibB", "LibB" ) )
+                string.Join( " ", CreateLibraryArgs( site + "/LibB", "LibB" ) ),
+                string.Join( " ", CreateLibraryArgs( site + "/LibA", "LibA" ) )
             } );
 
             var before = Directory.Exists( FilePaths.StandaloneBatchResultsLocation ) ? Directory.GetFiles( FilePaths.StandaloneBatchResultsLocation, "Batch_*" ) : new string[0];
@@ -214,6 +215,8 @@ namespace RallaVik.Tests.Provisioning
             Assert.StartsWith( "1,Success,CreateLibrary", csv[1] );
             Assert.StartsWith( "2,FailedError,OperationTypeUnknown,Unknown URL", csv[2] );
             Assert.StartsWith( "3,Success,CreateLibrary", csv[3] );
+            // A later AlreadyExists line does not hide the failed one.
+            Assert.StartsWith( "4,AlreadyExists,CreateLibrary", csv[4] );
             using( var context = Open( site ) )
             {
                 Assert.Equal( new[] { "LibA", "LibB" }, context.Web.Lists.Select( l => l.Title ).OrderBy( t => t ) );
