@@ -96,9 +96,9 @@ namespace ZalbeVik_UDF
             {
                 return DEFAULT_ERROR_STRING;
             }
-            // FormulaLocal gives the formula in the user's locale when the cell has one, and the
-            // cell content otherwise.
-            return (string)lastCell.FormulaLocal;
+            // The cell value is turned into text with the current culture, also when the cell
+            // holds a formula.
+            return Convert.ToString(lastCell.Value, System.Globalization.CultureInfo.CurrentCulture);
         }
 
         [LocalizedExcelFunction("UDF_LAST_CELL_ADDRESS_RETURNS_THE_ADDRESS_OF_THE_LAST_CELL_BOTTOM_RIGHT_IN_THE_DEFINED_SHEETXEXAMPLE_COLON_LASTCELLADDRESS_SHEET1_RETURNS_THE_VALUE_C_9", LINE_SEPARATOR, Name = "LastCellAddress", IsVolatile = true)]
@@ -274,9 +274,9 @@ namespace ZalbeVik_UDF
             double result = 0;
             foreach (Worksheet sheet in newEApplication.ActiveWorkbook.Worksheets)
             {
-                // Exclusion is by the active sheet's name, not by the sheet that holds the
-                // formula. The two differ when another sheet is active during recalculation.
-                if (include_active_sheet || sheet.Name != (string)newEApplication.ActiveSheet.Name)
+                // Exclusion is by the name of the sheet that holds the formula, found from the
+                // caller.
+                if (include_active_sheet || sheet.Name != ((Range)newEApplication.Caller).Worksheet.Name)
 
                 {
                     // The A1 address string is re-resolved on each sheet, so A1:B2 on the calling
@@ -355,10 +355,9 @@ namespace ZalbeVik_UDF
             {
                 return DEFAULT_ERROR_STRING;
             }
-            string sheet_name = cell.Parent.Name;
-            // The sheet is looked up by name in the active workbook, so a reference into a
-            // different open workbook uses the active workbook's sheet of that name.
-            Range usedRange = newEApplication.ActiveWorkbook.Sheets[sheet_name].UsedRange as Range;
+            // The used range is read from the sheet that holds the given cell, in its own
+            // workbook.
+            Range usedRange = cell.Worksheet.UsedRange as Range;
             if (usedRange == null)
             {
                 return DEFAULT_ERROR_STRING;
@@ -475,7 +474,7 @@ namespace ZalbeVik_UDF
                 bool resultFound = true;
                 foreach (Range cells in tableRange.Columns[1].Cells)
                 {
-                    if (cells.Value.ToString() == lookupValue)
+                    if (cells.Value != null && cells.Value.ToString() == lookupValue)
                     {
                         dynamic targetValue = cells.Offset[0, column_number - 1].Value;
                         // Matches whose target cell is blank are skipped and do not set the flag.
@@ -512,7 +511,7 @@ namespace ZalbeVik_UDF
             }
             catch (Exception)
             {
-                // Any failure, including a blank key cell whose Value is null, gives #N/A.
+                // Any failure, including a blank lookup cell whose Value is null, gives #N/A.
                 return DEFAULT_ERROR_STRING;
             }
         }
@@ -542,7 +541,7 @@ namespace ZalbeVik_UDF
                 bool resultFound = true;
                 foreach (Range cells in tableRange.Columns[1].Cells)
                 {
-                    if (cells.Value.ToString() == lookupValue)
+                    if (cells.Value != null && cells.Value.ToString() == lookupValue)
                     {
                         dynamic targetValue = cells.Offset[0, column_number - 1].Value;
                         if (targetValue == null)
@@ -604,7 +603,7 @@ namespace ZalbeVik_UDF
                 // Only the top row of the table is scanned for keys.
                 foreach (Range cells in tableRange.Rows[1].Cells)
                 {
-                    if (cells.Value.ToString() == lookupValue)
+                    if (cells.Value != null && cells.Value.ToString() == lookupValue)
                     {
                         dynamic targetValue = cells.Offset[row_number - 1, 0].Value;
                         if (targetValue == null)
@@ -662,7 +661,7 @@ namespace ZalbeVik_UDF
                 bool resultFound = true;
                 foreach (Range cells in tableRange.Rows[1].Cells)
                 {
-                    if (cells.Value.ToString() == lookupValue)
+                    if (cells.Value != null && cells.Value.ToString() == lookupValue)
                     {
                         dynamic targetValue = cells.Offset[row_number - 1, 0].Value;
                         if (targetValue == null)
@@ -846,10 +845,10 @@ namespace ZalbeVik_UDF
                 {
                     return DEFAULT_ERROR_STRING;
                 }
-                // Rounded to 2 places before percentage formatting. If the weights sum to zero,
+                // Rounded to 2 places. If the weights sum to zero,
                 // the error lands in the catch and gives #N/A.
                 string result = newEApplication.WorksheetFunction.Round(newEApplication.WorksheetFunction.SumProduct(valuesReference, weightingsReference) / newEApplication.WorksheetFunction.Sum(weightingsReference), 2).ToString(System.Globalization.CultureInfo.CurrentCulture);
-                return FormatHelper.AsPercentageValue(result);
+                return result;
             }
             catch (Exception)
             {

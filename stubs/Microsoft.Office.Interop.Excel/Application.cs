@@ -84,6 +84,8 @@ namespace Microsoft.Office.Interop.Excel
 
         /// <summary>The selection of the active sheet: a Range, or the selected shapes (a DrawingObjects with its ShapeRange).</summary>
         public dynamic Selection => ActiveWindow?.SelectionOf(ActiveSheet);
+        /// <summary>The cell whose formula is being calculated; set by whatever calculates it, as Excel does for a worksheet function.</summary>
+        public dynamic Caller { get; set; }
         public Range ActiveCell => ActiveSheet is _Worksheet sheet ? ActiveCellOf(sheet) : null;
 
         internal Window ActiveWindowFor(object sheet) => ((dynamic)sheet).Workbook.Windows.Items[0];

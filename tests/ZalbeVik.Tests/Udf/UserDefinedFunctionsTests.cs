@@ -77,12 +77,12 @@ namespace ZalbeVik.Tests.Udf
         public void LastCellAndUsedRange_AreBottomRightOfContent()
         {
             _sheet.Range["E2"].Value = "far";
-            _sheet.Range["E5"].Formula = "=B5*2";
+            _sheet.Range["E5"].Value = 10.0;
 
             Assert.Equal("$E$5", UserDefinedFunctions.LastCellAddress("Data"));
             Assert.Equal("5", UserDefinedFunctions.LastRowNumber("Data"));
             Assert.Equal("5", UserDefinedFunctions.LastColumnNumber("Data"));
-            Assert.Equal("=B5*2", UserDefinedFunctions.LastCell("Data"));
+            Assert.Equal("10", UserDefinedFunctions.LastCell("Data"));
             Assert.Equal("#N/A", UserDefinedFunctions.LastCell("Other"));
             _sheet.Range["F6:G7"].Merge();
             Assert.Equal("$A$1:$G$7", UserDefinedFunctions.UsedRange(Ref("C3")));
@@ -98,9 +98,14 @@ namespace ZalbeVik.Tests.Udf
             Assert.Equal(8.0, UserDefinedFunctions.SumColor(Ref("B2:B5"), Ref("B2")));
             Assert.Equal(2, UserDefinedFunctions.CountColor(Ref("B2:B5"), Ref("B4")));
 
-            ((Worksheet)_workbook.Worksheets.Add()).Range["B2"].Value = 10.0;
+            var other = (Worksheet)_workbook.Worksheets.Add();
+            other.Range["B2"].Value = 10.0;
             _sheet.Activate();
+            _workbook.Application.Caller = _sheet.Range["D9"];
             Assert.Equal(13.0, UserDefinedFunctions.SumFromAllSheets(Ref("B2"), true));
+            Assert.Equal(10.0, UserDefinedFunctions.SumFromAllSheets(Ref("B2"), false));
+            // Recalculated while the other sheet is active, the calling sheet is still the one left out.
+            other.Activate();
             Assert.Equal(10.0, UserDefinedFunctions.SumFromAllSheets(Ref("B2"), false));
         }
 
@@ -139,6 +144,9 @@ namespace ZalbeVik.Tests.Udf
             Assert.Equal("#N/A", UserDefinedFunctions.Vlookup_Max("z", Ref("A2:B5"), 2));
             Assert.Equal("7", UserDefinedFunctions.Hlookup_Max("value", Ref("B1:C3"), 3));
             Assert.Equal("1", UserDefinedFunctions.Hlookup_Min("weight", Ref("B1:C2"), 2));
+            // A blank key cell in the table is passed over.
+            Assert.Equal("5", UserDefinedFunctions.Vlookup_Max("a", Ref("A2:B6"), 2));
+            Assert.Equal("7", UserDefinedFunctions.Hlookup_Max("value", Ref("B1:D3"), 3));
         }
 
         [Fact]
@@ -150,7 +158,7 @@ namespace ZalbeVik.Tests.Udf
             Assert.Equal(FormatHelper.AsPercentageValue(0.2.ToString(CultureInfo.CurrentCulture)), UserDefinedFunctions.Percent_Change(Ref("B2"), 3.6));
             Assert.Equal("#N/A", UserDefinedFunctions.Percent_Change(ExcelMissing.Value, 120.0));
             Assert.Equal("#N/A", UserDefinedFunctions.Percent_Change(0.0, 5.0));
-            Assert.Equal(FormatHelper.AsPercentageValue(6.ToString(CultureInfo.CurrentCulture)), UserDefinedFunctions.Weighted_Average(Ref("B2:B3"), Ref("C2:C3")));
+            Assert.Equal(6.ToString(CultureInfo.CurrentCulture), UserDefinedFunctions.Weighted_Average(Ref("B2:B3"), Ref("C2:C3")));
             Assert.Equal(5.39.ToString(CultureInfo.CurrentCulture), UserDefinedFunctions.RMS(Ref("B2:B3")));
             Assert.Equal("#N/A", UserDefinedFunctions.RMS(ExcelMissing.Value));
         }
