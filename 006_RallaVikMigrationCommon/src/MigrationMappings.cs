@@ -76,9 +76,8 @@ namespace RallaVik.Migration.Common
             }
             catch (System.Exception)
             {
-                // Any read or parse failure discards every table, so each MapValue call then
-                // returns its default value.
-                return new Dictionary<string, IList<MappingRow>>(System.StringComparer.OrdinalIgnoreCase);
+                // Any read or parse failure is passed on to the caller of MapValue.
+                throw;
             }
         }
 
