@@ -121,9 +121,12 @@ namespace RallaVik.Migration.Common.SharePoint.Utilities
                 {
                     // Both object models are loaded because fields are read from each.
                     using (var mapiMessage = MapiMessage.Load(originalData))
-                    using (var mailMessage = MailMessage.Load(originalData, new MsgLoadOptions()))
                     {
-                        EnsureEmailData(item, mapiMessage, mailMessage, EmailFormat.Msg, ref data, ref fileName, ref properties);
+                        originalData.Seek(0, SeekOrigin.Begin);
+                        using (var mailMessage = MailMessage.Load(originalData, new MsgLoadOptions()))
+                        {
+                            EnsureEmailData(item, mapiMessage, mailMessage, EmailFormat.Msg, ref data, ref fileName, ref properties);
+                        }
                     }
                 }
                 else if (IsEmlFile(item.Name))
