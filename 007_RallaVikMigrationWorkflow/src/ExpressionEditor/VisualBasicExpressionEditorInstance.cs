@@ -333,13 +333,49 @@ namespace RallaVik.Migration.Workflow.ExpressionEditor
             {
                 if (var.GetCurrentValue() is LocationReference item)
                 {
-                    builder.AppendLine("Dim " + item.Name + " As " + item.Type.FullName);
+                    builder.AppendLine("Dim " + item.Name + " As " + GetVisualBasicTypeName(item.Type));
                 }
             }
 
             builder.Append($"Dim {ExpressionResultVariable} = ");
 
             return builder.ToString();
+        }
+
+        private static string GetVisualBasicTypeName(Type type)
+        {
+            if (type.IsArray)
+            {
+                return GetVisualBasicTypeName(type.GetElementType()) + "(" + new string(',', type.GetArrayRank() - 1) + ")";
+            }
+
+            if (type.IsGenericParameter)
+            {
+                return type.Name;
+            }
+
+            string name = type.Name;
+            int tick = name.IndexOf('`');
+            if (tick >= 0)
+            {
+                name = name.Substring(0, tick);
+            }
+
+            string prefix = type.IsNested
+                ? GetVisualBasicTypeName(type.DeclaringType) + "."
+                : (string.IsNullOrEmpty(type.Namespace) ? string.Empty : type.Namespace + ".");
+
+            if (type.IsGenericType)
+            {
+                int inherited = type.IsNested ? type.DeclaringType.GetGenericArguments().Length : 0;
+                var arguments = type.GetGenericArguments().Skip(inherited).Select(GetVisualBasicTypeName).ToList();
+                if (arguments.Count > 0)
+                {
+                    name += "(Of " + string.Join(", ", arguments) + ")";
+                }
+            }
+
+            return prefix + name;
         }
 
         /// <summary>
@@ -377,7 +413,13 @@ namespace RallaVik.Migration.Workflow.ExpressionEditor
             {
                 e.Handled = true;
 
-                await ShowCompletionWindowAsync();
+                try
+                {
+                    await ShowCompletionWindowAsync();
+                }
+                catch
+                {
+                }
             }
         }
 
@@ -445,9 +487,10 @@ namespace RallaVik.Migration.Workflow.ExpressionEditor
             }
 
             // update description when item is selected
+            var completionWindow = _completionWindow;
             _completionWindow.CompletionList.SelectionChanged += async (sender, e) =>
             {
-                var item = _completionWindow.CompletionList.SelectedItem;
+                var item = completionWindow.CompletionList.SelectedItem;
                 ExpressionCompletionData completionData = item as ExpressionCompletionData;
                 if (completionData == null || e.AddedItems.Count == 0)
                     return;
@@ -456,7 +499,7 @@ namespace RallaVik.Migration.Workflow.ExpressionEditor
                 var description = await service.GetDescriptionAsync(document, completionData.Item);
                 completionData.Description = description.Text;
 
-                _completionWindow.CompletionList.RaiseEvent(new SelectionChangedEventArgs(System.Windows.Controls.Primitives.Selector.SelectionChangedEvent, new List<ExpressionCompletionData>(), new List<ExpressionCompletionData>()));
+                completionWindow.CompletionList.RaiseEvent(new SelectionChangedEventArgs(System.Windows.Controls.Primitives.Selector.SelectionChangedEvent, new List<ExpressionCompletionData>(), new List<ExpressionCompletionData>()));
             };
 
             _completionWindow.Closed += (sender, e) => _completionWindow = null;
