@@ -13,7 +13,7 @@ namespace ZalbeVik.Model.CustomUI.ContextMenus
    /// Represent the constants used by Buttons excells menu,
    /// shared between Right click menu (as XML) and VSTO buttons
    /// </summary>
-   class ContextMenusConstantsExcel : ContextMenusConstants
+   partial class ContextMenusConstantsExcel : ContextMenusConstants
    {
       /// <summary>
       /// Decides whether the refresh entry appears. Any failure while reading the selection hides
