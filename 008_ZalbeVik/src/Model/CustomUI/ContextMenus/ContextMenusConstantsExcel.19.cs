@@ -14,7 +14,7 @@ namespace ZalbeVik.Model.CustomUI.ContextMenus
     /// Context-menu callbacks for editing a Marimekko chart: an enabled check, the click action and
     /// the tooltip text.
     /// </summary>
-    internal class ContextMenusConstantsExcel : ContextMenusConstants
+    internal partial class ContextMenusConstantsExcel : ContextMenusConstants
     {
         /// <summary>
         /// True only when exactly one shape is selected, its name matches the Mekko chart shape
