@@ -23,7 +23,7 @@ namespace ZalbeVik.Model.CustomUI.ContextMenus
     /// Constants class defining the ids of the various
     /// ribbon controls
     /// </summary>
-    internal class ContextMenusConstantsExcel : ContextMenusConstants
+    internal partial class ContextMenusConstantsExcel : ContextMenusConstants
     {
         #region Methods
 
