@@ -44,7 +44,7 @@ namespace ZalbeVik.Model
             SheetName = sheetName;
             // Columns 1 and 3, rows 2 and 5 on sheet Data give 'Data'!A2:C5.
             AddressExcel =
-                $"'{sheetName}'!{PuRange.ColumnIndexToColumnLetter(colIndexMin)}{rowIndexMin}:{PuRange.ColumnIndexToColumnLetter(colIndexMax)}{rowIndexMax}";
+                $"'{sheetName.Replace("'", "''")}'!{PuRange.ColumnIndexToColumnLetter(colIndexMin)}{rowIndexMin}:{PuRange.ColumnIndexToColumnLetter(colIndexMax)}{rowIndexMax}";
             List<PuCell> tempPuCells = new List<PuCell>();
             
             // Cells are listed row by row, left to right, so a 3 by 2 block stores all of row 1

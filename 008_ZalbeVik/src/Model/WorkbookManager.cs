@@ -232,17 +232,20 @@ namespace ZalbeVik.Model
 			string sheetNameFormula = FormulaHelper.Instance.GetSheetNameFormula(ConstantsExcel.Instance.Application.ActiveSheet.Name);
 
 			int cleanedReferences = 0;
-            // The loop ends only when Find returns null. That happens only if each CleanFormula
-            // call takes the matched text out of the cell; a match that stays in place is found
-            // again on every pass.
-            while(ConstantsExcel.Instance.Application.Cells.Find(sheetNameFormula, Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, Type.Missing, Type.Missing, Type.Missing) != null)
+            // Each search starts after the cell just handled. A cell that keeps the text, such as
+            // a reference to another sheet whose name ends with this one's, is found again once
+            // the search has come round, and the loop ends there or when Find returns null.
+            Range range = null;
+            string firstKeptAddress = null;
+            while ((range = ConstantsExcel.Instance.Application.Cells.Find(sheetNameFormula, (object)range ?? Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, Type.Missing, Type.Missing, Type.Missing)) != null && range.get_Address() != firstKeptAddress)
              {
-                // Find is run a second time, with the same arguments, to get the range that the
-                // loop condition has just tested.
-                Range range = ConstantsExcel.Instance.Application.Cells.Find(sheetNameFormula, Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSearchDirection.xlNext, Type.Missing, Type.Missing, Type.Missing);
                 if (FormulaHelper.Instance.CleanFormula(range, sheetNameFormula))
 				{
 					cleanedReferences++;
+				}
+				else if (firstKeptAddress == null)
+				{
+					firstKeptAddress = range.get_Address();
 				}
 			}
 

@@ -17,6 +17,21 @@ namespace ZalbeVik.Tests.Model008
         }
 
         [Fact]
+        public void CleanFormulasDropsOnlyTheActiveSheetsOwnPrefix()
+        {
+            var excel = new ExcelFixture();
+            excel.ActiveSheet.Name = "Sheet1";
+            ((Worksheet)excel.Application.ActiveWorkbook.Worksheets.Add()).Name = "MySheet1";
+            var sheet = (Worksheet)excel.Application.ActiveWorkbook.Worksheets["Sheet1"];
+            sheet.Activate();
+            sheet.Range["A1"].Formula = "=Sheet1!B1+MySheet1!B1";
+
+            WorkbookManager.Instance.CleanFormulas();
+
+            Assert.Equal("=B1+MySheet1!B1", sheet.Range["A1"].Formula);
+        }
+
+        [Fact]
         public void PuRangeSplitsAnAbsoluteAddressIntoStartAndSize()
         {
             var excel = new ExcelFixture();

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Text.RegularExpressions;
 using Microsoft.Office.Interop.Excel;
 
 namespace ZalbeVik.Model.Formula
@@ -98,10 +99,11 @@ namespace ZalbeVik.Model.Formula
         {
             var returnVal = name + "!";
 
-            // Only names containing a space are quoted; for "My Sheet" this gives 'My Sheet'!.
-            if (name.Contains(" "))
+            // Names with characters other than letters, digits or underscores, or starting with a
+            // digit, are quoted with apostrophes doubled; for "My Sheet" this gives 'My Sheet'!.
+            if (name.Any(c => !char.IsLetterOrDigit(c) && c != '_') || (name.Length > 0 && char.IsDigit(name[0])))
             {
-                returnVal = "'" + name + "'!";
+                returnVal = "'" + name.Replace("'", "''") + "'!";
             }
 
             return returnVal;
@@ -111,9 +113,9 @@ namespace ZalbeVik.Model.Formula
         {
             if (range.FormulaLocal is string formula && formula.StartsWith("="))
             {
-                // Every occurrence of the prefix is removed, including ones inside string
-                // literals.
-                var replaced = formula.Replace(sheetNameFormula, string.Empty);
+                // Every occurrence of the prefix that is not the tail of a longer sheet name is
+                // removed, including ones inside string literals.
+                var replaced = Regex.Replace(formula, @"(?<![\w.'])" + Regex.Escape(sheetNameFormula), string.Empty);
 
                 var convert = replaced as string;
 

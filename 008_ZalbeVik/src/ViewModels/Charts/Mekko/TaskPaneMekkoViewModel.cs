@@ -52,7 +52,7 @@ namespace ZalbeVik.ViewModels.Charts.Mekko
 
         // Sheet name is quoted so names with spaces still form a valid address, e.g. 'Sales
         // 2'!$A$1:$C$4.
-        var formatedHistoricalRange = "'" + sheetName + "'!" + range.Address;
+        var formatedHistoricalRange = "'" + sheetName.Replace("'", "''") + "'!" + range.Address;
         PuRange newRange = MekkoManagerExcel.Instance.SelectRange(ChartManager.SelectDataSourcePrompt,
           MekkoManagerExcel.Instance.RangeSelectionTitle, formatedHistoricalRange);
         // A null range means the selection was cancelled, so nothing is rebuilt; the finally block

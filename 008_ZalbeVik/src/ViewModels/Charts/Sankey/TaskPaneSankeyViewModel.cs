@@ -61,7 +61,7 @@ namespace ZalbeVik.ViewModels.Charts.Sankey
             {
                 var address = ChartManagerExcel.GetHistoricalRange<PowerUser.Model.ChartShapeGroup>(_shape, out var initialSheetName);
                 var userRange = SankeyManagerExcel.Instance.SelectRange(ChartManager.SelectDataSourcePrompt,
-                    SankeyManagerExcel.Instance.RangeSelectionTitle, $"'{initialSheetName}'!{address.Address}");
+                    SankeyManagerExcel.Instance.RangeSelectionTitle, $"'{initialSheetName.Replace("'", "''")}'!{address.Address}");
 
                 if (userRange == null)
                     return;

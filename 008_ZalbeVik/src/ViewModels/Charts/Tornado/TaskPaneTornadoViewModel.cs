@@ -48,7 +48,7 @@ namespace ZalbeVik.ViewModels.Charts.Tornado
                 return;
 
             var userRange = TornadoManagerExcel.Instance.SelectRange(ChartManager.SelectDataSourcePrompt, TornadoManagerExcel.Instance.RangeSelectionTitle,
-                $"'{sheetName}'!{address.Address}");
+                $"'{sheetName.Replace("'", "''")}'!{address.Address}");
 
             // Passing true sets ShouldRefreshPane on the settings used to rebuild the chart.
             DoRefresh(sheetName, userRange, true);

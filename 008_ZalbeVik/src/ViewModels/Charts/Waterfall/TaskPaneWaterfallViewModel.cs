@@ -42,7 +42,7 @@ namespace ZalbeVik.ViewModels.Charts.Waterfall
             if (dataRange == null) return;
             // The previous data range is offered as the default address, quoted by sheet name so
             // names with spaces still parse.
-            var newRange =WaterfallManagerExcel.Instance.SelectRange(ChartManager.SelectDataSourcePrompt,WaterfallManagerExcel.Instance.RangeSelectionTitle, $"'{dataSheetName}'!{dataRange.Address}");
+            var newRange =WaterfallManagerExcel.Instance.SelectRange(ChartManager.SelectDataSourcePrompt,WaterfallManagerExcel.Instance.RangeSelectionTitle, $"'{dataSheetName.Replace("'", "''")}'!{dataRange.Address}");
             DoRefresh(dataSheetName, newRange, true);
         }
         private void DoRefresh(bool shouldRefreshPane)
