@@ -34,14 +34,14 @@ namespace ZalbeVik.Tests.Charts
     [Collection("Excel008")]
     public class ChartSettingsTests
     {
-        static OfficeShape Draw(ChartManagerExcel manager, ChartSettings settings)
+        static OfficeShape Draw(ChartManagerExcel manager, ChartSettings settings, int lastRow = 3)
         {
             Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
             var excel = new ExcelFixture().With("A1:C3", new object[] { null, "North", "South" }, new object[] { "Y1", 1000.5, 2000.5 }, new object[] { "Y2", 3000.5, 4000.5 });
             var sheet = excel.ActiveSheet.Name;
             excel["A1:C3"].Name = "POWER_USER_RANGE";
             var draw = typeof(ChartManagerExcel).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic).Single(m => m.Name == "CreateChart" && m.GetParameters()[0].ParameterType == typeof(PuAddress));
-            var drawn = draw.MakeGenericMethod(settings.GetType()).Invoke(manager, new object[] { new PuAddress(settings.Left, settings.Top, sheet, "POWER_USER_RANGE", 2, 3, 2, 3), sheet, sheet, settings });
+            var drawn = draw.MakeGenericMethod(settings.GetType()).Invoke(manager, new object[] { new PuAddress(settings.Left, settings.Top, sheet, "POWER_USER_RANGE", 2, lastRow, 2, 3), sheet, sheet, settings });
             Assert.True((bool)drawn);
             return new ExcelShape(excel.ActiveSheet.Shapes.Item(manager.ChartShapeName));
         }
@@ -95,6 +95,13 @@ namespace ZalbeVik.Tests.Charts
         {
             var chart = AssertReadBack<MekkoChartSettings>(MekkoManagerExcel.Instance);
             AssertFollowsData(chart, "POWER_USER_MEKKO_CHART_MARKET_SHAPE", s => s.Width, 4001, 6001);
+        }
+
+        [Fact]
+        public void AMekkoOfOneDataRowIsDrawn()
+        {
+            var chart = Draw(MekkoManagerExcel.Instance, new MekkoChartSettings { ExcelChartTitle = "Sales" }, 2);
+            Assert.Equal(2, Parts(((ExcelShape)chart).Shape, "POWER_USER_MEKKO_CHART_MARKET_SHAPE").Length);
         }
 
         [Fact]

@@ -410,9 +410,11 @@ namespace ZalbeVik.Model.Mekko
             // A larger legend top margin raises the legend above the data. The +15 matches the
             // data's offset below the title row.
             var top = mekkoChartSettings.Top - mekkoChartSettings.ExcelChartLegendTopMargin + 15;
-            // The bottom shape of the last column fixes the right edge; the legend starts
-            // DEFAULT_LEGEND_MARGIN plus the user margin past it.
-            var lastShape = GetPreviousShapeByColumn(formes, puAddress.LastRow, puAddress.LastColumn);
+            // The bottom shape of the last column with shapes fixes the right edge; the legend
+            // starts DEFAULT_LEGEND_MARGIN plus the user margin past it.
+            OfficeShape lastShape = null;
+            for (int c = puAddress.LastColumn; c >= puAddress.StartColumn && lastShape == null; c--)
+                lastShape = GetPreviousShapeByColumn(formes, puAddress.LastRow + 1, c);
             var left = lastShape.Left + lastShape.Width + DEFAULT_LEGEND_MARGIN + mekkoChartSettings.ExcelChartLegendLeftMargin;
 
             for (int rowIndex = puAddress.StartRow; rowIndex <= puAddress.LastRow; rowIndex++)
@@ -502,7 +504,9 @@ namespace ZalbeVik.Model.Mekko
 
         private void CreateTotalShape(MekkoChartSettings mekkoChartSettings, Worksheet chartWorksheet, OfficeShape[,] formes, PuAddress puAddress)
         {
-            var lastShape = GetPreviousShapeByColumn(formes, puAddress.LastRow, puAddress.LastColumn);
+            OfficeShape lastShape = null;
+            for (int c = puAddress.LastColumn; c >= puAddress.StartColumn && lastShape == null; c--)
+                lastShape = GetPreviousShapeByColumn(formes, puAddress.LastRow + 1, c);
 
             // The title spans from the chart's left edge to the right edge of the last column.
             float width = (lastShape.Left + lastShape.Width) - mekkoChartSettings.Left;
