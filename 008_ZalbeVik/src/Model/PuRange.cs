@@ -57,7 +57,7 @@ namespace ZalbeVik.Model
 
         /// <summary>
         /// Expects the absolute form from get_Address, such as $B$3:$D$7, which splits into B, 3:,
-        /// D, 7. On a parse failure the error is logged and the fields parsed so far stay set.
+        /// D, 7. On a parse failure the error is logged and the fields are taken from the Range.
         /// </summary>
         private void Initialize(string address)
         {
@@ -91,6 +91,14 @@ namespace ZalbeVik.Model
             catch (Exception ex)
             {
                 LogHelper.Error(ex);
+                Address = address.Replace("$", string.Empty);
+                if (Range != null)
+                {
+                    StartColumn = Range.Column;
+                    StartRow = Range.Row;
+                    Rows = Range.Rows.Count;
+                    Columns = Range.Columns.Count;
+                }
             }
         }
 
