@@ -666,7 +666,7 @@ namespace ZalbeVik.Model.Tornado
                 labelShape.FillVisible = MsoTriState.msoFalse;
                 labelShape.LineVisible = MsoTriState.msoFalse;
                 labelShape.Text = ChartManager.GetDataShapeText(valueCompany.Value, tornadoChartSettings.ExcelChartsTotalsLabelsValuesNumberIsChecked, tornadoChartSettings.ExcelChartsNumberFormatsThousandsSeparatorIsChecked
-                    , tornadoChartSettings.ExcelChartsNumberFormatsDecimalsValues, companySerie.Percentage, tornadoChartSettings.ExcelChartsTotalsLabelsPercentageIsChecked
+                    , tornadoChartSettings.ExcelChartsNumberFormatsDecimalsValues, valueCompany.Value / puAddressDatas.GetTotalWeight(), tornadoChartSettings.ExcelChartsTotalsLabelsPercentageIsChecked
                     , tornadoChartSettings.ExcelChartsNumberFormatsDecimalsPercentage);
                 labelShape.ParagraphFormatAlignment = MsoParagraphAlignment.msoAlignRight;
                 labelShape.VerticalAnchor = MsoVerticalAnchor.msoAnchorMiddle;
@@ -687,7 +687,7 @@ namespace ZalbeVik.Model.Tornado
                 labelShape2.FillVisible = MsoTriState.msoFalse;
                 labelShape2.LineVisible = MsoTriState.msoFalse;
                 labelShape2.Text = ChartManager.GetDataShapeText(valueMarket.Value, tornadoChartSettings.ExcelChartsTotalsLabelsValuesNumberIsChecked, tornadoChartSettings.ExcelChartsNumberFormatsThousandsSeparatorIsChecked
-                    , tornadoChartSettings.ExcelChartsNumberFormatsDecimalsValues, marketSerie.Percentage, tornadoChartSettings.ExcelChartsTotalsLabelsPercentageIsChecked
+                    , tornadoChartSettings.ExcelChartsNumberFormatsDecimalsValues, valueMarket.Value / puAddressDatas.GetTotalWeight(), tornadoChartSettings.ExcelChartsTotalsLabelsPercentageIsChecked
                     , tornadoChartSettings.ExcelChartsNumberFormatsDecimalsPercentage);
                 labelShape2.ParagraphFormatAlignment = MsoParagraphAlignment.msoAlignLeft;
                 labelShape2.VerticalAnchor = MsoVerticalAnchor.msoAnchorMiddle;
