@@ -65,12 +65,6 @@ namespace ZalbeVik.Model
 				if (!ConstantsExcel.Instance.Application.UseSystemSeparators)
 					numberGroupSeparator = ConstantsExcel.Instance.Application.ThousandsSeparator;
 
-				// A no-break space returned as the group separator is replaced by a plain space
-				// before it goes into a format string. Every Format method builds its format from
-				// this value, so the scaling separators follow this replacement.
-				if (numberGroupSeparator == "\u00A0")
-					numberGroupSeparator = " ";
-
 				return numberGroupSeparator;
 			}
 		}
