@@ -176,6 +176,7 @@ namespace ZalbeVik.ViewModels
                 // columns.
                 if (PuRange.Columns == 1)
                 {
+                    TakeColumns = false;
                     TakeRows = true;
                 }
                 else if (PuRange.Rows == 1)
