@@ -433,6 +433,7 @@ namespace ZalbeVik.ViewModels.Maps
             }
             else if (mapsGroup.IsRangesColor)
             {
+                _isGradientChecked = false;
                 _isRangesChecked = true;
             }
             else
