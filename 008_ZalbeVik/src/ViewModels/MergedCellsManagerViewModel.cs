@@ -50,9 +50,8 @@ namespace ZalbeVik.ViewModels
 
         public ICommand UnMergeAndFillDownCommand => _unMergeAndFillDownCommand ?? (_unMergeAndFillDownCommand = new CustomRelayCommand<PuRange>(puRange =>
             {
-                // The fill-down is applied to the sheet that is active at the time, not
-                // necessarily the sheet the list was built from.
-                var sheet = ConstantsExcel.Instance.Application.ActiveSheet as Worksheet;
+                // The fill-down is applied to the sheet that holds the listed range.
+                var sheet = puRange.Range.Worksheet;
                 if (sheet == null)
                 {
                     LogHelper.Warning($"The active sheet should not be null");
