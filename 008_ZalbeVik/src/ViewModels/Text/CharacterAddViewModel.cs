@@ -370,10 +370,9 @@ namespace ZalbeVik.ViewModels.Text {
                             // Value2 is read now and embedded as a literal.
                             formulaCustomCharactersContent = customCharactersCell;
                             if (IsInsertAsValues) {  //'Add string value                         
-                                // Value2 is dynamic, and assigning a non-string such as a number
-                                // or an empty cell to this string local goes through the runtime
-                                // binder at this point.
-                                formulaCustomCharactersContent = ConstantsExcel.Instance.ActiveSheet.Range[customCharactersCell].Value2;
+                                // Value2 is dynamic and may hold a non-string such as a number
+                                // or an empty cell, so it is converted to text here.
+                                formulaCustomCharactersContent = ((object)ConstantsExcel.Instance.ActiveSheet.Range[customCharactersCell].Value2)?.ToString();
                             }
                         }
 
@@ -462,14 +461,14 @@ namespace ZalbeVik.ViewModels.Text {
                                     // Reads the source cell's text from the destination's
                                     // worksheet using source coordinates, and uses that whole text
                                     // as the separator that follows the inserted characters.
-                                    string value = PuRangeDestination.Worksheet.Cells[iRow, iColumn].Value2;
+                                    string value = ((object)PuRangeDestination.Worksheet.Cells[iRow, iColumn].Value2)?.ToString();
                                     separator = FormulaParamStr.Create(value);
                                 }
                                 FormulaParamStrBase valueFormula;
                                 if (PuRangeCharactersToAdd != null && IsInsertAsFormulas) {
-                                    valueFormula = FormulaParamAddress.Create(formulaCustomCharactersContent, separator);
+                                    valueFormula = NWordsCustomCharacters > 1 ? FormulaParamAddress.Create(separator, formulaCustomCharactersContent) : FormulaParamAddress.Create(formulaCustomCharactersContent, separator);
                                 } else {
-                                    valueFormula = FormulaParamStr.Create(formulaCustomCharactersContent, separator.Param);
+                                    valueFormula = NWordsCustomCharacters > 1 ? FormulaParamStr.Create(separator.Param, formulaCustomCharactersContent) : FormulaParamStr.Create(formulaCustomCharactersContent, separator.Param);
                                 }
                                 // Inserting before word N means replacing the space that ends word
                                 // N-1. With N = 3, "a b c" and "X" give "a b Xc".
