@@ -150,7 +150,7 @@ namespace ZalbeVik.ViewModels.Text
                             {
                                 for (int j = PuRange.StartRow; j < PuRange.StartRow + PuRange.Rows; j++)
                                 {
-                                    string value = PuRange.Worksheet.Cells[j, i].Value2;
+                                    string value = (object)PuRange.Worksheet.Cells[j, i].Value2 as string;
                                     // Empty cells are skipped, so a blank cell is never written.
                                     if (string.IsNullOrEmpty(value)) continue;
                                     // Cells whose formula text starts with "=" are left alone.
@@ -169,7 +169,7 @@ namespace ZalbeVik.ViewModels.Text
                                         // with a single space.
                                         for (int n = nrOfDoubleBlanks - 1; n >= 0; n--)
                                         {
-                                            var match = Regex.Match(value, @"[^(\S\r\v\n)]{2,}");
+                                            var match = Regex.Match(value.Trim(), @"[^(\S\r\v\n)]{2,}");
                                             for (int ct = 0; ct < n; ct++)
                                             {
                                                 match = match.NextMatch();
@@ -204,7 +204,7 @@ namespace ZalbeVik.ViewModels.Text
                                         value = Convert.ToString((object)PuRange.Worksheet.Cells[j, i].Value2);
                                     }
 
-                                    if (IsCustomCharacters)
+                                    if (IsCustomCharacters && !string.IsNullOrEmpty(CustomCharacters))
                                     {
                                         if (IsCaseSensitive)
                                         {
