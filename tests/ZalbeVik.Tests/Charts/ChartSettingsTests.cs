@@ -21,7 +21,7 @@ using ZalbeVik.Model.Mekko;
 using ZalbeVik.Model.Sankey;
 using ZalbeVik.Model.Tornado;
 using ZalbeVik.Model.Waterfall;
-using ZalbeVik.Tests.Model008;
+using ZalbeVik.Tests.Model;
 
 namespace ZalbeVik.Tests.Charts
 {

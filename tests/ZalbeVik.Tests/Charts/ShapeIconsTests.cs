@@ -11,7 +11,7 @@ using ZalbeVik.Model.CustomUI.ContextMenus;
 using ZalbeVik.Model.CustomUI.Ribbon;
 using ZalbeVik.Model.Helpers;
 using ZalbeVik.Model.Library.Icons;
-using ZalbeVik.Tests.Model008;
+using ZalbeVik.Tests.Model;
 
 namespace ZalbeVik.Tests.Charts
 {

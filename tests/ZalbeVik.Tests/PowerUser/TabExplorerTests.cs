@@ -5,7 +5,7 @@ using PowerUser.ViewModels.TaskPane;
 using PuCommon.Model.FeatureUsages;
 using Xunit;
 using ZalbeVik.Model.FeatureUsages;
-using ZalbeVik.Tests.Model008;
+using ZalbeVik.Tests.Model;
 using ZalbeVik.ViewModels.Files;
 
 namespace ZalbeVik.Tests.PowerUser

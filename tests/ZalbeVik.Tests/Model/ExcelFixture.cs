@@ -3,7 +3,7 @@ using Microsoft.Office.Interop.Excel;
 using ZalbeVik.Model.Helpers;
 using ZalbeVik.Model.Interfaces;
 
-namespace ZalbeVik.Tests.Model008
+namespace ZalbeVik.Tests.Model
 {
     /// <summary>
     /// Puts the Excel stand-in behind ConstantsExcel.Instance (its own interface-typed singleton),

@@ -1,8 +1,8 @@
 using Xunit;
-using ZalbeVik.Tests.Model008;
+using ZalbeVik.Tests.Model;
 using ZalbeVik.ViewModels.Maps;
 
-namespace ZalbeVik.Tests.Views008
+namespace ZalbeVik.Tests.Views
 {
     [Collection("Excel008")]
     public class MapsPaneTests

@@ -9,7 +9,7 @@ using ZalbeVik.Model.CustomUI.Ribbon;
 using ZalbeVik.Model.Enums;
 using ZalbeVik.Model.Helpers;
 
-namespace ZalbeVik.Tests.Model008
+namespace ZalbeVik.Tests.Model
 {
     [Collection("Excel008")]
     public class WorksheetManagerTests

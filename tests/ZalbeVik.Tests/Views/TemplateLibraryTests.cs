@@ -8,10 +8,10 @@ using PowerUser.Model.SharedLibraries;
 using PowerUser.ViewModels;
 using Xunit;
 using ZalbeVik.Model.Helpers;
-using ZalbeVik.Tests.Model008;
+using ZalbeVik.Tests.Model;
 using ZalbeVik.ViewModels.Library.Templates;
 
-namespace ZalbeVik.Tests.Views008
+namespace ZalbeVik.Tests.Views
 {
     [Collection("Excel008")]
     public class TemplateLibraryTests

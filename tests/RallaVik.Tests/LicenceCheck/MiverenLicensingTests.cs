@@ -8,7 +8,7 @@ using RallaVik.Solutions.Provisioning.LicenceCheck;
 using static RallaVik.Tests.SharePoint.SharePointStandIn;
 using Xunit;
 
-namespace RallaVik.Tests.Licence004
+namespace RallaVik.Tests.LicenceCheck
 {
     public class MiverenLicensingTests
     {

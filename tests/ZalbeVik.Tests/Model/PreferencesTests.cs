@@ -5,7 +5,7 @@ using Microsoft.Office.Interop.Excel;
 using Xunit;
 using ZalbeVik.Model.Helpers;
 
-namespace ZalbeVik.Tests.Model008
+namespace ZalbeVik.Tests.Model
 {
     [Collection("Excel008")]
     public class PreferencesTests

@@ -6,7 +6,7 @@ using PuCommon.Model.Helpers;
 using Xunit;
 using ZalbeVik.Model.Helpers;
 
-namespace ZalbeVik.Tests.Model008
+namespace ZalbeVik.Tests.Model
 {
     [Collection("Excel008")]
     public class MapHelperTests

@@ -13,10 +13,10 @@ using ZalbeVik.Model.CustomUI.Ribbon;
 using ZalbeVik.Model.Helpers;
 using ZalbeVik.Model.Library.Icons;
 using ZalbeVik.Model.Managers;
-using ZalbeVik.Tests.Model008;
+using ZalbeVik.Tests.Model;
 using ZalbeVik.ViewModels.Library;
 
-namespace ZalbeVik.Tests.Views008
+namespace ZalbeVik.Tests.Views
 {
     [Collection("Excel008")]
     public class LibraryPaneTests

@@ -3,7 +3,7 @@ using Xunit;
 using ZalbeVik.Model;
 using ZalbeVik.Model.Formula;
 
-namespace ZalbeVik.Tests.Model008
+namespace ZalbeVik.Tests.Model
 {
     [Collection("Excel008")]
     public class FormulaAndAddressTests

@@ -8,12 +8,12 @@ using Xunit;
 using ZalbeVik.Model;
 using ZalbeVik.Model.CustomUI.Ribbon;
 using ZalbeVik.Model.Helpers;
-using ZalbeVik.Tests.Model008;
+using ZalbeVik.Tests.Model;
 using ZalbeVik.ViewModels;
 using ZalbeVik.ViewModels.Contextual;
 using ZalbeVik.ViewModels.Files;
 
-namespace ZalbeVik.Tests.Views008
+namespace ZalbeVik.Tests.Views
 {
     /// <summary>
     /// The dialogs' view models, driven as their views drive them (commands with the views' command

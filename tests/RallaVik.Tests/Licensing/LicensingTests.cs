@@ -23,7 +23,7 @@ using RallaVik.Tests.SharePoint;
 using static RallaVik.Tests.SharePoint.SharePointStandIn;
 using Xunit;
 
-namespace RallaVik.Tests.Licensing006
+namespace RallaVik.Tests.Licensing
 {
     public class LicensingTests
     {
