@@ -118,8 +118,7 @@ namespace PuExtension.Model
             // E.g. namespace "Acme.Icons" with suffix "fr-fr" gives
             // "Acme.Icons.Data.filtersfr-fr.json", so the suffix is appended with no separator.
             var strFiltersFileName = $"{Namespace}.Data.filters{languageSuffix}.json";
-            var strFilters = EmbeddedResource.Instance.GetFileContent(strFiltersFileName, GetAssembly());
-            return strFilters;
+            return EmbeddedResource.Instance.GetFileContent(strFiltersFileName, GetAssembly());
         }
 
 
@@ -174,8 +173,7 @@ namespace PuExtension.Model
         public List<PuImageBaseViewModel> GetPuImages(ExtensionType extensionType)
         {
             var rm = GetResourceManager(extensionType);
-            var resources = PuResourcesHelper.GetPuImages(this, rm);
-            return resources; 
+            return PuResourcesHelper.GetPuImages(this, rm);
         }
 
         private ResourceManager GetResourceManager(ExtensionType extensionType)

@@ -847,8 +847,7 @@ namespace ZalbeVik_UDF
                 }
                 // Rounded to 2 places. If the weights sum to zero,
                 // the error lands in the catch and gives #N/A.
-                string result = newEApplication.WorksheetFunction.Round(newEApplication.WorksheetFunction.SumProduct(valuesReference, weightingsReference) / newEApplication.WorksheetFunction.Sum(weightingsReference), 2).ToString(System.Globalization.CultureInfo.CurrentCulture);
-                return result;
+                return newEApplication.WorksheetFunction.Round(newEApplication.WorksheetFunction.SumProduct(valuesReference, weightingsReference) / newEApplication.WorksheetFunction.Sum(weightingsReference), 2).ToString(System.Globalization.CultureInfo.CurrentCulture);
             }
             catch (Exception)
             {

@@ -38,8 +38,7 @@ namespace RallaVik.Migration.Common.Outlook
 
         public static OutlookSourceFolder CreateRoot(IMigrationSource source, OutlookFolder folder)
         {
-            var result = new OutlookSourceFolder(source, folder) {IsRoot = true};
-            return result;
+            return new OutlookSourceFolder(source, folder) {IsRoot = true};
         }
 
         public string Name => _Folder.Name;

@@ -44,8 +44,7 @@ namespace RallaVik.Migration.Common.Outlook
 
         public static OutlookSourceItem CreateRoot(IMigrationSource source, OutlookItem item)
         {
-            var result = new OutlookSourceItem(source, item) { IsRoot = true };
-            return result;
+            return new OutlookSourceItem(source, item) { IsRoot = true };
         }
 
         public string Name => GetName();

@@ -82,8 +82,7 @@ namespace ZalbeVik.Model.Charts
             var colStart = puRange.StartColumn + 1;
             var colEnd = puRange.StartColumn + puRange.Columns - 1;
 
-            var puAddress = new PuAddress(chartSettings.Left, chartSettings.Top, sheetName, rangeName, rowStart, rowEnd, colStart, colEnd);
-            return puAddress;
+            return new PuAddress(chartSettings.Left, chartSettings.Top, sheetName, rangeName, rowStart, rowEnd, colStart, colEnd);
         }
 
         internal bool HasCharts() { return WorkbookManager.Instance.HasShapesWithAlternativeText(ChartShapeName); }

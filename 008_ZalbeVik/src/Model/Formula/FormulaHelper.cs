@@ -85,14 +85,12 @@ namespace ZalbeVik.Model.Formula
             {
                 // The prefix goes in after the leading "=", so it qualifies only the first
                 // reference in the formula.
-                var returnVal = formula.Insert(1, sheetNameFormula);
-                return returnVal;
+                return formula.Insert(1, sheetNameFormula);
             }
 
             // Non-formula contents pass through unchanged; a value that is not a string gives
             // null.
-            var convert = range.Formula as string;
-            return convert;
+            return range.Formula as string;
         }
 
         public string GetSheetNameFormula(string name)
@@ -117,13 +115,11 @@ namespace ZalbeVik.Model.Formula
                 // removed, including ones inside string literals.
                 var replaced = Regex.Replace(formula, @"(?<![\w.'])" + Regex.Escape(sheetNameFormula), string.Empty);
 
-                var convert = replaced as string;
-
                 // Writes back only on a real change, so formulas without the prefix are left
                 // untouched and the return value shows whether anything was written.
-                if (convert != range.FormulaLocal)
+                if (replaced != range.FormulaLocal)
                 {
-                    range.FormulaLocal = convert;
+                    range.FormulaLocal = replaced;
                     return true;
                 }
             }
