@@ -51,10 +51,10 @@ namespace ZalbeVik.ViewModels
         public ICommand UnMergeAndFillDownCommand => _unMergeAndFillDownCommand ?? (_unMergeAndFillDownCommand = new CustomRelayCommand<PuRange>(puRange =>
             {
                 // The fill-down is applied to the sheet that holds the listed range.
-                var sheet = puRange.Range.Worksheet;
+                var sheet = puRange.Worksheet;
                 if (sheet == null)
                 {
-                    LogHelper.Warning($"The active sheet should not be null");
+                    LogHelper.Warning($"The range's sheet should not be null");
                     return;
                 }
 

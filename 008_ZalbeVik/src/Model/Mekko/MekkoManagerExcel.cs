@@ -412,9 +412,7 @@ namespace ZalbeVik.Model.Mekko
             var top = mekkoChartSettings.Top - mekkoChartSettings.ExcelChartLegendTopMargin + 15;
             // The bottom shape of the last column with shapes fixes the right edge; the legend
             // starts DEFAULT_LEGEND_MARGIN plus the user margin past it.
-            OfficeShape lastShape = null;
-            for (int c = puAddress.LastColumn; c >= puAddress.StartColumn && lastShape == null; c--)
-                lastShape = GetPreviousShapeByColumn(formes, puAddress.LastRow + 1, c);
+            var lastShape = GetLastColumnBottomShape(formes, puAddress);
             var left = lastShape.Left + lastShape.Width + DEFAULT_LEGEND_MARGIN + mekkoChartSettings.ExcelChartLegendLeftMargin;
 
             for (int rowIndex = puAddress.StartRow; rowIndex <= puAddress.LastRow; rowIndex++)
@@ -504,9 +502,7 @@ namespace ZalbeVik.Model.Mekko
 
         private void CreateTotalShape(MekkoChartSettings mekkoChartSettings, Worksheet chartWorksheet, OfficeShape[,] formes, PuAddress puAddress)
         {
-            OfficeShape lastShape = null;
-            for (int c = puAddress.LastColumn; c >= puAddress.StartColumn && lastShape == null; c--)
-                lastShape = GetPreviousShapeByColumn(formes, puAddress.LastRow + 1, c);
+            var lastShape = GetLastColumnBottomShape(formes, puAddress);
 
             // The title spans from the chart's left edge to the right edge of the last column.
             float width = (lastShape.Left + lastShape.Width) - mekkoChartSettings.Left;
@@ -559,6 +555,17 @@ namespace ZalbeVik.Model.Mekko
             return lastShape;
         }
 
+
+        /// <summary>
+        /// The bottom shape of the last column that holds any; it fixes the chart's right edge.
+        /// </summary>
+        private static OfficeShape GetLastColumnBottomShape(OfficeShape[,] formes, PuAddress puAddress)
+        {
+            OfficeShape lastShape = null;
+            for (int c = puAddress.LastColumn; c >= puAddress.StartColumn && lastShape == null; c--)
+                lastShape = GetPreviousShapeByColumn(formes, puAddress.LastRow + 1, c);
+            return lastShape;
+        }
 
         /// <summary>
         /// Returns the nearest non-null shape above rowIndex in the column, or null if there is
