@@ -177,6 +177,8 @@ namespace RallaVik.Tests.Email
             Assert.Equal(2, items[0].Properties["Importance"]);
             Assert.Equal(inbox.FolderPath + "\\Sub", items[2].Path);
             Assert.Empty(items[2].Items);
+            // A re-run looks up an item that could not be read by the path it was logged with: its file name alone.
+            Assert.Null(source.GetSourceItem("Unreadable.msg", true));
 
             var (isEmail, stream, _, properties) = items[1].GetEmailData();
             using (stream)

@@ -84,7 +84,7 @@ namespace ZalbeVik.Model.CustomUI.ContextMenus
 
         internal string EditTornadoChartLabel()
         {
-            return Translations.SELECT_MAP_SHAPES;
+            return Translations.EDIT_TORNADO_CHART;
         }
 
         #endregion
