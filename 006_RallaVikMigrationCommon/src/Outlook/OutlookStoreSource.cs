@@ -77,7 +77,7 @@ namespace RallaVik.Migration.Common.Outlook
             {
                 // File paths end in the item's entry id, so the last segment is taken as the id.
                 var lastFolderSplit = path.LastIndexOf(FolderPathSeparator);
-                var entryId = path.Substring(lastFolderSplit + 1).Trim(FolderPathSeparator);
+                var entryId = path.Substring(lastFolderSplit + 1);
 
                 return GetSourceItem((scope, session) =>
                 {
